@@ -1,0 +1,9 @@
+/*
+ * Keeps the shared PlayerAttack behaviour unchanged for this ship.
+ */
+using UnityEngine;
+using Sydelio.Common;
+
+public class Player3Attack : PlayerAttack
+{
+}

@@ -1,0 +1,61 @@
+using UnityEngine;
+using Sydelio;
+using Sydelio.Common;
+
+/// <summary>
+/// Backs up player and aircraft data to the server under one key and restores it from there.
+/// </summary>
+public class ServerController : MonoBehaviour
+{
+    public static ServerController Instance;
+
+    private SydelioBackend _server;
+    private string _googleID;
+
+
+
+    private void Awake()
+    {
+        if (!Instance)
+            Instance = this;
+    }
+
+    /// <summary>
+    /// Nothing here catches errors, so if a server call throws, the loading page stays shown.
+    /// </summary>
+    public async void ButtonSave()
+    {
+        LoadingPage.Instance.OnLoading();
+        _server = SydelioBackend.getInstance();
+        _server.Connect();
+        // Login is awaited before any storage call. The key below must match the one ButtonLoad
+        // reads.
+        await _server.LoginWithDeviceUID();
+
+        PlayerServerInfo pre_info = new PlayerServerInfo();
+        GameData.Instance.PlayerInfo.BackupOnline(ref pre_info);
+        GameData.Instance.CurrentAircraftData.BackupDataOnline(ref pre_info);
+
+        // Anyone can read the stored object, but only its owner can write it.
+        await _server.SetPrefObject<PlayerServerInfo>("SpaceShooterPlayerData", pre_info, ReadPermission.PublicRead, WritePermession.OwnerWrite);
+
+        LoadingPage.Instance.OnHideLoadingCompleted();
+    }
+
+    public async void ButtonLoad()
+    {
+        LoadingPage.Instance.OnLoading();
+        _server = SydelioBackend.getInstance();
+        _server.Connect();
+        await _server.LoginWithDeviceUID();
+
+        PlayerServerInfo pre_info = await _server.GetPrefObject<PlayerServerInfo>("SpaceShooterPlayerData");
+        Debug.Log(pre_info.ToString());
+        // Restored data replaces local player and aircraft state, and the shop page is then
+        // repaired to match it.
+        GameData.Instance.PlayerInfo.RestoreOnline(pre_info);
+        GameData.Instance.CurrentAircraftData.RestoreOnline(pre_info.Ships, pre_info.Drones);
+        UIManager.Instance.ShopPage.RepairAfterLoad();
+        LoadingPage.Instance.OnHideLoadingCompleted();
+    }
+}
