@@ -373,7 +373,7 @@ public class GameData : MonoService<GameData>
         return PlayerInfo.Card.Index >= 0;
     }
 
-    public float GetNumeralCard(CardType type, int index)
+    public float GetNumeralCard(CardType type, int index = 0)
     {
         // The index is clamped, e.g. 5 on a list of 3 reads element 2. Numeral must be non-empty
         // whenever the card type matches.
@@ -381,7 +381,7 @@ public class GameData : MonoService<GameData>
         return CheckCardType(type) ? (PlayerInfo.Card.Numeral[indexTmp]) : 0;
     }
 
-    public float GetPercentCard(CardType type, int index)
+    public float GetPercentCard(CardType type, int index = 0)
     {
         int indexTmp = index < 0 ? 0 : index >= PlayerInfo.Card.Numeral.Count ? PlayerInfo.Card.Numeral.Count - 1 : index;
         // Turns a percentage into a multiplier, e.g. 20 gives 1.2. Gives 1 when the card doesn't

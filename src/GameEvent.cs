@@ -40,6 +40,22 @@ public static class GameEvent
         }
     }
 
+    public struct OnStartAttack
+    {
+    }
+
+    public struct OnStopGame
+    {
+    }
+
+    public struct OnRevive
+    {
+    }
+
+    public struct OnEndWave
+    {
+    }
+
     /// <summary>
     /// Static delegates keep their subscribers referenced until they unsubscribe.
     /// </summary>

@@ -14,7 +14,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using DG.Tweening;
 using Sydelio.Common;
-using UniRx;
 
 public class HomePage : PageBase
 {

@@ -378,7 +378,7 @@ public class SelectItemStartGameUI : MonoBehaviour
         else
         {
             // Boss mode calls the boss page first, then charges fuel through the same LoadGame.
-            UIManager.Instance.BossBattlePage.PlayGameAction();
+            UIManager.Instance.BossBattlePage.PlayGameAction.Invoke();
             GamePlayState.Instance.CurPlayerIndex = GameData.Instance.PlayerInfo.IndexShip;
             GamePlayState.Instance.CurDroneIndex = GameData.Instance.PlayerInfo.IndexDrone;
             GamePlayState.Instance.ItemUse = -2;

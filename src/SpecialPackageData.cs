@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.Serialization;
 
 [CreateAssetMenu(fileName = "SpecialPackages", menuName = "Datas/SpecialPackages")]
 public class SpecialPackageData : ScriptableObject

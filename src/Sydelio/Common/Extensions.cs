@@ -1,0 +1,4 @@
+// Extension methods of the framework. GameData imports this namespace.
+namespace Sydelio.Extensions
+{
+}

@@ -1,0 +1,26 @@
+// Stand-in for UnityEngine.LayerMask (a bit mask of layers, passed to physics queries as int).
+using System;
+
+namespace UnityEngine
+{
+	[Serializable]
+	public struct LayerMask
+	{
+		[SerializeField] private int m_Mask;
+
+		public int value
+		{
+			get { return m_Mask; }
+			set { m_Mask = value; }
+		}
+
+		public static implicit operator int(LayerMask mask) { return mask.m_Mask; }
+
+		public static implicit operator LayerMask(int intVal)
+		{
+			LayerMask mask;
+			mask.m_Mask = intVal;
+			return mask;
+		}
+	}
+}
