@@ -6,7 +6,7 @@ using Sydelio.Common;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
-public static class Scenes
+public static partial class Scenes
 {
 	public static void Register()
 	{
@@ -21,14 +21,22 @@ public static class Scenes
 		Root<EffectCurrency>();
 		Root<ImageEfxPool>();
 		Root<ServerController>();
-		BuildUIManager(true);
+		var ui = BuildUIManager(true);
+		SetUpHangar(ui);
+		SetUpShops(ui);
 	}
+
+	// What each group of jobs needs set in a scene, beside the roots (host/Scenes*.cs).
+	static partial void SetUpHangar(UIManager ui);
+	static partial void SetUpShops(UIManager ui);
+	static partial void SetUpPlay(UIManager ui);
+	static partial void SetUpModes(UIManager ui);
 
 	/// <summary>The play scene: the HUD and popups, the player, the mode controllers and the pools.</summary>
 	static void BuildInGameScene()
 	{
 		BuildServices();
-		BuildUIManager(false);
+		var ui = BuildUIManager(false);
 		Root<GameController>();
 		Root<PlayerController>();
 		Root<LevelManager>();
@@ -47,6 +55,8 @@ public static class Scenes
 		Root<EffectPool>();
 		Root<ScoreJumpPool>();
 		Root<ImageEfxPool>();
+		SetUpPlay(ui);
+		SetUpModes(ui);
 	}
 
 	/// <summary>What both scenes hold; the kept services of an earlier scene make these copies go.</summary>
@@ -72,12 +82,13 @@ public static class Scenes
 		quest.AchievementData = Resources.Load<AchievementData>("AchievementData");
 	}
 
-	static void BuildUIManager(bool isUIScene)
+	static UIManager BuildUIManager(bool isUIScene)
 	{
 		var ui = Root<UIManager>();
 		ui.IsUIScene = isUIScene;
 		ui.BossBattlePage.BossBattleData = Resources.Load<BossBattleData>("BossBattleData");
 		ui.BossBattlePage.BossBattleEditBbData = Resources.Load<BossBattleEditData>("BossBattleEditData");
+		return ui;
 	}
 
 	static T Root<T>() where T : Component
