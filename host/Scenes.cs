@@ -24,6 +24,7 @@ public static partial class Scenes
 		var ui = BuildUIManager(true);
 		SetUpHangar(ui);
 		SetUpShops(ui);
+		SetUpModePages(ui);
 	}
 
 	// What each group of jobs needs set in a scene, beside the roots (host/Scenes*.cs).
@@ -31,6 +32,7 @@ public static partial class Scenes
 	static partial void SetUpShops(UIManager ui);
 	static partial void SetUpPlay(UIManager ui);
 	static partial void SetUpModes(UIManager ui);
+	static partial void SetUpModePages(UIManager ui);
 
 	/// <summary>The play scene: the HUD and popups, the player, the mode controllers and the pools.</summary>
 	static void BuildInGameScene()
