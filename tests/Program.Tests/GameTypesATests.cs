@@ -80,7 +80,10 @@ public class GameTypesATests
     [Fact]
     public void VipEndsAfterItsDays()
     {
+        // As in a scene: CountDownController's Start reloads the saved player.
+        new GameObject("CountDownController").AddComponent<CountDownController>();
         var gameData = new GameObject("GameData").AddComponent<GameData>();
+        EngineLoop.Step();
         int days = gameData.PackData.VipPack.Days;
         gameData.PlayerInfo.SetVip(true);
         GameData.IsRemoveAds = true;

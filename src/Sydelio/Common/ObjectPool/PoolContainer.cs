@@ -14,7 +14,7 @@ namespace Sydelio.Common
 		private readonly List<PoolBehaviour> _spawned = new List<PoolBehaviour>();
 		private readonly List<PoolBehaviour> _despawned = new List<PoolBehaviour>();
 
-		public PoolContainer(GameObject prefab, Transform poolTransform, Transform parent)
+		internal PoolContainer(GameObject prefab, Transform poolTransform, Transform parent)
 		{
 			_prefab = prefab;
 			_poolTransform = poolTransform;
@@ -24,7 +24,7 @@ namespace Sydelio.Common
 		/// <summary>
 		/// Where Spawn() puts its objects (null: the scene root).
 		/// </summary>
-		public Transform Parent { get; private set; }
+		internal Transform Parent { get; private set; }
 
 		/// <summary>
 		/// Spawns under Parent at the prefab's own local position and rotation.
@@ -34,7 +34,7 @@ namespace Sydelio.Common
 			return Spawn(Parent);
 		}
 
-		public GameObject Spawn(Transform parent)
+		internal GameObject Spawn(Transform parent)
 		{
 			PoolBehaviour item = TakeDespawned();
 			if (item == null)
@@ -47,7 +47,7 @@ namespace Sydelio.Common
 			return Activate(item);
 		}
 
-		public GameObject Spawn(Vector3 position, Quaternion rotation, Transform parent)
+		internal GameObject Spawn(Vector3 position, Quaternion rotation, Transform parent)
 		{
 			PoolBehaviour item = TakeDespawned();
 			if (item == null)
@@ -85,7 +85,7 @@ namespace Sydelio.Common
 		/// <summary>
 		/// Deactivates a spawned object and keeps it under the pool's transform for reuse.
 		/// </summary>
-		public void Despawn(PoolBehaviour item)
+		internal void Despawn(PoolBehaviour item)
 		{
 			if (!_spawned.Remove(item))
 				return;
@@ -94,7 +94,7 @@ namespace Sydelio.Common
 			_despawned.Add(item);
 		}
 
-		public void DespawnAll()
+		internal void DespawnAll()
 		{
 			foreach (PoolBehaviour item in _spawned.ToArray())
 			{
@@ -102,7 +102,7 @@ namespace Sydelio.Common
 			}
 		}
 
-		public void Destroy()
+		internal void Destroy()
 		{
 			List<PoolBehaviour> items = new List<PoolBehaviour>(_spawned);
 			items.AddRange(_despawned);
