@@ -7,11 +7,15 @@
 global using TypeBuyShip = SpecialEvent;
 global using ShopType = TypeCardPage;
 
+/// <summary>
+/// The code names the one Normal mode three ways: a level is started as Normal, while the high score,
+/// the win popup and the pause popup look for NormalLevel and PlayLevel.
+/// </summary>
 public enum ModePlay
 {
     Normal,
-    NormalLevel,
-    PlayLevel,
+    NormalLevel = Normal,
+    PlayLevel = Normal,
     Endless,
     Boss,
     Halloween

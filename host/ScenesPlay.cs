@@ -1,0 +1,196 @@
+// The start's part of the scenes for playing a level (level map, start page, the fight, its popups):
+// what the missing scenes held beside the blank placeholders, as Unity's inspector would have set it
+// (the ships and drones under the player, their bullet and effect prefabs, the HUD, the popups closed
+// with their controllers on them, the enemy paths, the effect lists).
+using System.Collections.Generic;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.UI;
+
+public static partial class Scenes
+{
+	/// <summary>Layer of the enemies' hit colliders (the enemy prefabs put them there).</summary>
+	const int PlayEnemyLayer = 8;
+
+	static partial void SetUpPlayPages(UIManager ui);
+
+	/// <summary>The menu scene's level map and start page.</summary>
+	static partial void SetUpPlayPages(UIManager ui)
+	{
+		// A level cell is a button; the selection mark's groups play its Start animation.
+		var map = ui.SelectLevelPage;
+		PlayChild<ButtonAnimation>(PlayField<LevelItemUI>(map, "_levelPrefab"), "Button");
+		var mark = PlayField<LevelSelectMark>(map, "_selectMark");
+		mark.NormalGroup.AddComponent<Animator>();
+		mark.BossGroup.SetActive(false);
+
+		// The four start items, in StartItemData's order; the buy popup opens only when asked for.
+		var items = ui.StartPage.ItemPage;
+		items.Items = new ButtonUseItem[4];
+		for (int i = 0; i < items.Items.Length; i++)
+			items.Items[i] = PlayChild<ButtonUseItem>(items, "Item" + (i + 1));
+		PlayField<RectTransform>(items, "_selectPanel").gameObject.AddComponent<Image>().sprite = Resources.Load<Sprite>("Sprites/SelectItem");
+		ui.StartPage.PopupBuyItem.gameObject.SetActive(false);
+		ui.StartPage.WarningCp.gameObject.SetActive(false);
+	}
+
+	/// <summary>The play scene: player, drones, HUD, popups, pools and the wave paths.</summary>
+	static partial void SetUpPlay(UIManager ui)
+	{
+		SetUpPlayPages(ui);
+		new GameObject("PlayDebug").AddComponent<PlayDebug>();
+		var effect = Resources.Load<GameObject>("Prefabs/Effects/Effect");
+		var config = Object.FindObjectOfType<GameConfig>();
+		config.BulletMoveRangY = 5.5f;
+		config.PlayerBulletHitEffects = new List<GameObject>();
+		config.PlayerFireEffects = new List<GameObject>();
+		config.PlayerTailEffects = new List<GameObject>();
+		for (int i = 0; i < 7; i++)
+		{
+			config.PlayerBulletHitEffects.Add(effect);
+			config.PlayerFireEffects.Add(effect);
+			config.PlayerTailEffects.Add(Resources.Load<GameObject>("Prefabs/Effects/Tail"));
+		}
+		config.EnemyDieEffects = new List<GameObject> { effect };
+		var sound = SoundController.Instance;
+		sound.EnemyExp = new AudioClip[config.EnemyDieEffects.Count];
+		for (int i = 0; i < sound.EnemyExp.Length; i++)
+			sound.EnemyExp[i] = Resources.Load<AudioClip>("Sounds/EnemyExp" + i);
+
+		SetUpPlayer(ui, effect);
+
+		SetPlayField(Object.FindObjectOfType<ItemPool>(), "itemPrefab", Resources.Load<GameObject>("Prefabs/Items/Item"));
+		SetPlayField(Object.FindObjectOfType<EffectPool>(), "warningWavePrefab", effect);
+		Object.FindObjectOfType<ScoreJumpPool>().scoreSpawnPrefab = Resources.Load<GameObject>("Prefabs/Effects/Score");
+		var status = Object.FindObjectOfType<StatusController>();
+		status._aniNames = new List<string> { "Perfect", "Great", "Excellent" };
+		status._warningBoss = "Warning";
+
+		// Enemies fly in along this path: from the top left, round the middle, then to their cells.
+		var path = new GameObject("Path1");
+		path.transform.SetParent(Object.FindObjectOfType<PathManager>().transform, false);
+		path.AddComponent<DG.Tweening.DOTweenPath>().wps = new List<Vector3>
+		{
+			new Vector3(-3, 6), new Vector3(-1.5f, 3), new Vector3(1.5f, 1), new Vector3(0, 0)
+		};
+
+		// The HUD: ten bullet-level pips, the bomb and card skill buttons.
+		var pips = PlayField<List<Image>>(ui.GamePage.BulletLevelView, "_items");
+		for (int i = 0; i < 10; i++)
+			pips.Add(PlayChild<Image>(ui.GamePage.BulletLevelView, "Level" + (i + 1)));
+		var bomb = PlayChild<ButtonSkill>(ui.GamePage, "BtnBomb");
+		var card = PlayChild<ButtonSkill>(ui.GamePage, "BtnCard");
+		SetPlayField(card, "_isCardSkill", true);
+		Object.FindObjectOfType<PlayerController>().ButtonSkillUse = new[] { bomb, card };
+		ui.GamePage.BossHpBar.gameObject.SetActive(false);
+
+		// The popups, closed, each with its controller.
+		var popups = ui.PopupPage;
+		foreach (var name in new[] { "_gameoverObj", "_gameWinnObj", "_gamePauseObj", "_gameRevive", "_moreGame", "_halloweenEndgame" })
+			PlayField<GameObject>(popups, name).SetActive(false);
+		PlayField<GameObject>(popups, "_gameWinnObj").AddComponent<PopupWinGame>();
+		PlayField<GameObject>(popups, "_gamePauseObj").AddComponent<PopupPause>();
+		PlayField<GameObject>(popups, "_gameRevive").AddComponent<RevicePopup>();
+		PlayField<GameObject>(popups, "_halloweenEndgame").AddComponent<HalloweenEndgamePopup>();
+		foreach (var name in new[] { "_endlessEndgame", "_bossBattleCompletePopup", "_bossBattleOverPopup", "_skipBossBattlePopup" })
+			PlayField<Component>(popups, name).gameObject.SetActive(false);
+	}
+
+	/// <summary>
+	/// The ships under the player's container (sibling index = ship index, 6 the Halloween ship), the
+	/// drones under the drone controller (child index = drone index), the body that enemies hit, the
+	/// drag movement, the pickup region, the effects and the card skills that follow the ship.
+	/// </summary>
+	static void SetUpPlayer(UIManager ui, GameObject effect)
+	{
+		var player = Object.FindObjectOfType<PlayerController>();
+		player.tag = "P";
+		player.gameObject.AddComponent<CircleCollider2D>().radius = 0.4f;
+		player.gameObject.AddComponent<PlayerMovement>().enabled = false;
+		player.gameObject.AddComponent<ItemCheckRegion>();
+		foreach (var name in new[] { "_dieEffect", "_levelUpEffect", "_powerEffect", "_changeShipEffect", "_bombEffect", "_halloweenItemEffect" })
+			SetPlayField(player, name, effect);
+
+		var positions = Resources.Load<BulletLevelsPositionData>("BulletLevelsPositionData");
+		var bullet = Resources.Load<GameObject>("Prefabs/Player/PlayerBullet");
+		var ships = new[] { typeof(Player1Attack), typeof(Player2Attack), typeof(Player3Attack), typeof(Player4Attack),
+			typeof(Player5Attack), typeof(Player6Attack), typeof(HalloweenPlayerAttack) };
+		var container = PlayField<Transform>(player, "_playerContainer");
+		for (int i = 0; i < ships.Length; i++)
+		{
+			var ship = new GameObject("Ship" + (i + 1));
+			ship.transform.SetParent(container, false);
+			var attack = (PlayerAttack)ship.AddComponent(ships[i]);
+			attack.PlayerIndex = i;
+			attack.BulletLevelsPositionData = positions;
+			attack.BulletPrefab = i == 3 ? Resources.Load<GameObject>("Prefabs/Player/PlayerRocket") : bullet;
+			attack.AttackTrans.localPosition = new Vector3(0, 0.6f);
+			attack.EfxMaxPow.SetActive(false);
+		}
+		var laser = container.GetChild(4).GetComponent<Player5Attack>();
+		laser.Type = TypeShoot.Laser;
+		SetPlayField(laser, "_layerEnemy", (LayerMask)(1 << PlayEnemyLayer));
+		SetPlayField(laser, "_hitParticle", effect.transform);
+		SetPlayField(laser, "_effectLaser", effect.transform);
+		SetPlayField(container.GetChild(5).GetComponent<Player6Attack>(), "_Bullets", new[] { Resources.Load<Sprite>("Sprites/Bullet6") });
+
+		var droneBullet = Resources.Load<GameObject>("Prefabs/Player/DroneBullet");
+		var drones = new[] { typeof(Drone1Attack), typeof(Drone2Attack), typeof(Drone3Attack), typeof(Drone4Attack), typeof(Drone5Attack) };
+		player.DronePosition.localPosition = new Vector3(0.9f, -0.4f);
+		player.DroneController.gameObject.AddComponent<DroneMovement>();
+		for (int i = 0; i < drones.Length; i++)
+		{
+			var drone = PlayChild<DroneAttack>(player.DroneController, "Drone" + (i + 1), drones[i]);
+			if (i == 0)
+				SetPlayField(drone, "_bulletPrefab", droneBullet);
+			if (i == 2)
+				SetPlayField(drone, "_bulletPrefab", Resources.Load<GameObject>("Prefabs/Player/DroneRocket"));
+			if (i == 1)
+				SetPlayField(drone, "_layerMask", (LayerMask)(1 << PlayEnemyLayer));
+		}
+
+		var cards = Object.FindObjectOfType<CardEffectController>();
+		var shield = PlayField<GameObject>(cards, "_shield");
+		shield.AddComponent<SpriteRenderer>();
+		shield.SetActive(false);
+		PlayField<PowCard>(cards, "_powCard").gameObject.SetActive(false);
+		var missile = PlayField<MissileCardLauncher>(cards, "_missile");
+		SetPlayField(missile, "_missilePrefab", Resources.Load<GameObject>("Prefabs/Player/PlayerRocket"));
+		missile.gameObject.SetActive(false);
+	}
+
+	static T PlayField<T>(object owner, string name)
+	{
+		return (T)PlayFieldInfo(owner, name).GetValue(owner);
+	}
+
+	/// <summary>Sets a serialized field; the blank placeholder it held, if any, goes.</summary>
+	static void SetPlayField(Component owner, string name, object value)
+	{
+		var field = PlayFieldInfo(owner, name);
+		var old = field.GetValue(owner);
+		var blank = old is Component ? ((Component)old).gameObject : old as GameObject;
+		if (blank != null && blank.transform.parent == owner.transform)
+			Object.DestroyImmediate(blank);
+		field.SetValue(owner, value);
+	}
+
+	static FieldInfo PlayFieldInfo(object owner, string name)
+	{
+		for (var type = owner.GetType(); type != null; type = type.BaseType)
+		{
+			var field = type.GetField(name, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.DeclaredOnly);
+			if (field != null)
+				return field;
+		}
+		throw new System.ArgumentException("no field " + name + " in " + owner.GetType().Name);
+	}
+
+	/// <summary>A new child of that name holding a T (or the given subtype).</summary>
+	static T PlayChild<T>(Component parent, string name, System.Type type = null) where T : Component
+	{
+		var child = new GameObject(name);
+		child.transform.SetParent(parent.transform, false);
+		return (T)child.AddComponent(type ?? typeof(T));
+	}
+}
