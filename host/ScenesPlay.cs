@@ -17,6 +17,9 @@ public static partial class Scenes
 	/// <summary>The menu scene's level map and start page.</summary>
 	static partial void SetUpPlayPages(UIManager ui)
 	{
+		// The map holds the levels there are.
+		Object.FindObjectOfType<GameConfig>().NumLevelOfGame = Resources.LoadAll<LevelData>("Levels").Length;
+
 		// A level cell is a button; the selection mark's groups play its Start animation.
 		var map = ui.SelectLevelPage;
 		PlayChild<ButtonAnimation>(PlayField<LevelItemUI>(map, "_levelPrefab"), "Button");
@@ -38,7 +41,6 @@ public static partial class Scenes
 	static partial void SetUpPlay(UIManager ui)
 	{
 		SetUpPlayPages(ui);
-		new GameObject("PlayDebug").AddComponent<PlayDebug>();
 		var effect = Resources.Load<GameObject>("Prefabs/Effects/Effect");
 		var config = Object.FindObjectOfType<GameConfig>();
 		config.BulletMoveRangY = 5.5f;
@@ -111,6 +113,12 @@ public static partial class Scenes
 		foreach (var name in new[] { "_dieEffect", "_levelUpEffect", "_powerEffect", "_changeShipEffect", "_bombEffect", "_halloweenItemEffect" })
 			SetPlayField(player, name, effect);
 
+		// Rockets pick their targets in flight; the prefabs hold none.
+		var rocket = Resources.Load<GameObject>("Prefabs/Player/PlayerRocket");
+		SetPlayField(rocket.GetComponent<PlayerRocket>(), "_target", null);
+		var droneRocket = Resources.Load<GameObject>("Prefabs/Player/DroneRocket");
+		SetPlayField(droneRocket.GetComponent<DroneRocketBullet>(), "Target", null);
+
 		var positions = Resources.Load<BulletLevelsPositionData>("BulletLevelsPositionData");
 		var bullet = Resources.Load<GameObject>("Prefabs/Player/PlayerBullet");
 		var ships = new[] { typeof(Player1Attack), typeof(Player2Attack), typeof(Player3Attack), typeof(Player4Attack),
@@ -123,7 +131,7 @@ public static partial class Scenes
 			var attack = (PlayerAttack)ship.AddComponent(ships[i]);
 			attack.PlayerIndex = i;
 			attack.BulletLevelsPositionData = positions;
-			attack.BulletPrefab = i == 3 ? Resources.Load<GameObject>("Prefabs/Player/PlayerRocket") : bullet;
+			attack.BulletPrefab = i == 3 ? rocket : bullet;
 			attack.AttackTrans.localPosition = new Vector3(0, 0.6f);
 			attack.EfxMaxPow.SetActive(false);
 		}
@@ -144,7 +152,7 @@ public static partial class Scenes
 			if (i == 0)
 				SetPlayField(drone, "_bulletPrefab", droneBullet);
 			if (i == 2)
-				SetPlayField(drone, "_bulletPrefab", Resources.Load<GameObject>("Prefabs/Player/DroneRocket"));
+				SetPlayField(drone, "_bulletPrefab", droneRocket);
 			if (i == 1)
 				SetPlayField(drone, "_layerMask", (LayerMask)(1 << PlayEnemyLayer));
 		}
@@ -155,7 +163,7 @@ public static partial class Scenes
 		shield.SetActive(false);
 		PlayField<PowCard>(cards, "_powCard").gameObject.SetActive(false);
 		var missile = PlayField<MissileCardLauncher>(cards, "_missile");
-		SetPlayField(missile, "_missilePrefab", Resources.Load<GameObject>("Prefabs/Player/PlayerRocket"));
+		SetPlayField(missile, "_missilePrefab", rocket);
 		missile.gameObject.SetActive(false);
 	}
 
