@@ -61,6 +61,11 @@ public static partial class Scenes
 
 		SetUpPlayer(ui, effect);
 
+		// The quest badges count with their label (deaths and kills in a run advance the quests).
+		var quest = Object.FindObjectOfType<QuestController>();
+		foreach (var name in new[] { "_noticeMission", "_noticeAchievement" })
+			PlayChild<Text>(PlayField<GameObject>(quest, name).transform, "Text");
+
 		SetPlayField(Object.FindObjectOfType<ItemPool>(), "itemPrefab", Resources.Load<GameObject>("Prefabs/Items/Item"));
 		SetPlayField(Object.FindObjectOfType<EffectPool>(), "warningWavePrefab", effect);
 		Object.FindObjectOfType<ScoreJumpPool>().scoreSpawnPrefab = Resources.Load<GameObject>("Prefabs/Effects/Score");
