@@ -211,6 +211,8 @@ namespace UnityEngine
 						continue;
 					if (!Touch(a, centers[i], halves[i], b, centers[j], halves[j]))
 						continue;
+					if (IgnoresLayers(a.gameObject.layer, b.gameObject.layer))
+						continue;
 					Rigidbody2D body = a.AttachedBody;
 					if (body != null && body == b.AttachedBody)
 						continue;
@@ -232,6 +234,32 @@ namespace UnityEngine
 				Send(p.A, p.B, "OnTriggerExit2D");
 				Send(p.B, p.A, "OnTriggerExit2D");
 			}
+		}
+
+		// The project's layer collision matrix (Unity keeps it in its physics settings): the pairs of
+		// layers listed in Resources/Physics2DSettings.json never touch.
+		private static HashSet<int> s_Ignored;
+
+		private static bool IgnoresLayers(int a, int b)
+		{
+			if (s_Ignored == null)
+			{
+				s_Ignored = new HashSet<int>();
+				string file = System.IO.Path.Combine(Resources.Root, "Physics2DSettings.json");
+				if (System.IO.File.Exists(file))
+				{
+					using (var doc = System.Text.Json.JsonDocument.Parse(System.IO.File.ReadAllText(file)))
+					{
+						foreach (var pair in doc.RootElement.GetProperty("ignoreLayerCollisions").EnumerateArray())
+						{
+							int x = pair[0].GetInt32(), y = pair[1].GetInt32();
+							s_Ignored.Add(x * 32 + y);
+							s_Ignored.Add(y * 32 + x);
+						}
+					}
+				}
+			}
+			return s_Ignored.Contains(a * 32 + b);
 		}
 
 		private static void Send(Collider2D to, Collider2D other, string message)
