@@ -98,7 +98,14 @@ namespace UnityEngine
 				if (ft.IsAbstract)
 					return null;
 				GameObject child = CreateChild(owner, name);
-				return EngineLoop.AddComponent(child, ft, true);
+				Component blank = EngineLoop.AddComponent(child, ft, true);
+				// A blank button is Unity's default one: an Image beside it and a "Text" label below.
+				if (blank is UI.Button)
+				{
+					EngineLoop.AddComponent(child, typeof(UI.Image), true);
+					EngineLoop.AddComponent(CreateChild(blank, "Text"), typeof(UI.Text), true);
+				}
+				return blank;
 			}
 			if (typeof(Object).IsAssignableFrom(ft))
 				return SerialRules.BlankAsset(ft, name);
