@@ -5,8 +5,8 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using Sydelio.Common;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
 public static class GameHost
@@ -18,15 +18,16 @@ public static class GameHost
 		while ((line = Console.In.ReadLine()) != null)
 		{
 			if (!Execute(line))
-				break;
+				return;
 		}
+		Quit();
 	}
 
-	/// <summary>Registers the scenes, loads the first one and runs its first seconds.</summary>
+	/// <summary>The boot step: registers the scenes, loads the first one through the game's loading overlay and runs its first seconds.</summary>
 	public static void Start()
 	{
 		Scenes.Register();
-		SceneManager.LoadScene("UIScene");
+		Service<LoadingController>.Instance.LoadUIScene();
 		EngineLoop.Run(3f);
 	}
 
@@ -52,7 +53,14 @@ public static class GameHost
 				case "show":
 					Console.WriteLine(parts[1] + " = " + Show(parts[1]));
 					break;
+				case "pause":
+					EngineLoop.SendApplicationPause(true);
+					break;
+				case "resume":
+					EngineLoop.SendApplicationPause(false);
+					break;
 				case "quit":
+					Quit();
 					return false;
 				default:
 					Console.WriteLine("unknown command: " + parts[0]);
@@ -63,7 +71,16 @@ public static class GameHost
 		{
 			Console.WriteLine("error: " + (e is TargetInvocationException && e.InnerException != null ? e.InnerException : e));
 		}
-		return !Application.IsQuitting;
+		if (!Application.IsQuitting)
+			return true;
+		Quit();
+		return false;
+	}
+
+	/// <summary>As the player closes the app: every object gets its OnDisable and OnDestroy.</summary>
+	static void Quit()
+	{
+		EngineLoop.Reset();
 	}
 
 	/// <summary>A player's touch on the button at that path.</summary>
