@@ -9,8 +9,8 @@ using UnityEngine.UI;
 
 public static partial class Scenes
 {
-	/// <summary>Layer of the enemies' hit colliders (the enemy prefabs put them there).</summary>
-	const int PlayEnemyLayer = 8;
+	/// <summary>Layers of the project's physics settings (Resources/Physics2DSettings.json).</summary>
+	const int PlayEnemyLayer = 8, PlayPlayerLayer = 10;
 
 	static partial void SetUpPlayPages(UIManager ui);
 
@@ -112,7 +112,10 @@ public static partial class Scenes
 	{
 		var player = Object.FindObjectOfType<PlayerController>();
 		player.tag = "P";
-		player.gameObject.AddComponent<CircleCollider2D>().radius = 0.4f;
+		player.gameObject.layer = PlayPlayerLayer;
+		var body = player.gameObject.AddComponent<CircleCollider2D>();
+		body.isTrigger = true;
+		body.radius = 0.4f;
 		player.gameObject.AddComponent<PlayerMovement>().enabled = false;
 		player.gameObject.AddComponent<ItemCheckRegion>();
 		foreach (var name in new[] { "_dieEffect", "_levelUpEffect", "_powerEffect", "_changeShipEffect", "_bombEffect", "_halloweenItemEffect" })
