@@ -96,7 +96,13 @@ public static partial class Scenes
 		foreach (var name in new[] { "_gameoverObj", "_gameWinnObj", "_gamePauseObj", "_gameRevive", "_moreGame", "_halloweenEndgame" })
 			PlayField<GameObject>(popups, name).SetActive(false);
 		PlayField<GameObject>(popups, "_gameWinnObj").AddComponent<PopupWinGame>();
-		PlayField<GameObject>(popups, "_gamePauseObj").AddComponent<PopupPause>();
+		// The pause popup's buttons are drawn by the images it shows and hides.
+		var pause = PlayField<GameObject>(popups, "_gamePauseObj").AddComponent<PopupPause>();
+		foreach (var pair in new[] { "_imgMap/_btnMap", "_imgReplay/_btnReplay", "_imgContinue/_btnPlay" })
+		{
+			var names = pair.Split('/');
+			SetPlayField(pause, names[0], PlayField<Component>(pause, names[1]).GetComponent<Image>());
+		}
 		PlayField<GameObject>(popups, "_gameRevive").AddComponent<RevicePopup>();
 		PlayField<GameObject>(popups, "_halloweenEndgame").AddComponent<HalloweenEndgamePopup>();
 		foreach (var name in new[] { "_endlessEndgame", "_bossBattleCompletePopup", "_bossBattleOverPopup", "_skipBossBattlePopup" })

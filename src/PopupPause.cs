@@ -84,7 +84,7 @@ public class PopupPause : MonoBehaviour
 
         else
         {
-            _imgMap.gameObject.SetActive(true);
+            _imgMap.gameObject.SetActive(!Service<GamePlayState>.Instance.IsTry);
 
             ChangeSkin(_normalSet.btnBlue, _normalSet.btnYellow, _normalSet.popup);
             if (Service<GamePlayState>.Instance.ModePlay == ModePlay.NormalLevel)

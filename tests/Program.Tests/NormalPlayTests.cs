@@ -23,18 +23,18 @@ public class NormalPlayTests
 		Play, "wait 6",
 	};
 
-	/// <summary>The ship dragged across the rows, a second under each column, n times.</summary>
-	static IEnumerable<string> Sweeps(int n)
+	/// <summary>The ship dragged across the rows, `dwell` seconds under each column, n times.</summary>
+	static IEnumerable<string> Sweeps(int n, string dwell = "1")
 	{
 		for (int i = 0; i < n; i++)
 		{
 			yield return "call PlayerMovement.Drag -2 0";
 			for (int x = 0; x < 4; x++)
 			{
-				yield return "wait 1";
+				yield return "wait " + dwell;
 				yield return "call PlayerMovement.Drag 1 0";
 			}
-			yield return "wait 1";
+			yield return "wait " + dwell;
 			yield return "call PlayerMovement.Drag -2 0";
 		}
 	}
@@ -132,6 +132,27 @@ public class NormalPlayTests
 			"UIManager.SelectLevelPage.gameObject.activeSelf", "True",
 			"UIManager.StartPage.gameObject.activeSelf", "False",
 			"GameData.PlayerInfo.Fuel", "16");
+	}
+
+	[Fact]
+	public void UnownedShipIsTriedForFreeAndTheEquipmentPageComesBack()
+	{
+		var output = new GameRun().Play(Lines(
+			"tap UIManager/HomePage/_btaShipPage", "wait 1", "tap UIManager/EquipmentPage/MainContent/ScrollBase/_mainScroll/Item1", "wait 0.5",
+			"tap UIManager/EquipmentPage/_btaTryShip", "wait 3", "show PlayerController.CurPlayer.name",
+			Pause, "wait 1", "show UIManager/PopupPage/_gamePauseObj/_btnMap", "show UIManager/PopupPage/_gamePauseObj/_btnReplay",
+			"tap UIManager/PopupPage/_gamePauseObj/_btnPlay", "wait 1", Sweeps(7), "wait 3",
+			"show UIManager.IsUIScene", "show UIManager.EquipmentPage.gameObject.activeSelf",
+			"show GameData.PlayerInfo.Fuel", "show GameData.PlayerInfo.Gold", "show GameData.PlayerInfo.CurrentLevel"));
+		AssertShown(output,
+			"PlayerController.CurPlayer.name", "Ship2",
+			"UIManager/PopupPage/_gamePauseObj/_btnMap", "inactive",
+			"UIManager/PopupPage/_gamePauseObj/_btnReplay", "inactive",
+			"UIManager.IsUIScene", "True",
+			"UIManager.EquipmentPage.gameObject.activeSelf", "True",
+			"GameData.PlayerInfo.Fuel", "20",
+			"GameData.PlayerInfo.Gold", "0",
+			"GameData.PlayerInfo.CurrentLevel", "0");
 	}
 
 	[Fact]
@@ -271,10 +292,10 @@ public class NormalPlayTests
 	[Fact]
 	public void PickupsRaiseTheBulletLevelAndSwapTheShip()
 	{
-		// Level 1 drops a bullet level in its first wave and a ship swap in its second.
+		// Level 1 drops a bullet level and a ship swap in its first wave.
 		var output = PlayerWith("{'_indexShip':2}", "{'Items':[{'Level':0},{},{'Level':0}]}").Play(Lines(
 			"tap UIManager/HomePage/_btaStartGame", "wait 1", "tap UIManager/SelectLevelPage/_levelContainer/Level1/Button", "wait 1",
-			Play, "wait 6", "show PlayerController.CurPlayer.name", Sweeps(7),
+			Play, "wait 6", "show PlayerController.CurPlayer.name", Sweeps(14, "0.5"),
 			"show PlayerController.PlayerBulletLevel", "show PlayerController.CurPlayer.name"));
 		Assert.Equal(new List<string> { "Ship3", "Ship1" }, Values(output, "PlayerController.CurPlayer.name"));
 		Assert.Equal("2", GameRun.Value(output, "PlayerController.PlayerBulletLevel"));
