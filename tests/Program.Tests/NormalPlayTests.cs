@@ -302,7 +302,7 @@ public class NormalPlayTests
 	}
 
 	[Fact]
-	public void RevivesOnceByTheLifeCardAfterItsKillsThenWithGems()
+	public void RevivesOnceByTheLifeCardAfterItsKillsThenWithGemsThenDeclines()
 	{
 		var output = PlayerWith("{'_gem':2,'_card':{'Index':30,'Numeral':[1]}}").Play(Lines(
 			"tap UIManager/HomePage/_btaStartGame", "wait 1", "tap UIManager/SelectLevelPage/_levelContainer/Level1/Button", "wait 1",
@@ -311,9 +311,12 @@ public class NormalPlayTests
 			// One kill: the Life card brings the ship back by itself.
 			"call PlayerMovement.Drag -1 6.5", "wait 2", "show " + Revive, "show PlayerController.gameObject.activeSelf",
 			"wait 2", "call PlayerMovement.Drag -1 6.5", "wait 2", "show " + Revive,
-			"tap " + Revive + "/_btnGem", "wait 1", "show GameData.PlayerInfo.Gem", "show " + Revive, "show PlayerController.gameObject.activeSelf"));
+			"tap " + Revive + "/_btnGem", "wait 1", "show GameData.PlayerInfo.Gem", "show " + Revive, "show PlayerController.gameObject.activeSelf",
+			// Declining the next revive ends the run.
+			"wait 2", "call PlayerMovement.Drag -1 6.5", "wait 2", "tap " + Revive + "/_btnBack", "show UIManager/PopupPage/_gameoverObj"));
 		Assert.Equal("10", GameRun.Value(output, "GamePlayState.InGameScore"));
 		Assert.Equal(new List<string> { "inactive", "active", "inactive" }, Values(output, Revive));
+		Assert.Equal("active", GameRun.Value(output, "UIManager/PopupPage/_gameoverObj"));
 		Assert.Equal(new List<string> { "True", "True" }, Values(output, "PlayerController.gameObject.activeSelf"));
 		Assert.Equal("0", GameRun.Value(output, "GameData.PlayerInfo.Gem"));
 	}
