@@ -57,6 +57,11 @@ public class Inventory
         {
             Treasures.Add(new PlayerTreasure());
         }
+        // A new player holds the free Bronze chest that the treasure page shows as "Free".
+        if (data == string.Empty)
+        {
+            Treasures[(int)TreasureType.Bad].num = 1;
+        }
         if (HalloweenItems == null)
         {
             HalloweenItems = new List<int>();

@@ -50,12 +50,12 @@ public class LeftPanelShow : MonoBehaviour
         if (Status)
         {
             _btaEquip.GetComponent<Image>().color = Color.gray;
-            _btaEquip.GetComponentInChildren<Text>().text = "LOCKED";
+            _btaEquip.GetComponentInChildren<Text>(true).text = "LOCKED";
 
         }
         else
         {
-            _btaEquip.GetComponentInChildren<Text>().text = "EQUIP";
+            _btaEquip.GetComponentInChildren<Text>(true).text = "EQUIP";
 
             Debug.Log("have Equipped : " + item.IsEquip);
             // An equipped item stays grey and disabled.

@@ -48,7 +48,7 @@ public class MissionUI : MonoBehaviour
             {
                 _btaClaim.transform.parent.SetAsLastSibling();
                 _btaClaim.GetComponent<Image>().enabled = false;
-                var text = _btaClaim.GetComponentInChildren<Text>();
+                var text = _btaClaim.GetComponentInChildren<Text>(true);
                 text.text = "DONE";
                 text.color = Color.green;
             }
@@ -60,7 +60,7 @@ public class MissionUI : MonoBehaviour
         {
             // Restores the image and label that a reused "DONE" row had hidden.
             _btaClaim.GetComponent<Image>().enabled = true;
-            var text = _btaClaim.GetComponentInChildren<Text>();
+            var text = _btaClaim.GetComponentInChildren<Text>(true);
             text.text = "CLAIM";
             // Dark grey, 50 of 255 on each channel.
             text.color = new Color(50f / 255, 50f / 255, 50f / 255);

@@ -64,6 +64,7 @@ public class QuestController : MonoBehaviour
         {
             AchieveProgress.Add(new AchiveGameData(this.AchievementData.Infos[i].Type));
         }
+        _currentDate = DateTime.Now.ToShortDateString();
         RandomMission();
     }
 

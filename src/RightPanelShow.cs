@@ -47,11 +47,11 @@ public class RightPanelShow : MonoBehaviour
 	/// </summary>
 	private void AssignTextInButton()
 	{
-		_txtCoinUpgrade = _btaCoinUpgrade.gameObject.GetComponentInChildren<Text>();
+		_txtCoinUpgrade = _btaCoinUpgrade.gameObject.GetComponentInChildren<Text>(true);
 		_txtCoinUpgrade.color = DataConfig.Instance.DolarColor;
-		_txtGemUpgrade = _btaGemUpgrade.gameObject.GetComponentInChildren<Text>();
+		_txtGemUpgrade = _btaGemUpgrade.gameObject.GetComponentInChildren<Text>(true);
 		_txtGemUpgrade.color = DataConfig.Instance.GemColor;
-		_txtVideoUpgrade = _btaVideoUpgrade.gameObject.GetComponentInChildren<Text>();
+		_txtVideoUpgrade = _btaVideoUpgrade.gameObject.GetComponentInChildren<Text>(true);
 	}
 
 	private void AssignEventToButton()
@@ -177,6 +177,7 @@ public class RightPanelShow : MonoBehaviour
 		if (data.VideoCount > 0 && Build.IsAdsEnable)
 		{
 			TxtBuy.SetActive(false);
+			_btaVideoUpgrade.gameObject.SetActive(true);
 			_txtVideoUpgrade.text = data.VideoSeen + " / " + data.VideoCount;
 		}
 

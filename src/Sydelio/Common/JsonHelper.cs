@@ -10,7 +10,8 @@ public static class JsonHelper
 {
 	public static List<T> FromJson<T>(string json)
 	{
-		Wrapper<T> wrapper = JsonUtility.FromJson<Wrapper<T>>(json);
+		Wrapper<T> wrapper = new Wrapper<T>();
+		JsonUtility.FromJsonOverwrite(json, wrapper);
 		return wrapper.Items;
 	}
 

@@ -1,0 +1,171 @@
+// The start's part of the menu scene for the hangar jobs (ships, drones, cards, chests, daily reward,
+// spin, missions, achievements, profile, settings, exit): what the missing scene held beside the
+// blank placeholders, as Unity's inspector would have set it.
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using Sydelio.Common;
+using Spine.Unity;
+using UnityEngine;
+using UnityEngine.UI;
+
+public static partial class Scenes
+{
+	static partial void SetUpHangar(UIManager ui)
+	{
+		// The card frames, one per star tier (1 to 5 stars).
+		var config = Object.FindObjectOfType<DataConfig>();
+		config.BoundCards = Hangar.Sprites("BoundCard", 5);
+		config.BoundIconCards = Hangar.Sprites("BoundIconCard", 5);
+		config.BoundRewardIconCards = Hangar.Sprites("BoundRewardIconCard", 5);
+
+		// The flying currency icon is an image.
+		var effect = Object.FindObjectOfType<EffectCurrency>();
+		if (effect.Icon.GetComponent<Image>() == null)
+			effect.Icon.gameObject.AddComponent<Image>();
+
+		// The mission and achievement badges show their count.
+		var quest = Object.FindObjectOfType<QuestController>();
+		Hangar.Label("_noticeMission", quest);
+		Hangar.Label("_noticeAchievement", quest);
+
+		// The home panel's Spine skins: one per ship and per drone of the upgrade tables (GameData
+		// wakes after the build, so the tables are read here).
+		var panel = ui.HomePage.MainPanel;
+		panel.ShipSkins = Hangar.Assets<SkeletonDataAsset>("Ship", Resources.Load<ShipsUpgradeData>("ShipsUpgradeData").Ships.Count);
+		panel.DroneSkins = Hangar.Assets<SkeletonDataAsset>("Drone", Resources.Load<DronesUpgradeData>("DronesUpgradeData").Drones.Count);
+
+		// The daily reward calendar: a grid holding one day cell, which the page copies to 28.
+		var days = Hangar.Child(ui.DailyRewardPage.transform, "Days");
+		days.AddComponent<GridLayoutGroup>();
+		var day = Hangar.Child(days.transform, "DayCell");
+		Hangar.Child(day.transform, "Day").AddComponent<Text>();
+		Hangar.Child(day.transform, "Icon").AddComponent<Image>();
+		Hangar.Child(day.transform, "Value").AddComponent<Text>();
+		Hangar.Child(day.transform, "Frame").AddComponent<Image>();
+		Hangar.Child(day.transform, "Claimed");
+		Hangar.Set(ui.DailyRewardPage, "_prefab", day);
+
+		// The equipment page: its three tabs (drone, ship, card, in EquipmentType order), the grid's
+		// tiles (each a button) and the greyed cover of the content behind the upgrade panel.
+		var equipment = ui.EquipmentPage;
+		var tabs = equipment.MainContent.Tab;
+		tabs.Tabs = new[] { "DroneTab", "ShipTab", "CardTab" }
+			.Select(name => Hangar.Child(tabs.transform, name).AddComponent<TabScript>()).ToArray();
+		var scroll = equipment.MainContent.ScrollBase;
+		var grid = (Transform)Hangar.Get(scroll, "_mainScroll");
+		var template = (ItemShow)Hangar.Get(scroll, "_mainItem");
+		template.gameObject.AddComponent<ButtonAnimation>();
+		var tiles = (List<ItemShow>)Hangar.Get(scroll, "_itemShow");
+		for (int i = 0; i < 10; i++)
+		{
+			var tile = Hangar.Child(grid, "Item" + i);
+			tile.AddComponent<ButtonAnimation>();
+			tiles.Add(tile.AddComponent<ItemShow>());
+		}
+		Hangar.Child(((Image)Hangar.Get(equipment, "_bgMainContent")).transform, "Cover");
+
+		// The chest page: a cell per chest type, five face-down cards (each flipped by the button on
+		// its back), the opened chest's Spine animation under the opened panel firing the open event,
+		// and the preview strip with an icon for every card.
+		var treasure = ui.TreasurePage;
+		for (int i = 0; i < treasure.arrCell.Length; i++)
+		{
+			var cell = Hangar.Child(treasure.transform, "Cell" + i).AddComponent<TreasureCell>();
+			Hangar.Set(cell, "_id", i);
+			treasure.arrCell[i] = cell;
+		}
+		for (int i = 0; i < treasure.arrEarnedCard.Length; i++)
+		{
+			var card = Hangar.Child(treasure.earnedCardSet.transform, "Card" + i).AddComponent<EarnedCard>();
+			((Button)Hangar.Get(card, "_btnFlip")).transform.SetParent(card.backSide.transform, false);
+		}
+		treasure.openedPanel.SetActive(false);
+		treasure.openedEffect.SetActive(false);
+		treasure.OpeningEffect.SetActive(false);
+		treasure.BtnClaim.gameObject.SetActive(false);
+		treasure.openedIcon.transform.SetParent(treasure.openedPanel.transform, false);
+		Hangar.Set(treasure.openedIcon, "_animationName", "open");
+		Hangar.Set(treasure.openedIcon.gameObject.AddComponent<OpenTreasureEvent>(), "_eventOpen", "open_box");
+		Spine.AnimationEventTable.Add("open", "open_box", 0.5f);
+		var strip = treasure.showRewards;
+		var icons = (List<TreasureRewardIcon>)Hangar.Get(strip, "_lsRewardIcon");
+		var rewards = (List<GameObject>)Hangar.Get(strip, "_lsReward");
+		for (int i = 0; i < Resources.Load<CardData>("CardData").Cards.Count; i++)
+		{
+			var icon = Hangar.Child(strip.transform, "Reward" + i).AddComponent<TreasureRewardIcon>();
+			icons.Add(icon);
+			rewards.Add(icon.gameObject);
+		}
+
+		// Every button in the scene is drawn by an image and most carry a label.
+		foreach (var button in ui.GetComponentsInChildren<Button>(true))
+			Hangar.Dress(button);
+	}
+}
+
+/// <summary>Small scene-building helpers for the hangar part of the start.</summary>
+static class Hangar
+{
+	/// <summary>A button's own image and its label child, as the scene's buttons have them.</summary>
+	public static void Dress(Button button)
+	{
+		if (button.GetComponent<Image>() == null)
+			button.gameObject.AddComponent<Image>();
+		if (button.GetComponentInChildren<Text>(true) == null)
+			Child(button.transform, "Text").AddComponent<Text>();
+	}
+
+	/// <summary>A label child on the object that the named field holds.</summary>
+	public static void Label(string field, object owner)
+	{
+		var go = (GameObject)Get(owner, field);
+		if (go.GetComponentInChildren<Text>(true) == null)
+			Child(go.transform, "Text").AddComponent<Text>();
+	}
+
+	public static GameObject Child(Transform parent, string name)
+	{
+		var child = new GameObject(name);
+		child.transform.SetParent(parent, false);
+		return child;
+	}
+
+	public static T[] Assets<T>(string name, int count) where T : ScriptableObject
+	{
+		var assets = new T[count];
+		for (int i = 0; i < count; i++)
+		{
+			assets[i] = ScriptableObject.CreateInstance<T>();
+			assets[i].name = name + (i + 1);
+		}
+		return assets;
+	}
+
+	public static Sprite[] Sprites(string name, int count)
+	{
+		var sprites = new Sprite[count];
+		for (int i = 0; i < count; i++)
+			sprites[i] = new Sprite { name = name + (i + 1) };
+		return sprites;
+	}
+
+	/// <summary>A serialized field set as the inspector does, private ones included.</summary>
+	public static void Set(object target, string field, object value)
+	{
+		Field(target, field).SetValue(target, value);
+	}
+
+	public static object Get(object target, string field)
+	{
+		return Field(target, field).GetValue(target);
+	}
+
+	static FieldInfo Field(object target, string field)
+	{
+		FieldInfo info = null;
+		for (var type = target.GetType(); info == null && type != null; type = type.BaseType)
+			info = type.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+		return info;
+	}
+}
