@@ -47,15 +47,17 @@ public static partial class Scenes
 		Hangar.Set(ui.DailyRewardPage, "_prefab", day);
 
 		// The equipment page: its three tabs (drone, ship, card, in EquipmentType order), the grid's
-		// tiles (each a button) and the greyed cover of the content behind the upgrade panel.
+		// tiles (each a button) and their template, the greyed cover of the content behind the
+		// upgrade panel, and the one equip button that the page and its left panel share.
 		var equipment = ui.EquipmentPage;
 		var tabs = equipment.MainContent.Tab;
 		tabs.Tabs = new[] { "DroneTab", "ShipTab", "CardTab" }
 			.Select(name => Hangar.Child(tabs.transform, name).AddComponent<TabScript>()).ToArray();
 		var scroll = equipment.MainContent.ScrollBase;
 		var grid = (Transform)Hangar.Get(scroll, "_mainScroll");
-		var template = (ItemShow)Hangar.Get(scroll, "_mainItem");
-		template.gameObject.AddComponent<ButtonAnimation>();
+		var template = Hangar.Child(scroll.transform, "Tile");
+		template.AddComponent<ButtonAnimation>();
+		Hangar.Set(scroll, "_mainItem", template.AddComponent<ItemShow>());
 		var tiles = (List<ItemShow>)Hangar.Get(scroll, "_itemShow");
 		for (int i = 0; i < 10; i++)
 		{
@@ -64,6 +66,21 @@ public static partial class Scenes
 			tiles.Add(tile.AddComponent<ItemShow>());
 		}
 		Hangar.Child(((Image)Hangar.Get(equipment, "_bgMainContent")).transform, "Cover");
+		Hangar.Set(equipment.LeftPanel, "_btaEquip", Hangar.Get(equipment, "_btaEquipItem"));
+
+		// The card upgrade panel: five ingredient slots (each with its particle effect), the empty
+		// slot's look (a one-star blank card).
+		var upgrade = equipment.UpgradePanel;
+		upgrade.IngredienItemShows = new ItemShow[5];
+		var effects = new ParticleSystem[5];
+		for (int i = 0; i < 5; i++)
+		{
+			upgrade.IngredienItemShows[i] = Hangar.Child(upgrade.transform, "Ingredient" + i).AddComponent<ItemShow>();
+			effects[i] = Hangar.Child(upgrade.transform, "Efx" + i).AddComponent<ParticleSystem>();
+		}
+		Hangar.Set(upgrade, "_efx", effects);
+		upgrade.cardDefault.Star = StarType.Common;
+		upgrade.gameObject.SetActive(false);
 
 		// The chest page: a cell per chest type, five face-down cards (each flipped by the button on
 		// its back), the opened chest's Spine animation under the opened panel firing the open event,
@@ -96,6 +113,58 @@ public static partial class Scenes
 			var icon = Hangar.Child(strip.transform, "Reward" + i).AddComponent<TreasureRewardIcon>();
 			icons.Add(icon);
 			rewards.Add(icon.gameObject);
+		}
+
+		// The profile page: three favourite card slots, and the change popup's lists of avatar or
+		// ship cells and of card cells.
+		var profile = ui.ProfilePage;
+		for (int i = 0; i < 3; i++)
+		{
+			var slot = Hangar.Child(profile.transform, "Card" + i).AddComponent<ProfileCard>();
+			Hangar.Set(slot, "_id", i);
+			profile.LsCard.Add(slot);
+		}
+		var popup = profile.ChangePopup;
+		var items = (List<ProfileChangeItem>)Hangar.Get(popup, "_lsItem");
+		var cards = (List<ProfileCardForChoose>)Hangar.Get(popup, "_lsCard");
+		for (int i = 0; i < 8; i++)
+		{
+			items.Add(Hangar.Child(((Transform)Hangar.Get(popup, "_shipAndAvatar")), "Item" + i).AddComponent<ProfileChangeItem>());
+			cards.Add(Hangar.Child(((Transform)Hangar.Get(popup, "_cards")), "Card" + i).AddComponent<ProfileCardForChoose>());
+		}
+		popup.gameObject.SetActive(false);
+
+		// The exit panel, hidden until the back key, holds its two buttons; the home page takes the
+		// device's back key.
+		var home = ui.HomePage;
+		home.ExitPanel.SetActive(false);
+		home.VipPopup.gameObject.SetActive(false);
+		((Button)Hangar.Get(home, "_btaExitGame")).transform.SetParent(home.ExitPanel.transform, false);
+		((Button)Hangar.Get(home, "_btaDontExitGame")).transform.SetParent(home.ExitPanel.transform, false);
+		home.UseBack = true;
+		home.gameObject.AddComponent<BackButtonEvent>();
+
+		// The home page's tutorial: two steps shown one after the other once its show animation
+		// ends, each closed by a tap.
+		Root<TutorialController>();
+		home._assign = home.gameObject.AddComponent<AssignTutorial>();
+		foreach (var name in new[] { "TutorialWelcome", "TutorialPlay" })
+		{
+			var step = Hangar.Child(home.transform, name);
+			step.AddComponent<Button>().onClick.AddListener(() => TutorialController.Instance.FinishTutorial());
+			step.SetActive(false);
+			home._assign.TutorialsInPage.Add(step);
+		}
+
+		// The information popup's three tabs and their contents.
+		var info = ui.InfomationModePopup;
+		info.ItemTabs = new Image[3];
+		info.ItemContents = new GameObject[3];
+		for (int i = 0; i < 3; i++)
+		{
+			info.ItemTabs[i] = Hangar.Child(info.transform, "Tab" + i).AddComponent<Image>();
+			info.ItemTabs[i].sprite = new Sprite { name = "Tab" + i };
+			info.ItemContents[i] = Hangar.Child(info.transform, "Content" + i);
 		}
 
 		// Every button in the scene is drawn by an image and most carry a label.

@@ -96,19 +96,14 @@ public class Inventory
     }
 
     /// <summary>
-    /// The cards to list. While browsing, the equipped card (Order -1) comes first and the card
-    /// at orderSelect is marked selected. While upgrading, only inventory cards other than the one
-    /// at orderUpgrade are listed, since those are the possible ingredients.
+    /// The inventory cards to list (the equipment page puts the equipped card in front itself).
+    /// The card at orderSelect is marked selected. While upgrading, the card at orderUpgrade is
+    /// left out, since the others are the possible ingredients.
     /// </summary>
     public List<IItemShowable> GetAllCard(int orderUpgrade, int orderSelect)
     {
         var list = new List<IItemShowable>();
-        var gameData = MonoService<GameData>.Instance;
         bool isUpgrade = EquipmentPage.TypeShop == TypeCardPage.Upgrade;
-        if (!isUpgrade && gameData.PlayerInfo.Card.Index >= 0)
-        {
-            AddCardInfo(list, gameData.PlayerInfo.Card, -1, orderSelect);
-        }
         for (int i = 0; i < Cards.Count; i++)
         {
             if (isUpgrade && i == orderUpgrade) continue;

@@ -66,6 +66,7 @@ public class QuestController : MonoBehaviour
         }
         _currentDate = DateTime.Now.ToShortDateString();
         RandomMission();
+        LoadAvatar();
     }
 
     private void ProgressAchieve(TypeQuest typeComplete)

@@ -20,25 +20,46 @@ public class SoundController : MonoService<SoundController>
 	{
 		_music = gameObject.AddComponent<AudioSource>();
 		_effect = gameObject.AddComponent<AudioSource>();
+		GameEvent.OnMusicStateChanged += OnMusicStateChanged;
+	}
+
+	private void OnDestroy()
+	{
+		GameEvent.OnMusicStateChanged -= OnMusicStateChanged;
 	}
 
 	/// <summary>
-	/// Replaces the background music with clip, from its start.
+	/// The music stops when the player turns it off in the settings and starts its clip again
+	/// when it is turned back on.
+	/// </summary>
+	private void OnMusicStateChanged()
+	{
+		if (SettingPopup.IsMusicOn)
+			_music.Play();
+		else
+			_music.Stop();
+	}
+
+	/// <summary>
+	/// Replaces the background music with clip, from its start; it plays only while the music
+	/// setting is on.
 	/// </summary>
 	public static void PlayBackgroundSound(AudioClip clip, bool loop = false)
 	{
 		AudioSource music = Instance._music;
 		music.clip = clip;
 		music.loop = loop;
-		music.Play();
+		if (SettingPopup.IsMusicOn)
+			music.Play();
 	}
 
 	/// <summary>
-	/// Plays clip once over whatever else is playing.
+	/// Plays clip once over whatever else is playing, while the sound setting is on.
 	/// </summary>
 	public static void PlaySoundEffect(AudioClip clip, float volume = 1f)
 	{
-		Instance._effect.PlayOneShot(clip, volume);
+		if (SettingPopup.IsSoundOn)
+			Instance._effect.PlayOneShot(clip, volume);
 	}
 
 	public static void PlayEnemyExpSound(AudioClip clip)
