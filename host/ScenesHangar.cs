@@ -166,25 +166,12 @@ public static partial class Scenes
 			info.ItemTabs[i].sprite = new Sprite { name = "Tab" + i };
 			info.ItemContents[i] = Hangar.Child(info.transform, "Content" + i);
 		}
-
-		// Every button in the scene is drawn by an image and most carry a label.
-		foreach (var button in ui.GetComponentsInChildren<Button>(true))
-			Hangar.Dress(button);
 	}
 }
 
 /// <summary>Small scene-building helpers for the hangar part of the start.</summary>
 static class Hangar
 {
-	/// <summary>A button's own image and its label child, as the scene's buttons have them.</summary>
-	public static void Dress(Button button)
-	{
-		if (button.GetComponent<Image>() == null)
-			button.gameObject.AddComponent<Image>();
-		if (button.GetComponentInChildren<Text>(true) == null)
-			Child(button.transform, "Text").AddComponent<Text>();
-	}
-
 	/// <summary>A label child on the object that the named field holds.</summary>
 	public static void Label(string field, object owner)
 	{
