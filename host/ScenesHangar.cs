@@ -4,7 +4,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
-using Sydelio.Common;
 using Spine.Unity;
 using UnityEngine;
 using UnityEngine.UI;
@@ -48,7 +47,8 @@ public static partial class Scenes
 
 		// The equipment page: its three tabs (drone, ship, card, in EquipmentType order), the grid's
 		// tiles (each a button) and their template, the greyed cover of the content behind the
-		// upgrade panel, and the one equip button that the page and its left panel share.
+		// upgrade panel, the one equip button that the page and its left panel share, and the try and
+		// sort buttons that the bottom panel shows per tab.
 		var equipment = ui.EquipmentPage;
 		var tabs = equipment.MainContent.Tab;
 		tabs.Tabs = new[] { "DroneTab", "ShipTab", "CardTab" }
@@ -67,6 +67,8 @@ public static partial class Scenes
 		}
 		Hangar.Child(((Image)Hangar.Get(equipment, "_bgMainContent")).transform, "Cover");
 		Hangar.Set(equipment.LeftPanel, "_btaEquip", Hangar.Get(equipment, "_btaEquipItem"));
+		equipment.BottomPanelCard.Try = ((Button)Hangar.Get(equipment, "_btaTryShip")).gameObject;
+		equipment.BottomPanelCard.Type = ((Button)Hangar.Get(equipment, "_btaSortType")).gameObject;
 
 		// The card upgrade panel: five ingredient slots (each with its particle effect), the empty
 		// slot's look (a one-star blank card).
