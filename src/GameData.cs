@@ -429,7 +429,7 @@ public class GameData : MonoService<GameData>
         switch (type)
         {
             case TypeReward.Coin:
-                PlayerInfo.AddGem(number);
+                PlayerInfo.AddGold(number);
                 break;
             case TypeReward.Gem:
                 PlayerInfo.AddGem(number);
@@ -447,7 +447,7 @@ public class GameData : MonoService<GameData>
                 PlayerInfo.AddItem(2, number);
                 break;
             case TypeReward.Ship:
-                CurrentAircraftData.BuyShip(number, isSave: false);
+                CurrentAircraftData.BuyShip(number - 1, isSave: false);
                 break;
             case TypeReward.Bomb:
                 PlayerInfo.AddItem(3, number);

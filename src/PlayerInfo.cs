@@ -51,6 +51,7 @@ public class PlayerInfo
         _fuel = 20; //Maximum
         _gem = 0;
         Card = new PlayerCard(-1);
+        _playerProfile = new PlayerProfile();
     }
 
     public int Gold

@@ -1,0 +1,210 @@
+// What the shop jobs need set in the menu scene, beside what host/Scenes.cs builds: the top-bar counters,
+// the coin shop's free-video counters, the tabs and cells of the special offers page, the home sale-pack
+// list and its popup, the VIP popup hidden until opened, the rotating special offer page, the loading
+// overlay that the server backup shows, and the texts of the comeback reminders. Values that the inspector
+// would have set on private fields are set by name.
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+using Sydelio.Common;
+using UnityEngine;
+using UnityEngine.UI;
+
+public static partial class Scenes
+{
+	static partial void SetUpShops(UIManager ui)
+	{
+		SetUpTopBar(ui.TopBarController);
+		SetUpFreeVideos(MonoService<CountDownController>.Instance);
+		SetUpCurrencyIcon();
+		SetUpSpecialPage(ui.SpecialPage);
+		SetUpSalePacks(ui.HomePage, ui.PackPopup);
+		ui.HomePage.VipPopup.gameObject.SetActive(false);
+		SetUpSpecialHalloween(ui);
+		SetUpLoadingPage(ui);
+
+		var notification = MonoService<NotificationController>.Instance;
+		notification.Title = new[] { "Your squadron is waiting", "Fuel tanks are full" };
+		notification.Message = new[] { "Come back and clear the next zone!", "Take off and defend the galaxy!" };
+	}
+
+	/// <summary>Each currency button of the top bar shows its value (DataShow).</summary>
+	static void SetUpTopBar(TopBarController topBar)
+	{
+		string[] buttons = { "_btaFeul", "_btaCoin", "_btaGem" };
+		for (int i = 0; i < buttons.Length; i++)
+		{
+			var button = topBar.transform.Find(buttons[i]).gameObject;
+			if (button.GetComponent<DataShow>() == null)
+			{
+				SetShopField(button.AddComponent<DataShow>(), "_type", (DataType)i);
+			}
+		}
+	}
+
+	/// <summary>
+	/// The free coin, gem and fuel videos of the coin shop, each with its own two countdowns, laid out as
+	/// its Reset wires them: the daily window on its object, the cooldown between two videos on its first
+	/// child. NumberItem holds the reward of each video of the day; their count caps the videos a day.
+	/// </summary>
+	static void SetUpFreeVideos(CountDownController countDown)
+	{
+		SetUpFreeVideo(countDown.CountDownFreeGold, new[] { 200, 300, 500 });
+		SetUpFreeVideo(countDown.CountDownFreeGem, new[] { 10, 15, 20 });
+		SetUpFreeVideo(countDown.CountDownFreeFuel, new[] { 2, 3, 5 });
+	}
+
+	static void SetUpFreeVideo(LocalCountDownForCurrency counter, int[] rewards)
+	{
+		counter.NumberItem = rewards;
+		if (counter.GetComponent<LocalCountDown>() == null)
+		{
+			counter.gameObject.AddComponent<LocalCountDown>().MaxTime = 24 * 3600;
+			ShopChild<LocalCountDown>(counter, "Cooldown").MaxTime = 60;
+			counter.Reset();
+		}
+	}
+
+	/// <summary>The flying currency icon of the coin shop's rewards is an image.</summary>
+	static void SetUpCurrencyIcon()
+	{
+		var icon = UnityEngine.Object.FindObjectOfType<EffectCurrency>().Icon;
+		if (icon.GetComponent<Image>() == null)
+		{
+			icon.gameObject.AddComponent<Image>();
+		}
+	}
+
+	/// <summary>
+	/// Tabs and contents match by index: 0 special packs, 1 first-buy pack, 2 USA special, 3 premium
+	/// (loyalty-point packs), as HomePage.OpenPackage, OpenFirstBuy, OpenUSBuy and OpenPremium open them.
+	/// Each cell template is the first child of a content that holds only cells.
+	/// </summary>
+	static void SetUpSpecialPage(SpecialPage page)
+	{
+		var tabUSA = page.transform.Find("_tabUSA").gameObject;
+		var contentUSA = page.transform.Find("_contentUSA").gameObject;
+		page.ItemTabs = new[] { ShopChild<Image>(page, "TabSpecial"), ShopChild<Image>(page, "TabFirstBuy"), tabUSA.AddComponent<Image>(), ShopChild<Image>(page, "TabPremium") };
+		foreach (var tab in page.ItemTabs)
+		{
+			tab.sprite = new Sprite();
+		}
+		page.ItemContents = new[] { ShopObject(page, "ContentSpecial"), page.FirstBuyContent, contentUSA, ShopObject(page, "ContentPremium") };
+
+		page.ItemSpecial.transform.SetParent(page.ItemContents[0].transform, false);
+		EmptyPackage(page.ItemSpecial.AddComponent<SpecialItemUI>());
+		EmptyPackage(ShopChild<SpecialItemUI>(page.FirstBuyContent.transform, "ItemFirstBuy"));
+		page.Loyalty.transform.SetParent(page.ItemContents[3].transform, false);
+		page.Loyalty.AddComponent<LoyaltyPointPackage>();
+
+		// The USA pack and its quest share one object: a bought pack refreshes the quest's buttons.
+		var usa = ShopChild<SpecialItemUSAItem>(contentUSA.transform, "USAQuest");
+		var quest = usa.gameObject.AddComponent<USAQuestProgress>();
+		SetShopField(quest, "_item", usa);
+		SetShopField(quest, "_levelGet", 10);
+		SetShopField(quest, "_droneUnlock", new[] { 1, 2 });
+		SetShopField(quest, "_shipGet", 5);
+		var icons = new Image[2];
+		for (int i = 0; i < icons.Length; i++)
+		{
+			icons[i] = ShopChild<Image>(usa.transform, "IconDrone" + i);
+			ShopObject(icons[i].transform, "Owned");
+		}
+		SetShopField(quest, "_iconDrone", icons);
+		contentUSA.AddComponent<USASpecialPackage>().Items = new[] { usa };
+	}
+
+	/// <summary>
+	/// A cell that draws itself when enabled holds the inspector's empty package until the page fills it.
+	/// </summary>
+	static void EmptyPackage(SpecialItemUI cell)
+	{
+		SetShopField(cell, "_package", new SpecialPackage { Content = string.Empty, Iap = string.Empty, Sale = string.Empty });
+	}
+
+	/// <summary>
+	/// The home sale-pack list (its first four children are the Dark, Justice, Champion and Runner buttons),
+	/// hidden until remote config allows it, on the home page's right panel; the black panel behind an open
+	/// list; and one decor and one ship picture per pack in the pack popup.
+	/// </summary>
+	static void SetUpSalePacks(HomePage home, PackPopup popup)
+	{
+		var packs = home.transform.Find("_packController");
+		packs.SetParent(home.transform.Find("_rightPanel"), false);
+		foreach (PackType type in Enum.GetValues(typeof(PackType)))
+		{
+			var button = ShopChild<PackBtn>(packs, type.ToString());
+			button.transform.SetSiblingIndex((int)type);
+			SetShopField(button, "_type", type);
+		}
+		packs.gameObject.SetActive(false);
+		home.transform.Find("_btaBlackPanel").gameObject.SetActive(false);
+
+		var ships = new List<GameObject>();
+		foreach (PackType type in Enum.GetValues(typeof(PackType)))
+		{
+			popup.PackDecors.Add(new PackPopup.PackDecor { PriceColor = Color.white });
+			ships.Add(ShopObject(popup.transform.Find("_topPanel"), "Ship" + type));
+		}
+		SetShopField(popup.transform.Find("_topPanel").GetComponent<PackTopPanel>(), "_lsShip", ships);
+	}
+
+	/// <summary>
+	/// The rotating special offer, a page that UIManager does not list: hidden under UIManager until it
+	/// is opened, with one slot per item of a pack.
+	/// </summary>
+	static void SetUpSpecialHalloween(UIManager ui)
+	{
+		var go = new GameObject("SpecialHalloween");
+		go.transform.SetParent(ui.transform, false);
+		go.SetActive(false);
+		var page = go.AddComponent<SpecialHalloween>();
+		var slots = new SpecialIapItemUI[3];
+		for (int i = 0; i < slots.Length; i++)
+		{
+			slots[i] = ShopChild<SpecialIapItemUI>(go.transform, "Item" + i);
+		}
+		SetShopField(page, "_itemsShow", slots);
+	}
+
+	/// <summary>
+	/// ServerController shows the loading overlay through LoadingPage.Instance, which src leaves unset until
+	/// a scene load has shown LoadingController's overlay; until then it is the scene's hidden overlay.
+	/// </summary>
+	static void SetUpLoadingPage(UIManager ui)
+	{
+		if (!LoadingPage.Instance)
+		{
+			var go = new GameObject("LoadingPage");
+			go.transform.SetParent(ui.transform, false);
+			go.SetActive(false);
+			LoadingPage.Instance = go.AddComponent<LoadingPage>();
+		}
+	}
+
+	static GameObject ShopObject(Component parent, string name)
+	{
+		var go = new GameObject(name);
+		go.transform.SetParent(parent.transform, false);
+		return go;
+	}
+
+	static T ShopChild<T>(Component parent, string name) where T : Component
+	{
+		return ShopObject(parent, name).AddComponent<T>();
+	}
+
+	static void SetShopField(object target, string name, object value)
+	{
+		for (var type = target.GetType(); type != null; type = type.BaseType)
+		{
+			var field = type.GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
+			if (field != null)
+			{
+				field.SetValue(target, value);
+				return;
+			}
+		}
+		throw new ArgumentException("no field " + name + " in " + target.GetType().Name);
+	}
+}
