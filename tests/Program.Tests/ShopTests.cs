@@ -41,6 +41,8 @@ public class ShopTests : IDisposable
 	public void CoinShopGivesFreeVideoRewardsAndFirstPurchaseBonus()
 	{
 		var output = new GameRun().Play(
+			"call HomePage.ButtonShopClicked", "wait 1",
+			"show UIManager.CoinShopPage.gameObject.activeSelf",
 			"tap UIManager/TopBarController/_btaGem", "wait 1",
 			"tap UIManager/CoinShopPage/_btnFreeVideo", "wait 1",
 			"show GameData.PlayerInfo.Gem",
@@ -52,6 +54,7 @@ public class ShopTests : IDisposable
 			"show GameData.PlayerInfo.Gold",
 			"show UIManager/TopBarController/_btaCoin/TextShow",
 			"show UIManager/TopBarController/_btaFeul/TextShow");
+		Assert.Equal("True", GameRun.Value(output, "UIManager.CoinShopPage.gameObject.activeSelf"));
 		Assert.Equal("10", GameRun.Value(output, "GameData.PlayerInfo.Gem"));
 		Assert.StartsWith("Next video in: 00:5", GameRun.Value(output, "UIManager/CoinShopPage/_txtFreeCountDown"));
 		Assert.Contains("not tappable: UIManager/CoinShopPage/_btnFreeVideo", output);
@@ -63,36 +66,44 @@ public class ShopTests : IDisposable
 	}
 
 	[Fact]
-	public void SpecialOffersLoyaltyAndUsaPacksReachTheStoreUnpaid()
+	public void SpecialOffersPageOpensItsTabsAndAsksTheStore()
 	{
 		var output = new GameRun().Play(
 			"call HomePage.OpenPackage", "wait 1",
 			"show UIManager/SpecialPage/ContentSpecial/ItemSpecial/_newPrice",
+			"show UIManager/SpecialPage/ContentSpecial/ItemSpecial/_oldPrice",
 			"tap UIManager/SpecialPage/ContentSpecial/ItemSpecial/_buy",
-			"call SpecialPage.ButtonChangeTab 3", "wait 1",
-			"tap UIManager/SpecialPage/ContentPremium/Loyalty/_buy",
-			"call SpecialPage.ButtonChangeTab 2", "wait 1",
-			"show UIManager/SpecialPage/_contentUSA/USAQuest/_txtProgress",
-			"call USAQuestProgress.ButtonGetItemByPassLevel",
-			"tap UIManager/SpecialPage/_contentUSA/USAQuest/_buy",
-			"call HomePage.ButtonLPClicked", "wait 1",
-			"show UIManager.LPPage.gameObject.activeSelf",
-			"show GameData.PlayerInfo.Gold", "show GameData.PlayerInfo.CurrentLp",
-			"show GameData.PlayerInfo.BoughtIapPacks.Count");
+			"call SpecialPage.ButtonChangeTab 1", "wait 1",
+			"show UIManager/SpecialPage/FirstBuyContent",
+			"show UIManager/SpecialPage/ContentSpecial",
+			"show GameData.PlayerInfo.Gold", "show GameData.PlayerInfo.BoughtIapPacks.Count");
 		Assert.Equal("$ 4.99", GameRun.Value(output, "UIManager/SpecialPage/ContentSpecial/ItemSpecial/_newPrice"));
+		Assert.Equal("$ 9.98", GameRun.Value(output, "UIManager/SpecialPage/ContentSpecial/ItemSpecial/_oldPrice"));
 		Assert.Contains("[IAP] special_starter not paid", output);
-		Assert.Contains("[IAP] lp_1 not paid", output);
-		Assert.Equal("0/10", GameRun.Value(output, "UIManager/SpecialPage/_contentUSA/USAQuest/_txtProgress"));
-		Assert.Contains("Cant get item", output);
-		Assert.Contains("[IAP] usa_pack not paid", output);
-		Assert.Equal("True", GameRun.Value(output, "UIManager.LPPage.gameObject.activeSelf"));
+		Assert.Equal("active", GameRun.Value(output, "UIManager/SpecialPage/FirstBuyContent"));
+		Assert.Equal("inactive", GameRun.Value(output, "UIManager/SpecialPage/ContentSpecial"));
 		Assert.Equal("0", GameRun.Value(output, "GameData.PlayerInfo.Gold"));
-		Assert.Equal("0", GameRun.Value(output, "GameData.PlayerInfo.CurrentLp"));
 		Assert.Equal("0", GameRun.Value(output, "GameData.PlayerInfo.BoughtIapPacks.Count"));
 	}
 
 	[Fact]
-	public void SalePackVipAndRotatingOfferReachTheStoreUnpaid()
+	public void LoyaltyPackReachesTheStoreUnpaid()
+	{
+		var output = new GameRun().Play(
+			"call HomePage.ButtonLPClicked", "wait 1",
+			"show UIManager.LPPage.gameObject.activeSelf",
+			"call HomePage.OpenPremium", "wait 1",
+			"show UIManager/SpecialPage/ContentPremium/Loyalty/_newPrice",
+			"tap UIManager/SpecialPage/ContentPremium/Loyalty/_buy",
+			"show GameData.PlayerInfo.CurrentLp");
+		Assert.Equal("True", GameRun.Value(output, "UIManager.LPPage.gameObject.activeSelf"));
+		Assert.Equal("$ 4.99", GameRun.Value(output, "UIManager/SpecialPage/ContentPremium/Loyalty/_newPrice"));
+		Assert.Contains("[IAP] lp_1 not paid", output);
+		Assert.Equal("0", GameRun.Value(output, "GameData.PlayerInfo.CurrentLp"));
+	}
+
+	[Fact]
+	public void SalePackOpensFromTheHomeListAndAsksTheStore()
 	{
 		var output = new GameRun().Play(
 			"tap UIManager/HomePage/_rightPanel/_packController/_btnShowPack", "wait 1",
@@ -100,24 +111,58 @@ public class ShopTests : IDisposable
 			"tap UIManager/HomePage/_btaBlackPanel/_packController/ChampionPack/_btnClick", "wait 1",
 			"show UIManager/PackPopup/_topPanel/_txtPackName",
 			"tap UIManager/PackPopup/_botPanel/_btnBuy",
-			"tap UIManager/PackPopup/_btnBack", "wait 1",
-			"tap UIManager/HomePage/_btaVip", "wait 1",
-			"show UIManager/HomePage/VipPopup/_txtPrice",
-			"tap UIManager/HomePage/VipPopup/_btnBuy",
-			"call SpecialHalloween.ShowPage", "wait 1",
-			"show UIManager/SpecialHalloween/_newPrice",
-			"tap UIManager/SpecialHalloween/_buy",
-			"show GameData.PlayerInfo.PlayerProfile.IsVip", "show GameData.PlayerInfo.Gem");
+			"show GameData.PlayerInfo.BoughtIapPacks.Count");
 		// Remote config's sale title is BigSale, which offers Champion and Runner only.
 		Assert.Equal("inactive", GameRun.Value(output, "UIManager/HomePage/_btaBlackPanel/_packController/DarkPack"));
 		Assert.Equal("Champion Pack", GameRun.Value(output, "UIManager/PackPopup/_topPanel/_txtPackName"));
 		Assert.Contains("[IAP] pack_champion not paid", output);
+		Assert.Equal("0", GameRun.Value(output, "GameData.PlayerInfo.BoughtIapPacks.Count"));
+	}
+
+	[Fact]
+	public void VipPopupShowsItsPriceAndAsksTheStore()
+	{
+		var output = new GameRun().Play(
+			"tap UIManager/HomePage/_btaVip", "wait 1",
+			"show UIManager/HomePage/VipPopup/_txtPrice",
+			"tap UIManager/HomePage/VipPopup/_btnBuy",
+			"show GameData.PlayerInfo.PlayerProfile.IsVip", "show GameData.PlayerInfo.Gem");
 		Assert.Equal("$ 14.99", GameRun.Value(output, "UIManager/HomePage/VipPopup/_txtPrice"));
 		Assert.Contains("[IAP] vip_pack not paid", output);
-		Assert.Equal("$5", GameRun.Value(output, "UIManager/SpecialHalloween/_newPrice"));
-		Assert.Contains("[IAP] offer_1 not paid", output);
 		Assert.Equal("False", GameRun.Value(output, "GameData.PlayerInfo.PlayerProfile.IsVip"));
 		Assert.Equal("0", GameRun.Value(output, "GameData.PlayerInfo.Gem"));
+	}
+
+	[Fact]
+	public void RotatingOfferShowsItsPackAndAsksTheStore()
+	{
+		var output = new GameRun().Play(
+			"call SpecialHalloween.ShowPage", "wait 1",
+			"show UIManager/SpecialHalloween/_oldPrice",
+			"show UIManager/SpecialHalloween/_newPrice",
+			"show UIManager/SpecialHalloween/Item0/_number",
+			"tap UIManager/SpecialHalloween/_buy",
+			"show GameData.PlayerInfo.Gem");
+		Assert.Equal("$10 ->", GameRun.Value(output, "UIManager/SpecialHalloween/_oldPrice"));
+		Assert.Equal("$5", GameRun.Value(output, "UIManager/SpecialHalloween/_newPrice"));
+		Assert.Equal("x 100", GameRun.Value(output, "UIManager/SpecialHalloween/Item0/_number"));
+		Assert.Contains("[IAP] offer_1 not paid", output);
+		Assert.Equal("0", GameRun.Value(output, "GameData.PlayerInfo.Gem"));
+	}
+
+	[Fact]
+	public void UsaSpecialShowsTheQuestAndAsksTheStoreForItsPack()
+	{
+		var output = new GameRun().Play(
+			"call HomePage.OpenUSBuy", "wait 1",
+			"show UIManager/SpecialPage/_contentUSA/USAQuest/_txtProgress",
+			"call USAQuestProgress.ButtonGetItemByPassLevel",
+			"tap UIManager/SpecialPage/_contentUSA/USAQuest/_buy",
+			"show GameData.PlayerInfo.Gold");
+		Assert.Equal("0/10", GameRun.Value(output, "UIManager/SpecialPage/_contentUSA/USAQuest/_txtProgress"));
+		Assert.Contains("Cant get item", output);
+		Assert.Contains("[IAP] usa_pack not paid", output);
+		Assert.Equal("0", GameRun.Value(output, "GameData.PlayerInfo.Gold"));
 	}
 
 	[Fact]
