@@ -159,7 +159,7 @@ public static partial class Scenes
 		go.transform.SetParent(ui.transform, false);
 		go.SetActive(false);
 		var page = go.AddComponent<SpecialHalloween>();
-		var slots = new SpecialIapItemUI[3];
+		var slots = new SpecialIapItemUI[5];
 		for (int i = 0; i < slots.Length; i++)
 		{
 			slots[i] = ShopChild<SpecialIapItemUI>(go.transform, "Item" + i);
