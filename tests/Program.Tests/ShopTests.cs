@@ -340,6 +340,21 @@ public class ShopTests : IDisposable
 	}
 
 	[Fact]
+	public void SalePacksStayHiddenWhileRemoteConfigTurnsTheSaleOff()
+	{
+		RemoteConfigSettings.Fetched.SaleTitle = -1;
+		try
+		{
+			StartMenu();
+			Assert.Equal("inactive", GameHost.Show("UIManager/HomePage/_rightPanel/_packController"));
+		}
+		finally
+		{
+			RemoteConfigSettings.Fetched.SaleTitle = 0;
+		}
+	}
+
+	[Fact]
 	public void VipGivesGemsDailyOnceFreeFuelAndDiscountsUntilItExpires()
 	{
 		StartMenu();
