@@ -21,8 +21,6 @@ public static partial class Scenes
 		SetUpSalePacks(ui.HomePage, ui.PackPopup);
 		ui.HomePage.VipPopup.gameObject.SetActive(false);
 		SetUpSpecialHalloween(ui);
-		SetUpLoadingPage(ui);
-
 		var notification = MonoService<NotificationController>.Instance;
 		notification.Title = new[] { "Your squadron is waiting", "Fuel tanks are full" };
 		notification.Message = new[] { "Come back and clear the next zone!", "Take off and defend the galaxy!" };
@@ -165,21 +163,6 @@ public static partial class Scenes
 			slots[i] = ShopChild<SpecialIapItemUI>(go.transform, "Item" + i);
 		}
 		SetShopField(page, "_itemsShow", slots);
-	}
-
-	/// <summary>
-	/// ServerController shows the loading overlay through LoadingPage.Instance, which src leaves unset until
-	/// a scene load has shown LoadingController's overlay; until then it is the scene's hidden overlay.
-	/// </summary>
-	static void SetUpLoadingPage(UIManager ui)
-	{
-		if (!LoadingPage.Instance)
-		{
-			var go = new GameObject("LoadingPage");
-			go.transform.SetParent(ui.transform, false);
-			go.SetActive(false);
-			LoadingPage.Instance = go.AddComponent<LoadingPage>();
-		}
 	}
 
 	static GameObject ShopObject(Component parent, string name)
