@@ -64,7 +64,9 @@ public class QuestController : MonoBehaviour
         {
             AchieveProgress.Add(new AchiveGameData(this.AchievementData.Infos[i].Type));
         }
+        _currentDate = DateTime.Now.ToShortDateString();
         RandomMission();
+        LoadAvatar();
     }
 
     private void ProgressAchieve(TypeQuest typeComplete)
