@@ -160,9 +160,10 @@ public class NormalPlayTests
 	{
 		var run = new GameRun();
 		var output = run.Play(Lines(StartLevel1, Pause, "wait 1", "tap UIManager/PopupPage/_gamePauseObj/_btnMap",
-			"wait 3", "show GameData.PlayerInfo.Fuel", "wait 300", "show GameData.PlayerInfo.Fuel"));
+			"wait 3", "show GameData.PlayerInfo.Fuel", "wait 300", "show GameData.PlayerInfo.Fuel", "show TopBarController.Fuel.TextShow.text"));
 		Assert.Contains("GameData.PlayerInfo.Fuel = 18", output);
 		Assert.Equal("19", GameRun.Value(output, "GameData.PlayerInfo.Fuel"));
+		Assert.Equal("19/20", GameRun.Value(output, "TopBarController.Fuel.TextShow.text"));
 
 		// Closed for longer than the refill time: the next unit is there at the next start.
 		var prefsPath = Path.Combine(run.DataDir, "PlayerPrefs.json");
