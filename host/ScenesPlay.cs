@@ -14,7 +14,7 @@ public static partial class Scenes
 
 	static partial void SetUpPlayPages(UIManager ui);
 
-	/// <summary>The menu scene's level map and start page.</summary>
+	/// <summary>The level map and the start page (the menu scene's; the play scene's UIManager holds them too).</summary>
 	static partial void SetUpPlayPages(UIManager ui)
 	{
 		// The map holds the levels there are.
@@ -59,7 +59,7 @@ public static partial class Scenes
 		for (int i = 0; i < sound.EnemyExp.Length; i++)
 			sound.EnemyExp[i] = Resources.Load<AudioClip>("Sounds/EnemyExp" + i);
 
-		SetUpPlayer(ui, effect);
+		SetUpPlayer(effect);
 
 		// The quest badges count with their label (deaths and kills in a run advance the quests).
 		var quest = Object.FindObjectOfType<QuestController>();
@@ -114,7 +114,7 @@ public static partial class Scenes
 	/// drones under the drone controller (child index = drone index), the body that enemies hit, the
 	/// drag movement, the pickup region, the effects and the card skills that follow the ship.
 	/// </summary>
-	static void SetUpPlayer(UIManager ui, GameObject effect)
+	static void SetUpPlayer(GameObject effect)
 	{
 		var player = Object.FindObjectOfType<PlayerController>();
 		player.tag = "P";
