@@ -25,6 +25,7 @@ public static partial class Scenes
 		SetUpHangar(ui);
 		SetUpShops(ui);
 		SetUpModePages(ui);
+		SetUpPlayPages(ui);
 	}
 
 	// What each group of jobs needs set in a scene, beside the roots (host/Scenes*.cs).
@@ -33,6 +34,7 @@ public static partial class Scenes
 	static partial void SetUpPlay(UIManager ui);
 	static partial void SetUpModes(UIManager ui);
 	static partial void SetUpModePages(UIManager ui);
+	static partial void SetUpPlayPages(UIManager ui);
 
 	/// <summary>The play scene: the HUD and popups, the player, the mode controllers and the pools.</summary>
 	static void BuildInGameScene()

@@ -12,8 +12,6 @@ public static partial class Scenes
 	/// <summary>Layers of the project's physics settings (Resources/Physics2DSettings.json).</summary>
 	const int PlayEnemyLayer = 8, PlayPlayerLayer = 10;
 
-	static partial void SetUpPlayPages(UIManager ui);
-
 	/// <summary>The level map and the start page (the menu scene's; the play scene's UIManager holds them too).</summary>
 	static partial void SetUpPlayPages(UIManager ui)
 	{
