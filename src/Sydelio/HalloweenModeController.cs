@@ -14,7 +14,7 @@ namespace Sydelio
 
         [SerializeField] private PlayerController _playerController;
 
-        [HideInInspector] public List<int> halloweenItems = new List<int>(5);
+        [HideInInspector] public List<int> halloweenItems = new List<int>(new int[5]);
 
         public void StartGame()
         {
