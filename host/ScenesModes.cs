@@ -92,6 +92,8 @@ public static partial class Scenes
 
 	static partial void SetUpModes(UIManager ui)
 	{
+		// The play scene holds every page too, and shows the one the player left the menu on.
+		SetUpModePages(ui);
 		var popups = ui.PopupPage;
 		SetUpEndlessEndgame(ModeField<EndlessEndgamePopup>(popups, "_endlessEndgame"));
 		SetUpHalloweenEndgame(ModeField<GameObject>(popups, "_halloweenEndgame"));
