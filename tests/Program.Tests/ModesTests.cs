@@ -5,11 +5,21 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Text.Json.Nodes;
+using DG.Tweening;
+using Sydelio.Common;
+using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 [Collection("Engine")]
-public class ModesTests
+public class ModesTests : IDisposable
 {
+	public void Dispose()
+	{
+		EngineLoop.Reset();
+		DOTween.KillAll();
+	}
+
 	const string Halloween = "UIManager/HalloweenPage/";
 	const string Exchange = Halloween + "_exchangePage/_rewardScroll/Content/_reward/_btnClaim";
 	const string Popups = "UIManager/PopupPage/";
@@ -132,5 +142,32 @@ public class ModesTests
 		Assert.Equal("1000", GameRun.Value(output, "GameData.PlayerInfo.Gold"));
 		Assert.Equal("x1", GameRun.Value(output, Halloween + "_exchangePage/_itemList/_txtItemNumber"));
 		Assert.Equal(1, (int)Saved(run, "Inventory")["HalloweenItems"][0]);
+	}
+
+	[Fact]
+	public void HalloweenPlaneIsTradedOnceThenStaysLocked()
+	{
+		var dir = Path.Combine(Path.GetTempPath(), "modes-" + Guid.NewGuid().ToString("N"));
+		Directory.CreateDirectory(dir);
+		Environment.SetEnvironmentVariable("GAME_DATA_DIR", dir);
+		EngineLoop.Reset();
+		PlayerPrefs.SetString("Inventory", "{\"HalloweenItems\": [0, 0, 0, 0, 12]}");
+		Scenes.Register();
+		Service<LoadingController>.Instance.LoadUIScene();
+		EngineLoop.Run(3f);
+
+		var halloween = UIManager.Instance.HalloweenPage;
+		halloween.ShowPage();
+		halloween.OpenExchange();
+		EngineLoop.Run(1f);
+		// Row 16 trades 5 legendary items for the Halloween ship (ship 6).
+		var plane = halloween.exchangePage.GetComponentsInChildren<HalloweenReward>().Single(row => row.id == 16);
+		var claim = plane.transform.Find("_btnClaim").GetComponent<Button>();
+		claim.onClick.Invoke();
+		claim.onClick.Invoke();
+		EngineLoop.Run(1f);
+		var gameData = MonoService<GameData>.Instance;
+		Assert.Equal(0, gameData.CurrentAircraftData.Ships[6].Level);
+		Assert.Equal(7, gameData.Inventory.HalloweenItems[(int)HalloweenItemType.Legendary]);
 	}
 }
