@@ -1,11 +1,12 @@
 // The other play modes (Endless, Boss Battle, Halloween) through the start, as a player types them, and
-// the rules they rest on: the endless score cut and rank rewards, the boss skip price, the Halloween
-// weekend gate, and the refusals when short of gems or items.
+// the rules they rest on: the endless backup, score cut and rank rewards, the boss skip price, the
+// Halloween weekend gate and boss drops, and the refusals when short of gems or items.
 using System;
 using System.IO;
 using System.Linq;
 using System.Text.Json.Nodes;
 using DG.Tweening;
+using Sydelio;
 using Sydelio.Common;
 using UnityEngine;
 using UnityEngine.UI;
@@ -14,21 +15,36 @@ using Xunit;
 [Collection("Engine")]
 public class ModesTests : IDisposable
 {
+	const string Halloween = "UIManager/HalloweenPage/";
+	const string Exchange = Halloween + "_exchangePage/_rewardScroll/Content/_reward/_btnClaim";
+	const string Endless = "UIManager/EndlessPage/";
+	const string Popups = "UIManager/PopupPage/";
+	const string EndGame = Popups + "_endlessEndgame/";
+	const string Announce = "UIManager/Announce/_txtContent";
+
 	public void Dispose()
 	{
 		EngineLoop.Reset();
 		DOTween.KillAll();
 	}
 
-	const string Halloween = "UIManager/HalloweenPage/";
-	const string Exchange = Halloween + "_exchangePage/_rewardScroll/Content/_reward/_btnClaim";
-	const string Popups = "UIManager/PopupPage/";
-	const string Announce = "UIManager/Announce/_txtContent";
-
 	/// <summary>From the home page to a mode page through the level map, then the lines given.</summary>
 	static string[] Lines(string modeButton, params string[] lines)
 	{
 		return new[] { "tap UIManager/HomePage/_btaStartGame", "wait 1", "tap UIManager/SelectLevelPage/" + modeButton, "wait 1" }
+			.Concat(lines).ToArray();
+	}
+
+	/// <summary>The player sweeps the ship from left to right and back to the middle, 9 s a round, shooting what is there.</summary>
+	static string[] Sweep(int rounds)
+	{
+		return Enumerable.Range(0, rounds).SelectMany(_ => new[] { -2, 1, 1, 1, 1, -2 })
+			.SelectMany(x => new[] { "call PlayerMovement.Drag " + x + " 0", "wait 1.5" }).ToArray();
+	}
+
+	static string[] PlayEndless(params string[] lines)
+	{
+		return Lines("_btnEndless", "tap " + Endless + "_btnPlay", "wait 1", "tap UIManager/StartPage/ItemPage/_btnPlay", "wait 4")
 			.Concat(lines).ToArray();
 	}
 
@@ -57,6 +73,131 @@ public class ModesTests : IDisposable
 			saved[field.Key] = field.Value.DeepClone();
 		prefs["strings"][key] = saved.ToJsonString();
 		File.WriteAllText(file, prefs.ToJsonString());
+	}
+
+	/// <summary>The start in this process, with its own saved data, for what typed lines cannot reach.</summary>
+	static void StartHere(string inventory)
+	{
+		var dir = Path.Combine(Path.GetTempPath(), "modes-" + Guid.NewGuid().ToString("N"));
+		Directory.CreateDirectory(dir);
+		Environment.SetEnvironmentVariable("GAME_DATA_DIR", dir);
+		EngineLoop.Reset();
+		DOTween.KillAll();
+		UIManager.ActionLoadPage = null;
+		UIManager.IsLockClick = false;
+		Time.timeScale = 1;
+		UIManagerStatic.PageStack.Clear();
+		UIManagerStatic.PagesName.Clear();
+		// Prefabs die with the reset; the loaders keep them for the app's life, so they load them again.
+		Service<EnemyResouceLoader>.Instance.id2GameObjects.Clear();
+		Service<BossResouceLoader>.Instance.Reload();
+		PlayerPrefs.SetString("Inventory", inventory);
+		Scenes.Register();
+		Service<LoadingController>.Instance.Reload();
+		Service<LoadingController>.Instance.LoadUIScene();
+		EngineLoop.Run(3f);
+	}
+
+	/// <summary>Typed lines, run here as the start runs them.</summary>
+	static void Type(params string[] lines)
+	{
+		foreach (var line in lines)
+			GameHost.Execute(line);
+	}
+
+	static string Label(string path)
+	{
+		return GameObject.FindByPath(path).GetComponent<Text>().text;
+	}
+
+	/// <summary>
+	/// An Endless run with Justice (ship 5) at level 20, strong enough for it, swept for three rounds
+	/// while the game's own debug switch (Undead) keeps the ship from being shot down.
+	/// </summary>
+	static GameData StartStrongEndlessRun()
+	{
+		StartHere("{}");
+		var gameData = MonoService<GameData>.Instance;
+		gameData.CurrentAircraftData.Ships[5].Level = 20;
+		gameData.PlayerInfo.IndexShip = 5;
+		Type(PlayEndless());
+		PlayerController.Instance.Undead(new GameObject().AddComponent<Image>());
+		Type(Sweep(3));
+		return gameData;
+	}
+
+	[Fact]
+	public void EndlessRunBacksUpEachWaveAndPaysOutOnDeath()
+	{
+		var gameData = StartStrongEndlessRun();
+		var controller = Singleton<EndlessModeControler>.Instance;
+		var wave = controller.CurrentEndless;
+		Assert.Equal(17, gameData.PlayerInfo.Fuel);
+		// After each cleared wave the backup holds the round being played.
+		Assert.True(wave >= 1);
+		Assert.Equal(wave + 1, gameData.BackupData.EndlessRound);
+
+		// Leaving asks first; No goes on with the run.
+		Type("tap UIManager/GamePage/_btnPause", "wait 1", "tap " + Popups + "_gamePauseObj/_btnMap", "wait 1");
+		Assert.True(GameObject.FindByPath(EndGame + "_makeSurePopup").activeInHierarchy);
+		Type("tap " + EndGame + "_makeSurePopup/_btnNo", "wait 1");
+		Assert.False(GameObject.FindByPath(EndGame.TrimEnd('/')).activeInHierarchy);
+		Assert.Equal(1f, Time.timeScale);
+
+		PlayerController.Instance.Undead(new GameObject().AddComponent<Image>());
+		var score = Service<GamePlayState>.Instance.InGameScore;
+		PlayerController.Instance.HitPlayer();
+		Type("wait 3");
+		// Died in that round: a first run keeps its whole score, and the round rewards are paid.
+		Assert.Equal((controller.CurrentEndless + 1).ToString(), Label(EndGame + "_txtRound"));
+		Assert.Equal(string.Format("{0:##,###}", score), Label(EndGame + "_txtScore"));
+		Assert.Equal(score, gameData.PlayerInfo.PLayerEndlessInfor.TotalScore);
+		Assert.Equal(controller.CurrentEndless + 1, gameData.PlayerInfo.PLayerEndlessInfor.BestWave);
+		Assert.Equal(Label(EndGame + "_txtCoin"), gameData.PlayerInfo.Gold.ToString());
+		Assert.Equal(0, gameData.BackupData.EndlessScore);
+		Assert.False(gameData.BackupData.IsHasReward());
+		Type("tap " + EndGame + "_gameOverPopup/_btnClaim", "wait 3");
+		Assert.True(UIManager.Instance.IsUIScene);
+	}
+
+	[Fact]
+	public void EndlessLeavingARunThroughMakeSureScoresNothing()
+	{
+		var gameData = StartStrongEndlessRun();
+		Assert.NotEqual(0, Service<GamePlayState>.Instance.InGameScore);
+		Type("tap UIManager/GamePage/_btnPause", "wait 1", "tap " + Popups + "_gamePauseObj/_btnReplay", "wait 1",
+			"tap " + EndGame + "_makeSurePopup/_btnYes", "wait 1");
+		Assert.True(GameObject.FindByPath(EndGame + "_gameOverPopup").activeInHierarchy);
+		Assert.Equal("0", Label(EndGame + "_txtScore"));
+		Assert.Equal(0, gameData.PlayerInfo.PLayerEndlessInfor.TotalScore);
+		Assert.NotEqual(0, gameData.PlayerInfo.PLayerEndlessInfor.BestWave);
+	}
+
+	[Fact]
+	public void EndlessQuitRunIsPaidBackCutBelowTheBestAndRanksUp()
+	{
+		var run = new GameRun();
+		run.Play();
+		// The app was left in round 3 of a run (best 5) with 20000 points, 500 coins and a Bad chest won.
+		Seed(run, "BackupData", "{\"EndlessScore\": 20000, \"EndlessRound\": 3, \"EndlessReward\": [500, 0, 0, 0, 0, 0, 1, 0, 0]}");
+		Seed(run, "_playerData", "{\"_playerEndlessInfor\": {\"TotalScore\": 0, \"BestWave\": 5, \"CurRank\": 0}}");
+		var output = run.Play(Lines("_btnEndless",
+			"show " + Endless + "_rewardPopup/_backupReward", "show " + Endless + "_rewardPopup/_txtScore",
+			"show " + Endless + "_rewardPopup/_txtScoreSub",
+			"tap " + Endless + "_rewardPopup/_backupReward/_btnClaimBackup", "wait 9",
+			"show " + Endless + "_rewardPopup/_txtCoinUpRank",
+			"tap " + Endless + "_rewardPopup/_upRank/_btnClaimUpRank", "wait 1",
+			"show GameData.PlayerInfo.Gold", "show GameData.PlayerInfo.PLayerEndlessInfor.TotalScore",
+			"show " + Endless + "_top/_txtRankName"));
+		Assert.Equal("active", GameRun.Value(output, Endless + "_rewardPopup/_backupReward"));
+		Assert.Equal("6,000", GameRun.Value(output, Endless + "_rewardPopup/_txtScore"));
+		Assert.Equal("(-70%)", GameRun.Value(output, Endless + "_rewardPopup/_txtScoreSub"));
+		// 6000 reaches Silver (5000): 2000 coins and a Bad chest more.
+		Assert.Equal("2000", GameRun.Value(output, Endless + "_rewardPopup/_txtCoinUpRank"));
+		Assert.Equal("2500", GameRun.Value(output, "GameData.PlayerInfo.Gold"));
+		Assert.Equal("6000", GameRun.Value(output, "GameData.PlayerInfo.PLayerEndlessInfor.TotalScore"));
+		Assert.Equal("SILVER", GameRun.Value(output, Endless + "_top/_txtRankName"));
+		Assert.Equal(2, (int)Saved(run, "Inventory")["Treasures"][0]["num"]);
 	}
 
 	[Fact]
@@ -108,6 +249,76 @@ public class ModesTests : IDisposable
 	}
 
 	[Fact]
+	public void HalloweenRoundFromBehindTheWeekendCheckKeepsBestAndLastRound()
+	{
+		var run = new GameRun();
+		// Past the weekend check PlayHalloween spends a candy and loads the play scene; the round begins there.
+		var output = run.Play(Lines("_btnHalloween", new[] { "call LoadingController.LoadGamingScene", "wait 4" }
+			.Concat(Sweep(3)).Concat(new[]
+			{
+				"show PlayerController.CurPlayer", "show HalloweenModeController.waves",
+				"call PlayerController.HitPlayer", "wait 3",
+				"show " + Popups + "_halloweenEndgame/_txtRound",
+				"tap " + Popups + "_halloweenEndgame/_btnClaim", "wait 3",
+				"show " + Halloween + "_txtBestWave", "show " + Halloween + "_txtLastPlay",
+			}).ToArray()));
+		// Ship 6, the Halloween ship, whatever the player flies.
+		Assert.Equal("Ship7", GameRun.Value(output, "PlayerController.CurPlayer"));
+		var round = "ROUND " + GameRun.Value(output, "HalloweenModeController.waves");
+		Assert.NotEqual("ROUND 0", round);
+		Assert.Equal(round, GameRun.Value(output, Popups + "_halloweenEndgame/_txtRound"));
+		Assert.Equal(round, GameRun.Value(output, Halloween + "_txtBestWave"));
+		Assert.Equal(round, GameRun.Value(output, Halloween + "_txtLastPlay"));
+	}
+
+	[Fact]
+	public void HalloweenPlayIsClosedOutsideTheWeekend()
+	{
+		var run = new GameRun();
+		run.Play();
+		Seed(run, "Inventory", "{\"Candies\": 1}");
+		var output = run.Play(Lines("_btnHalloween", "tap " + Halloween + "_btnPlay", "wait 3",
+			"show GameData.Inventory.Candies", "show " + Halloween + "_txtPlayInfor", "show GamePlayState.IsStarting"));
+		var day = DateTime.Now.DayOfWeek;
+		if (day == DayOfWeek.Saturday || day == DayOfWeek.Sunday)
+		{
+			Assert.StartsWith("Ends in", GameRun.Value(output, Halloween + "_txtPlayInfor"));
+			Assert.Equal("0", GameRun.Value(output, "GameData.Inventory.Candies"));
+		}
+		else
+		{
+			Assert.Equal("Only for weekend", GameRun.Value(output, Halloween + "_txtPlayInfor"));
+			Assert.Equal("1", GameRun.Value(output, "GameData.Inventory.Candies"));
+			Assert.Equal("False", GameRun.Value(output, "GamePlayState.IsStarting"));
+		}
+	}
+
+	[Fact]
+	public void HalloweenBossOfTheTenthRoundDropsFiveItemsThatEndInTheInventory()
+	{
+		StartHere("{}");
+		UIManager.Instance.HalloweenPage.ShowPage();
+		EngineLoop.Run(1f);
+		Service<LoadingController>.Instance.LoadGamingScene();
+		EngineLoop.Run(4f);
+		// The waves are held back; the Halloween boss of round 10 falls right above the ship.
+		var controller = Singleton<HalloweenModeController>.Instance;
+		controller.StopAllCoroutines();
+		controller.waveIndex = 9;
+		var boss = Singleton<EnemyPool>.Instance.SpawnBoss(3).GetComponent<EnemyBase>();
+		boss.transform.position = new Vector3(0, 1);
+		EngineLoop.Run(0.5f);
+		boss.Die(true);
+		EngineLoop.Run(5f);
+		Assert.Equal(5, controller.halloweenItems.Sum());
+
+		PlayerController.Instance.HitPlayer();
+		EngineLoop.Run(3f);
+		Assert.Equal(5, MonoService<GameData>.Instance.Inventory.HalloweenItems.Sum());
+		Assert.Equal(0, controller.halloweenItems.Sum());
+	}
+
+	[Fact]
 	public void HalloweenCandyIsBoughtWithGemsAndClaimedFree()
 	{
 		var run = new GameRun();
@@ -147,15 +358,7 @@ public class ModesTests : IDisposable
 	[Fact]
 	public void HalloweenPlaneIsTradedOnceThenStaysLocked()
 	{
-		var dir = Path.Combine(Path.GetTempPath(), "modes-" + Guid.NewGuid().ToString("N"));
-		Directory.CreateDirectory(dir);
-		Environment.SetEnvironmentVariable("GAME_DATA_DIR", dir);
-		EngineLoop.Reset();
-		PlayerPrefs.SetString("Inventory", "{\"HalloweenItems\": [0, 0, 0, 0, 12]}");
-		Scenes.Register();
-		Service<LoadingController>.Instance.LoadUIScene();
-		EngineLoop.Run(3f);
-
+		StartHere("{\"HalloweenItems\": [0, 0, 0, 0, 12]}");
 		var halloween = UIManager.Instance.HalloweenPage;
 		halloween.ShowPage();
 		halloween.OpenExchange();
