@@ -3,7 +3,6 @@
 // closed and their buttons inside them, lists the editor's Init filled, prefabs of the boss lists).
 using System.Collections.Generic;
 using System.Reflection;
-using Sydelio;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -38,16 +37,16 @@ public static partial class Scenes
 
 	static void SetUpBossBattlePage(BossBattlePage page)
 	{
-		// Each list builds itself under its own object, beside the scroll controller that selects the
-		// mode; its element prefabs are assets, not children.
+		// Each list builds itself under its own object (it counts as built once that has children),
+		// beside the scroll controller that selects the mode; its element prefabs are assets.
+		var prefabs = new Dictionary<string, string>
+		{
+			{ "_bossElement", "BossElement" }, { "_giftGameObject", "Gift" }, { "_coinCurrency", "Coin" }, { "_gemCurrency", "Gem" },
+		};
 		foreach (var name in new[] { "_contentEasyLoader", "_contentMediumLoader", "_contentHardLoader" })
 		{
 			var loader = ModeField<BossBattleDataViewLoader>(page, name);
 			loader.gameObject.AddComponent<ScrollLevelBossBattleController>();
-			var prefabs = new Dictionary<string, string>
-			{
-				{ "_bossElement", "BossElement" }, { "_giftGameObject", "Gift" }, { "_coinCurrency", "Coin" }, { "_gemCurrency", "Gem" },
-			};
 			foreach (var prefab in prefabs)
 			{
 				Object.DestroyImmediate(ModeField<GameObject>(loader, prefab.Key));
@@ -119,13 +118,11 @@ public static partial class Scenes
 		PutUnder(makeSure, ModeField<Component>(popup, "_btnYes"), ModeField<Component>(popup, "_btnNo"));
 		gameOver.SetActive(false);
 		makeSure.SetActive(false);
-		popup.gameObject.SetActive(false);
 	}
 
 	static void SetUpHalloweenEndgame(GameObject go)
 	{
-		go.SetActive(false);
-		var popup = go.GetComponent<HalloweenEndgamePopup>() ?? go.AddComponent<HalloweenEndgamePopup>();
+		var popup = go.GetComponent<HalloweenEndgamePopup>();
 		// Its item row is its own template, not another popup's row.
 		SetModeField(popup, "_item", ModeChild<PackBonusItem>(ModeField<Transform>(popup, "_itemList"), "_item"));
 	}

@@ -174,6 +174,20 @@ public class ModesTests : IDisposable
 	}
 
 	[Fact]
+	public void EndlessBatchIsFifteenWavesOfTheLevelWindowClosedByABoss()
+	{
+		StartHere("{}");
+		var controller = new GameObject("EndlessModeControler").AddComponent<EndlessModeControler>();
+		var waves = new System.Collections.Generic.List<WaveData>();
+		typeof(EndlessModeControler).GetMethod("LoadWaveForEndless", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+			.Invoke(controller, new object[] { waves, false, 0 });
+		Assert.Equal(15, waves.Count);
+		Assert.Equal(WaveType.Boss, waves[14].WaveType);
+		Assert.DoesNotContain(waves.Take(14), wave => wave.WaveType == WaveType.Boss || wave.WaveType == WaveType.GiftBox);
+		Assert.True(waves.Count(wave => wave.WaveType == WaveType.Rock) <= 1);
+	}
+
+	[Fact]
 	public void EndlessQuitRunIsPaidBackCutBelowTheBestAndRanksUp()
 	{
 		var run = new GameRun();
@@ -272,25 +286,23 @@ public class ModesTests : IDisposable
 	}
 
 	[Fact]
-	public void HalloweenPlayIsClosedOutsideTheWeekend()
+	public void HalloweenPlayIsClosedOutsideTheWeekendAndAsksForCandyOnIt()
 	{
-		var run = new GameRun();
-		run.Play();
-		Seed(run, "Inventory", "{\"Candies\": 1}");
-		var output = run.Play(Lines("_btnHalloween", "tap " + Halloween + "_btnPlay", "wait 3",
-			"show GameData.Inventory.Candies", "show " + Halloween + "_txtPlayInfor", "show GamePlayState.IsStarting"));
+		var output = new GameRun().Play(Lines("_btnHalloween", "tap " + Halloween + "_btnPlay", "wait 3",
+			"show " + Halloween + "_buyCandy", "show " + Halloween + "_txtPlayInfor", "show GamePlayState.IsStarting"));
 		var day = DateTime.Now.DayOfWeek;
 		if (day == DayOfWeek.Saturday || day == DayOfWeek.Sunday)
 		{
+			// No candy: the buy popup opens instead of a round.
 			Assert.StartsWith("Ends in", GameRun.Value(output, Halloween + "_txtPlayInfor"));
-			Assert.Equal("0", GameRun.Value(output, "GameData.Inventory.Candies"));
+			Assert.Equal("active", GameRun.Value(output, Halloween + "_buyCandy"));
 		}
 		else
 		{
 			Assert.Equal("Only for weekend", GameRun.Value(output, Halloween + "_txtPlayInfor"));
-			Assert.Equal("1", GameRun.Value(output, "GameData.Inventory.Candies"));
-			Assert.Equal("False", GameRun.Value(output, "GamePlayState.IsStarting"));
+			Assert.Equal("inactive", GameRun.Value(output, Halloween + "_buyCandy"));
 		}
+		Assert.Equal("False", GameRun.Value(output, "GamePlayState.IsStarting"));
 	}
 
 	[Fact]
