@@ -9,8 +9,8 @@ using UnityEngine.UI;
 
 public static partial class Scenes
 {
-	/// <summary>Layer of the enemies' hit colliders (the enemy prefabs put them there).</summary>
-	const int PlayEnemyLayer = 8;
+	/// <summary>Layers of the project's physics settings (Resources/Physics2DSettings.json).</summary>
+	const int PlayEnemyLayer = 8, PlayPlayerLayer = 10;
 
 	static partial void SetUpPlayPages(UIManager ui);
 
@@ -61,6 +61,11 @@ public static partial class Scenes
 
 		SetUpPlayer(ui, effect);
 
+		// The quest badges count with their label (deaths and kills in a run advance the quests).
+		var quest = Object.FindObjectOfType<QuestController>();
+		foreach (var name in new[] { "_noticeMission", "_noticeAchievement" })
+			PlayChild<Text>(PlayField<GameObject>(quest, name).transform, "Text");
+
 		SetPlayField(Object.FindObjectOfType<ItemPool>(), "itemPrefab", Resources.Load<GameObject>("Prefabs/Items/Item"));
 		SetPlayField(Object.FindObjectOfType<EffectPool>(), "warningWavePrefab", effect);
 		Object.FindObjectOfType<ScoreJumpPool>().scoreSpawnPrefab = Resources.Load<GameObject>("Prefabs/Effects/Score");
@@ -91,7 +96,13 @@ public static partial class Scenes
 		foreach (var name in new[] { "_gameoverObj", "_gameWinnObj", "_gamePauseObj", "_gameRevive", "_moreGame", "_halloweenEndgame" })
 			PlayField<GameObject>(popups, name).SetActive(false);
 		PlayField<GameObject>(popups, "_gameWinnObj").AddComponent<PopupWinGame>();
-		PlayField<GameObject>(popups, "_gamePauseObj").AddComponent<PopupPause>();
+		// The pause popup's buttons are drawn by the images it shows and hides.
+		var pause = PlayField<GameObject>(popups, "_gamePauseObj").AddComponent<PopupPause>();
+		foreach (var pair in new[] { "_imgMap/_btnMap", "_imgReplay/_btnReplay", "_imgContinue/_btnPlay" })
+		{
+			var names = pair.Split('/');
+			SetPlayField(pause, names[0], PlayField<Component>(pause, names[1]).GetComponent<Image>());
+		}
 		PlayField<GameObject>(popups, "_gameRevive").AddComponent<RevicePopup>();
 		PlayField<GameObject>(popups, "_halloweenEndgame").AddComponent<HalloweenEndgamePopup>();
 		foreach (var name in new[] { "_endlessEndgame", "_bossBattleCompletePopup", "_bossBattleOverPopup", "_skipBossBattlePopup" })
@@ -107,7 +118,10 @@ public static partial class Scenes
 	{
 		var player = Object.FindObjectOfType<PlayerController>();
 		player.tag = "P";
-		player.gameObject.AddComponent<CircleCollider2D>().radius = 0.4f;
+		player.gameObject.layer = PlayPlayerLayer;
+		var body = player.gameObject.AddComponent<CircleCollider2D>();
+		body.isTrigger = true;
+		body.radius = 0.4f;
 		player.gameObject.AddComponent<PlayerMovement>().enabled = false;
 		player.gameObject.AddComponent<ItemCheckRegion>();
 		foreach (var name in new[] { "_dieEffect", "_levelUpEffect", "_powerEffect", "_changeShipEffect", "_bombEffect", "_halloweenItemEffect" })
