@@ -211,7 +211,8 @@ public class ModesTests : IDisposable
 		Assert.Equal("2500", GameRun.Value(output, "GameData.PlayerInfo.Gold"));
 		Assert.Equal("6000", GameRun.Value(output, "GameData.PlayerInfo.PLayerEndlessInfor.TotalScore"));
 		Assert.Equal("SILVER", GameRun.Value(output, Endless + "_top/_txtRankName"));
-		Assert.Equal(2, (int)Saved(run, "Inventory")["Treasures"][0]["num"]);
+		// The new player's free Bad chest, the backed-up one and Silver's.
+		Assert.Equal(3, (int)Saved(run, "Inventory")["Treasures"][0]["num"]);
 	}
 
 	[Fact]
@@ -231,8 +232,9 @@ public class ModesTests : IDisposable
 			"tap " + Popups + "_bossBattleOverPopup/_bGoSelectBoss", "wait 2",
 			"tap UIManager/BossBattlePage/_contentEasyLoader/Boss03"));
 		Assert.Equal("active", GameRun.Value(output, Popups + "_bossBattleCompletePopup"));
-		// Boss 1 gave a Bad chest; the next boss came with no new fuel charge (20 - 2).
-		Assert.Equal(1, (int)Saved(run, "Inventory")["Treasures"][0]["num"]);
+		// Boss 1 gave a Bad chest (beside the new player's free one); the next boss came with no new
+		// fuel charge (20 - 2).
+		Assert.Equal(2, (int)Saved(run, "Inventory")["Treasures"][0]["num"]);
 		Assert.Equal("Boss02(Clone)", GameRun.Value(output, "EnemyBase.name"));
 		Assert.Equal("18", GameRun.Value(output, "GameData.PlayerInfo.Fuel"));
 		Assert.Equal("2000", GameRun.Value(output, "GameData.PlayerInfo.Gold"));
