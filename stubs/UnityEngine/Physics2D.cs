@@ -266,6 +266,9 @@ namespace UnityEngine
 		{
 			if (to.m_Destroyed || to.gameObject.m_Destroyed)
 				return;
+			// A collider switched off by an earlier message of this frame touches nothing more.
+			if (message != "OnTriggerExit2D" && (!to.IsLive || !other.IsLive))
+				return;
 			Message.SendToObject(to.gameObject, message, new object[] { other });
 			Rigidbody2D body = to.AttachedBody;
 			if (body != null && body.gameObject != to.gameObject)
