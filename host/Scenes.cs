@@ -1,6 +1,7 @@
 // The start's stand-in for the two Unity scenes that the code names: each builder creates that scene's
 // root objects with the game's own classes and sets what a blank placeholder cannot give (list sizes,
 // timer lengths, the data assets that Unity's inspector would have set).
+using System.Reflection;
 using Sydelio;
 using Sydelio.Common;
 using UnityEngine;
@@ -98,5 +99,49 @@ public static partial class Scenes
 	static T Root<T>() where T : Component
 	{
 		return new GameObject(typeof(T).Name).AddComponent<T>();
+	}
+
+	/// <summary>A serialized field of a scene object, by name (private ones too, as the inspector sets them).</summary>
+	static T Field<T>(object owner, string name)
+	{
+		return (T)FieldOf(owner, name).GetValue(owner);
+	}
+
+	/// <summary>Sets a serialized field as the inspector does; the blank placeholder it held, if any, goes.</summary>
+	static void SetField(object owner, string name, object value)
+	{
+		var field = FieldOf(owner, name);
+		var old = field.GetValue(owner);
+		var blank = old is Component ? ((Component)old).gameObject : old as GameObject;
+		var component = owner as Component;
+		if (blank != null && component != null && blank.transform.parent == component.transform && !Equals(old, value))
+			Object.DestroyImmediate(blank);
+		field.SetValue(owner, value);
+	}
+
+	static FieldInfo FieldOf(object owner, string name)
+	{
+		for (var type = owner.GetType(); type != null; type = type.BaseType)
+		{
+			var field = type.GetField(name, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.DeclaredOnly);
+			if (field != null)
+				return field;
+		}
+		throw new System.ArgumentException("no field " + name + " in " + owner.GetType().Name);
+	}
+
+	/// <summary>A new child of that name.</summary>
+	static GameObject Child(Transform parent, string name)
+	{
+		var child = new GameObject(name);
+		child.transform.SetParent(parent, false);
+		return child;
+	}
+
+	/// <summary>A new child of that name holding a T (or the given subtype).</summary>
+	static T Child<T>(Component parent, string name, System.Type type = null) where T : Component
+	{
+		var child = Child(parent.transform, name);
+		return typeof(Transform).IsAssignableFrom(typeof(T)) ? (T)(Component)child.transform : (T)child.AddComponent(type ?? typeof(T));
 	}
 }

@@ -14,9 +14,9 @@ public static partial class Scenes
 	{
 		// The card frames, one per star tier (1 to 5 stars).
 		var config = Object.FindObjectOfType<DataConfig>();
-		config.BoundCards = Hangar.Sprites("BoundCard", 5);
-		config.BoundIconCards = Hangar.Sprites("BoundIconCard", 5);
-		config.BoundRewardIconCards = Hangar.Sprites("BoundRewardIconCard", 5);
+		config.BoundCards = Sprites("BoundCard", 5);
+		config.BoundIconCards = Sprites("BoundIconCard", 5);
+		config.BoundRewardIconCards = Sprites("BoundRewardIconCard", 5);
 
 		// The flying currency icon is an image.
 		var effect = Object.FindObjectOfType<EffectCurrency>();
@@ -25,25 +25,25 @@ public static partial class Scenes
 
 		// The mission and achievement badges show their count.
 		var quest = Object.FindObjectOfType<QuestController>();
-		Hangar.Label("_noticeMission", quest);
-		Hangar.Label("_noticeAchievement", quest);
+		Label("_noticeMission", quest);
+		Label("_noticeAchievement", quest);
 
 		// The home panel's Spine skins: one per ship and per drone of the upgrade tables (GameData
 		// wakes after the build, so the tables are read here).
 		var panel = ui.HomePage.MainPanel;
-		panel.ShipSkins = Hangar.Assets<SkeletonDataAsset>("Ship", Resources.Load<ShipsUpgradeData>("ShipsUpgradeData").Ships.Count);
-		panel.DroneSkins = Hangar.Assets<SkeletonDataAsset>("Drone", Resources.Load<DronesUpgradeData>("DronesUpgradeData").Drones.Count);
+		panel.ShipSkins = Assets<SkeletonDataAsset>("Ship", Resources.Load<ShipsUpgradeData>("ShipsUpgradeData").Ships.Count);
+		panel.DroneSkins = Assets<SkeletonDataAsset>("Drone", Resources.Load<DronesUpgradeData>("DronesUpgradeData").Drones.Count);
 
 		// The daily reward calendar: a grid holding one day cell, which the page copies to 28.
-		var days = Hangar.Child(ui.DailyRewardPage.transform, "Days");
+		var days = Child(ui.DailyRewardPage.transform, "Days");
 		days.AddComponent<GridLayoutGroup>();
-		var day = Hangar.Child(days.transform, "DayCell");
-		Hangar.Child(day.transform, "Day").AddComponent<Text>();
-		Hangar.Child(day.transform, "Icon").AddComponent<Image>();
-		Hangar.Child(day.transform, "Value").AddComponent<Text>();
-		Hangar.Child(day.transform, "Frame").AddComponent<Image>();
-		Hangar.Child(day.transform, "Claimed");
-		Hangar.Set(ui.DailyRewardPage, "_prefab", day);
+		var day = Child(days.transform, "DayCell");
+		Child(day.transform, "Day").AddComponent<Text>();
+		Child(day.transform, "Icon").AddComponent<Image>();
+		Child(day.transform, "Value").AddComponent<Text>();
+		Child(day.transform, "Frame").AddComponent<Image>();
+		Child(day.transform, "Claimed");
+		SetField(ui.DailyRewardPage, "_prefab", day);
 
 		// The equipment page: its three tabs (drone, ship, card, in EquipmentType order), the grid's
 		// tiles (each a button) and their template, the greyed cover of the content behind the
@@ -52,23 +52,23 @@ public static partial class Scenes
 		var equipment = ui.EquipmentPage;
 		var tabs = equipment.MainContent.Tab;
 		tabs.Tabs = new[] { "DroneTab", "ShipTab", "CardTab" }
-			.Select(name => Hangar.Child(tabs.transform, name).AddComponent<TabScript>()).ToArray();
+			.Select(name => Child(tabs.transform, name).AddComponent<TabScript>()).ToArray();
 		var scroll = equipment.MainContent.ScrollBase;
-		var grid = (Transform)Hangar.Get(scroll, "_mainScroll");
-		var template = Hangar.Child(scroll.transform, "Tile");
+		var grid = (Transform)Field<object>(scroll, "_mainScroll");
+		var template = Child(scroll.transform, "Tile");
 		template.AddComponent<ButtonAnimation>();
-		Hangar.Set(scroll, "_mainItem", template.AddComponent<ItemShow>());
-		var tiles = (List<ItemShow>)Hangar.Get(scroll, "_itemShow");
+		SetField(scroll, "_mainItem", template.AddComponent<ItemShow>());
+		var tiles = (List<ItemShow>)Field<object>(scroll, "_itemShow");
 		for (int i = 0; i < 10; i++)
 		{
-			var tile = Hangar.Child(grid, "Item" + i);
+			var tile = Child(grid, "Item" + i);
 			tile.AddComponent<ButtonAnimation>();
 			tiles.Add(tile.AddComponent<ItemShow>());
 		}
-		Hangar.Child(((Image)Hangar.Get(equipment, "_bgMainContent")).transform, "Cover");
-		Hangar.Set(equipment.LeftPanel, "_btaEquip", Hangar.Get(equipment, "_btaEquipItem"));
-		equipment.BottomPanelCard.Try = ((Button)Hangar.Get(equipment, "_btaTryShip")).gameObject;
-		equipment.BottomPanelCard.Type = ((Button)Hangar.Get(equipment, "_btaSortType")).gameObject;
+		Child(((Image)Field<object>(equipment, "_bgMainContent")).transform, "Cover");
+		SetField(equipment.LeftPanel, "_btaEquip", Field<object>(equipment, "_btaEquipItem"));
+		equipment.BottomPanelCard.Try = ((Button)Field<object>(equipment, "_btaTryShip")).gameObject;
+		equipment.BottomPanelCard.Type = ((Button)Field<object>(equipment, "_btaSortType")).gameObject;
 
 		// The card upgrade panel: five ingredient slots (each with its particle effect), the empty
 		// slot's look (a one-star blank card).
@@ -77,10 +77,10 @@ public static partial class Scenes
 		var effects = new ParticleSystem[5];
 		for (int i = 0; i < 5; i++)
 		{
-			upgrade.IngredienItemShows[i] = Hangar.Child(upgrade.transform, "Ingredient" + i).AddComponent<ItemShow>();
-			effects[i] = Hangar.Child(upgrade.transform, "Efx" + i).AddComponent<ParticleSystem>();
+			upgrade.IngredienItemShows[i] = Child(upgrade.transform, "Ingredient" + i).AddComponent<ItemShow>();
+			effects[i] = Child(upgrade.transform, "Efx" + i).AddComponent<ParticleSystem>();
 		}
-		Hangar.Set(upgrade, "_efx", effects);
+		SetField(upgrade, "_efx", effects);
 		upgrade.cardDefault.Star = StarType.Common;
 		upgrade.gameObject.SetActive(false);
 
@@ -90,29 +90,29 @@ public static partial class Scenes
 		var treasure = ui.TreasurePage;
 		for (int i = 0; i < treasure.arrCell.Length; i++)
 		{
-			var cell = Hangar.Child(treasure.transform, "Cell" + i).AddComponent<TreasureCell>();
-			Hangar.Set(cell, "_id", i);
+			var cell = Child(treasure.transform, "Cell" + i).AddComponent<TreasureCell>();
+			SetField(cell, "_id", i);
 			treasure.arrCell[i] = cell;
 		}
 		for (int i = 0; i < treasure.arrEarnedCard.Length; i++)
 		{
-			var card = Hangar.Child(treasure.earnedCardSet.transform, "Card" + i).AddComponent<EarnedCard>();
-			((Button)Hangar.Get(card, "_btnFlip")).transform.SetParent(card.backSide.transform, false);
+			var card = Child(treasure.earnedCardSet.transform, "Card" + i).AddComponent<EarnedCard>();
+			((Button)Field<object>(card, "_btnFlip")).transform.SetParent(card.backSide.transform, false);
 		}
 		treasure.openedPanel.SetActive(false);
 		treasure.openedEffect.SetActive(false);
 		treasure.OpeningEffect.SetActive(false);
 		treasure.BtnClaim.gameObject.SetActive(false);
 		treasure.openedIcon.transform.SetParent(treasure.openedPanel.transform, false);
-		Hangar.Set(treasure.openedIcon, "_animationName", "open");
-		Hangar.Set(treasure.openedIcon.gameObject.AddComponent<OpenTreasureEvent>(), "_eventOpen", "open_box");
+		SetField(treasure.openedIcon, "_animationName", "open");
+		SetField(treasure.openedIcon.gameObject.AddComponent<OpenTreasureEvent>(), "_eventOpen", "open_box");
 		Spine.AnimationEventTable.Add("open", "open_box", 0.5f);
 		var strip = treasure.showRewards;
-		var icons = (List<TreasureRewardIcon>)Hangar.Get(strip, "_lsRewardIcon");
-		var rewards = (List<GameObject>)Hangar.Get(strip, "_lsReward");
+		var icons = (List<TreasureRewardIcon>)Field<object>(strip, "_lsRewardIcon");
+		var rewards = (List<GameObject>)Field<object>(strip, "_lsReward");
 		for (int i = 0; i < Resources.Load<CardData>("CardData").Cards.Count; i++)
 		{
-			var icon = Hangar.Child(strip.transform, "Reward" + i).AddComponent<TreasureRewardIcon>();
+			var icon = Child(strip.transform, "Reward" + i).AddComponent<TreasureRewardIcon>();
 			icons.Add(icon);
 			rewards.Add(icon.gameObject);
 		}
@@ -122,17 +122,17 @@ public static partial class Scenes
 		var profile = ui.ProfilePage;
 		for (int i = 0; i < 3; i++)
 		{
-			var slot = Hangar.Child(profile.transform, "Card" + i).AddComponent<ProfileCard>();
-			Hangar.Set(slot, "_id", i);
+			var slot = Child(profile.transform, "Card" + i).AddComponent<ProfileCard>();
+			SetField(slot, "_id", i);
 			profile.LsCard.Add(slot);
 		}
 		var popup = profile.ChangePopup;
-		var items = (List<ProfileChangeItem>)Hangar.Get(popup, "_lsItem");
-		var cards = (List<ProfileCardForChoose>)Hangar.Get(popup, "_lsCard");
+		var items = (List<ProfileChangeItem>)Field<object>(popup, "_lsItem");
+		var cards = (List<ProfileCardForChoose>)Field<object>(popup, "_lsCard");
 		for (int i = 0; i < 8; i++)
 		{
-			items.Add(Hangar.Child(((Transform)Hangar.Get(popup, "_shipAndAvatar")), "Item" + i).AddComponent<ProfileChangeItem>());
-			cards.Add(Hangar.Child(((Transform)Hangar.Get(popup, "_cards")), "Card" + i).AddComponent<ProfileCardForChoose>());
+			items.Add(Child(((Transform)Field<object>(popup, "_shipAndAvatar")), "Item" + i).AddComponent<ProfileChangeItem>());
+			cards.Add(Child(((Transform)Field<object>(popup, "_cards")), "Card" + i).AddComponent<ProfileCardForChoose>());
 		}
 		popup.gameObject.SetActive(false);
 
@@ -141,8 +141,8 @@ public static partial class Scenes
 		var home = ui.HomePage;
 		home.ExitPanel.SetActive(false);
 		home.VipPopup.gameObject.SetActive(false);
-		((Button)Hangar.Get(home, "_btaExitGame")).transform.SetParent(home.ExitPanel.transform, false);
-		((Button)Hangar.Get(home, "_btaDontExitGame")).transform.SetParent(home.ExitPanel.transform, false);
+		((Button)Field<object>(home, "_btaExitGame")).transform.SetParent(home.ExitPanel.transform, false);
+		((Button)Field<object>(home, "_btaDontExitGame")).transform.SetParent(home.ExitPanel.transform, false);
 		home.UseBack = true;
 		home.gameObject.AddComponent<BackButtonEvent>();
 
@@ -152,7 +152,7 @@ public static partial class Scenes
 		home._assign = home.gameObject.AddComponent<AssignTutorial>();
 		foreach (var name in new[] { "TutorialWelcome", "TutorialPlay" })
 		{
-			var step = Hangar.Child(home.transform, name);
+			var step = Child(home.transform, name);
 			step.AddComponent<Button>().onClick.AddListener(() => TutorialController.Instance.FinishTutorial());
 			step.SetActive(false);
 			home._assign.TutorialsInPage.Add(step);
@@ -164,32 +164,21 @@ public static partial class Scenes
 		info.ItemContents = new GameObject[3];
 		for (int i = 0; i < 3; i++)
 		{
-			info.ItemTabs[i] = Hangar.Child(info.transform, "Tab" + i).AddComponent<Image>();
+			info.ItemTabs[i] = Child(info.transform, "Tab" + i).AddComponent<Image>();
 			info.ItemTabs[i].sprite = new Sprite { name = "Tab" + i };
-			info.ItemContents[i] = Hangar.Child(info.transform, "Content" + i);
+			info.ItemContents[i] = Child(info.transform, "Content" + i);
 		}
 	}
-}
 
-/// <summary>Small scene-building helpers for the hangar part of the start.</summary>
-static class Hangar
-{
 	/// <summary>A label child on the object that the named field holds.</summary>
-	public static void Label(string field, object owner)
+	static void Label(string field, object owner)
 	{
-		var go = (GameObject)Get(owner, field);
+		var go = Field<GameObject>(owner, field);
 		if (go.GetComponentInChildren<Text>(true) == null)
 			Child(go.transform, "Text").AddComponent<Text>();
 	}
 
-	public static GameObject Child(Transform parent, string name)
-	{
-		var child = new GameObject(name);
-		child.transform.SetParent(parent, false);
-		return child;
-	}
-
-	public static T[] Assets<T>(string name, int count) where T : ScriptableObject
+	static T[] Assets<T>(string name, int count) where T : ScriptableObject
 	{
 		var assets = new T[count];
 		for (int i = 0; i < count; i++)
@@ -200,30 +189,11 @@ static class Hangar
 		return assets;
 	}
 
-	public static Sprite[] Sprites(string name, int count)
+	static Sprite[] Sprites(string name, int count)
 	{
 		var sprites = new Sprite[count];
 		for (int i = 0; i < count; i++)
 			sprites[i] = new Sprite { name = name + (i + 1) };
 		return sprites;
-	}
-
-	/// <summary>A serialized field set as the inspector does, private ones included.</summary>
-	public static void Set(object target, string field, object value)
-	{
-		Field(target, field).SetValue(target, value);
-	}
-
-	public static object Get(object target, string field)
-	{
-		return Field(target, field).GetValue(target);
-	}
-
-	static FieldInfo Field(object target, string field)
-	{
-		FieldInfo info = null;
-		for (var type = target.GetType(); info == null && type != null; type = type.BaseType)
-			info = type.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-		return info;
 	}
 }

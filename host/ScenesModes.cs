@@ -18,21 +18,21 @@ public static partial class Scenes
 	static void SetUpEndlessPage(EndlessPage page)
 	{
 		// The reward list, the rank-up effect and the popup open only when the code opens them.
-		ModeField<EndlessShowRewardInfor>(page, "_showReward").gameObject.SetActive(false);
+		Field<EndlessShowRewardInfor>(page, "_showReward").gameObject.SetActive(false);
 		page.UpRankEffect.SetActive(false);
 		var popup = page.RewardPopup;
 		popup.gameObject.SetActive(false);
-		var backup = ModeField<GameObject>(popup, "_backupReward");
-		var upRank = ModeField<GameObject>(popup, "_upRank");
-		PutUnder(backup, ModeField<Component>(popup, "_btnClaimBackup"));
-		PutUnder(upRank, ModeField<Component>(popup, "_btnClaimUpRank"));
+		var backup = Field<GameObject>(popup, "_backupReward");
+		var upRank = Field<GameObject>(popup, "_upRank");
+		PutUnder(backup, Field<Component>(popup, "_btnClaimBackup"));
+		PutUnder(upRank, Field<Component>(popup, "_btnClaimUpRank"));
 		backup.SetActive(false);
 		upRank.SetActive(false);
 		// The templates head their pools, as the editor's Init puts them there.
-		ModeField<List<EndlessRankReward>>(popup, "_lsBox").Add(ModeField<EndlessRankReward>(popup, "_boxReward"));
-		ModeField<List<EndlessRankReward>>(page.Bot, "_lsReward").Add(ModeField<EndlessRankReward>(page.Bot, "_reward"));
-		var cell = ModeField<EndlessRewardCell>(ModeField<EndlessShowRewardInfor>(page, "_showReward"), "_rewardCell");
-		ModeField<List<EndlessRankReward>>(cell, "_lsReward").Add(ModeField<EndlessRankReward>(cell, "_reward"));
+		Field<List<EndlessRankReward>>(popup, "_lsBox").Add(Field<EndlessRankReward>(popup, "_boxReward"));
+		Field<List<EndlessRankReward>>(page.Bot, "_lsReward").Add(Field<EndlessRankReward>(page.Bot, "_reward"));
+		var cell = Field<EndlessRewardCell>(Field<EndlessShowRewardInfor>(page, "_showReward"), "_rewardCell");
+		Field<List<EndlessRankReward>>(cell, "_lsReward").Add(Field<EndlessRankReward>(cell, "_reward"));
 	}
 
 	static void SetUpBossBattlePage(BossBattlePage page)
@@ -45,48 +45,48 @@ public static partial class Scenes
 		};
 		foreach (var name in new[] { "_contentEasyLoader", "_contentMediumLoader", "_contentHardLoader" })
 		{
-			var loader = ModeField<BossBattleDataViewLoader>(page, name);
+			var loader = Field<BossBattleDataViewLoader>(page, name);
 			loader.gameObject.AddComponent<ScrollLevelBossBattleController>();
 			foreach (var prefab in prefabs)
 			{
-				Object.DestroyImmediate(ModeField<GameObject>(loader, prefab.Key));
-				SetModeField(loader, prefab.Key, Resources.Load<GameObject>("Prefabs/BossBattle/" + prefab.Value));
+				Object.DestroyImmediate(Field<GameObject>(loader, prefab.Key));
+				SetField(loader, prefab.Key, Resources.Load<GameObject>("Prefabs/BossBattle/" + prefab.Value));
 			}
 		}
 	}
 
 	static void SetUpHalloweenPage(HalloweenPage page)
 	{
-		var buy = ModeField<GameObject>(page, "_buyCandy");
-		var infor = ModeField<GameObject>(page, "_inforPopup");
-		var freeCandy = ModeField<GameObject>(page, "_freeCandyPopup");
-		PutUnder(buy, ModeField<Component>(page, "_btnBuyCandy"), ModeField<Component>(page, "_btnBuyCandies"), ModeField<Component>(page, "_btnExitBuy"));
-		PutUnder(infor, ModeField<Component>(page, "_btnExitInfor"));
-		PutUnder(freeCandy, ModeField<Component>(page, "_btnClaimFreeCandy"));
+		var buy = Field<GameObject>(page, "_buyCandy");
+		var infor = Field<GameObject>(page, "_inforPopup");
+		var freeCandy = Field<GameObject>(page, "_freeCandyPopup");
+		PutUnder(buy, Field<Component>(page, "_btnBuyCandy"), Field<Component>(page, "_btnBuyCandies"), Field<Component>(page, "_btnExitBuy"));
+		PutUnder(infor, Field<Component>(page, "_btnExitInfor"));
+		PutUnder(freeCandy, Field<Component>(page, "_btnClaimFreeCandy"));
 		buy.SetActive(false);
 		infor.SetActive(false);
 		freeCandy.SetActive(false);
 		page.exchangePage.gameObject.SetActive(false);
 
 		// The labels of the two buy buttons, which the editor-only Reset collects.
-		var buttons = ModeField<List<BtnBuyCandy>>(page, "_lsBtnBuyCandies");
+		var buttons = Field<List<BtnBuyCandy>>(page, "_lsBtnBuyCandies");
 		foreach (var name in new[] { "_btnBuyCandy", "_btnBuyCandies" })
 		{
-			var button = ModeField<Component>(page, name);
-			buttons.Add(new BtnBuyCandy { txtName = ModeChild<Text>(button, "txtName"), txtPrice = ModeChild<Text>(button, "txtPrice") });
+			var button = Field<Component>(page, name);
+			buttons.Add(new BtnBuyCandy { txtName = Child<Text>(button, "txtName"), txtPrice = Child<Text>(button, "txtPrice") });
 		}
 		// The play button's open and closed looks.
-		var play = ModeField<Component>(page, "_btnPlay").gameObject;
+		var play = Field<Component>(page, "_btnPlay").gameObject;
 		play.AddComponent<_2dxFX_GrayScale>();
 		play.AddComponent<_2dxFX_Shiny_Reflect>();
 
 		// The exchange rows are copied into the scroll view's content, the item counts into the list.
 		var exchange = page.exchangePage;
-		var scroll = ModeField<ScrollRect>(exchange, "_rewardScroll");
-		var content = ModeChild<RectTransform>(scroll, "Content");
+		var scroll = Field<ScrollRect>(exchange, "_rewardScroll");
+		var content = Child<RectTransform>(scroll, "Content");
 		scroll.content = content;
-		PutUnder(content.gameObject, ModeField<Component>(exchange, "_reward"));
-		PutUnder(ModeField<Transform>(exchange, "_itemList").gameObject, ModeField<Component>(exchange, "_txtItemNumber"));
+		PutUnder(content.gameObject, Field<Component>(exchange, "_reward"));
+		PutUnder(Field<Transform>(exchange, "_itemList").gameObject, Field<Component>(exchange, "_txtItemNumber"));
 	}
 
 	static partial void SetUpModes(UIManager ui)
@@ -94,28 +94,28 @@ public static partial class Scenes
 		// The play scene holds every page too, and shows the one the player left the menu on.
 		SetUpModePages(ui);
 		var popups = ui.PopupPage;
-		SetUpEndlessEndgame(ModeField<EndlessEndgamePopup>(popups, "_endlessEndgame"));
-		SetUpHalloweenEndgame(ModeField<GameObject>(popups, "_halloweenEndgame"));
+		SetUpEndlessEndgame(Field<EndlessEndgamePopup>(popups, "_endlessEndgame"));
+		SetUpHalloweenEndgame(Field<GameObject>(popups, "_halloweenEndgame"));
 		var stages = BossBattleStages(ui.BossBattlePage.BossBattleData);
-		SetUpBossBattlePopup(ModeField<BossBattlePopUpController>(popups, "_bossBattleCompletePopup"), stages);
-		var over = ModeField<BossBattlePopUpController>(popups, "_bossBattleOverPopup");
+		SetUpBossBattlePopup(Field<BossBattlePopUpController>(popups, "_bossBattleCompletePopup"), stages);
+		var over = Field<BossBattlePopUpController>(popups, "_bossBattleOverPopup");
 		SetUpBossBattlePopup(over, stages);
 		// Only the win popup leads on to the next boss.
-		Object.DestroyImmediate(ModeField<Component>(over, "_bContinueFightBoss").gameObject);
-		SetModeField(over, "_bContinueFightBoss", null);
+		Object.DestroyImmediate(Field<Component>(over, "_bContinueFightBoss").gameObject);
+		SetField(over, "_bContinueFightBoss", null);
 
 		// Bosses drop Halloween items from their own prefab.
 		var items = Object.FindObjectOfType<ItemPool>();
-		Object.DestroyImmediate(ModeField<GameObject>(items, "halloweenItemPrefab"));
-		SetModeField(items, "halloweenItemPrefab", Resources.Load<GameObject>("Prefabs/Items/HalloweenItem"));
+		Object.DestroyImmediate(Field<GameObject>(items, "halloweenItemPrefab"));
+		SetField(items, "halloweenItemPrefab", Resources.Load<GameObject>("Prefabs/Items/HalloweenItem"));
 	}
 
 	static void SetUpEndlessEndgame(EndlessEndgamePopup popup)
 	{
-		var gameOver = ModeField<GameObject>(popup, "_gameOverPopup");
-		var makeSure = ModeField<GameObject>(popup, "_makeSurePopup");
-		PutUnder(gameOver, ModeField<Component>(popup, "_btnClaim"));
-		PutUnder(makeSure, ModeField<Component>(popup, "_btnYes"), ModeField<Component>(popup, "_btnNo"));
+		var gameOver = Field<GameObject>(popup, "_gameOverPopup");
+		var makeSure = Field<GameObject>(popup, "_makeSurePopup");
+		PutUnder(gameOver, Field<Component>(popup, "_btnClaim"));
+		PutUnder(makeSure, Field<Component>(popup, "_btnYes"), Field<Component>(popup, "_btnNo"));
 		gameOver.SetActive(false);
 		makeSure.SetActive(false);
 	}
@@ -124,7 +124,7 @@ public static partial class Scenes
 	{
 		var popup = go.GetComponent<HalloweenEndgamePopup>();
 		// Its item row is its own template, not another popup's row.
-		SetModeField(popup, "_item", ModeChild<PackBonusItem>(ModeField<Transform>(popup, "_itemList"), "_item"));
+		SetField(popup, "_item", Child<PackBonusItem>(Field<Transform>(popup, "_itemList"), "_item"));
 	}
 
 	/// <summary>
@@ -133,52 +133,22 @@ public static partial class Scenes
 	/// </summary>
 	static void SetUpBossBattlePopup(BossBattlePopUpController popup, int stages)
 	{
-		var left = ModeField<Transform>(popup, "_left");
+		var left = Field<Transform>(popup, "_left");
 		for (int i = 0; i < stages; i++)
 		{
-			var stage = ModeChild<Button>(left, "Stage" + (i + 1));
-			ModeChild<Text>(stage, "Text");
-			ModeChild<Image>(stage, "Check");
+			var stage = Child<Button>(left, "Stage" + (i + 1));
+			Child<Text>(stage, "Text");
+			Child<Image>(stage, "Check");
 		}
-		ModeField<RectTransform>(popup, "_iFocusTrans").gameObject.AddComponent<Image>();
-		Object.DestroyImmediate(ModeField<GameObject>(popup, "_giftPrefab"));
-		SetModeField(popup, "_giftPrefab", Resources.Load<GameObject>("Prefabs/BossBattle/Gift"));
+		Field<RectTransform>(popup, "_iFocusTrans").gameObject.AddComponent<Image>();
+		Object.DestroyImmediate(Field<GameObject>(popup, "_giftPrefab"));
+		SetField(popup, "_giftPrefab", Resources.Load<GameObject>("Prefabs/BossBattle/Gift"));
 	}
 
 	static int BossBattleStages(BossBattleData data)
 	{
 		return Mathf.Max(data.BossesInfoEasyMode.BossesInfoEasyMode.Count,
 			Mathf.Max(data.BossesInfoMediumMode.BossesInfoMediumMode.Count, data.BossesInfoHardMode.BossesInfoHardMode.Count));
-	}
-
-	/// <summary>A serialized field of a scene object, by name (they are private, as the inspector sets them).</summary>
-	static T ModeField<T>(object owner, string name)
-	{
-		return (T)ModeFieldInfo(owner, name).GetValue(owner);
-	}
-
-	static void SetModeField(object owner, string name, object value)
-	{
-		ModeFieldInfo(owner, name).SetValue(owner, value);
-	}
-
-	static FieldInfo ModeFieldInfo(object owner, string name)
-	{
-		for (var type = owner.GetType(); type != null; type = type.BaseType)
-		{
-			var field = type.GetField(name, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.DeclaredOnly);
-			if (field != null)
-				return field;
-		}
-		throw new System.ArgumentException("no field " + name + " in " + owner.GetType().Name);
-	}
-
-	/// <summary>A new child of that name holding a T.</summary>
-	static T ModeChild<T>(Component parent, string name) where T : Component
-	{
-		var child = new GameObject(name);
-		child.transform.SetParent(parent.transform, false);
-		return typeof(T) == typeof(RectTransform) ? (T)(Component)child.transform : child.AddComponent<T>();
 	}
 
 	/// <summary>Moves the objects under the popup or list that holds them in the scene.</summary>

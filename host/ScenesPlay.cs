@@ -20,8 +20,8 @@ public static partial class Scenes
 
 		// A level cell is a button; the selection mark's groups play its Start animation.
 		var map = ui.SelectLevelPage;
-		PlayChild<ButtonAnimation>(PlayField<LevelItemUI>(map, "_levelPrefab"), "Button");
-		var mark = PlayField<LevelSelectMark>(map, "_selectMark");
+		Child<ButtonAnimation>(Field<LevelItemUI>(map, "_levelPrefab"), "Button");
+		var mark = Field<LevelSelectMark>(map, "_selectMark");
 		mark.NormalGroup.AddComponent<Animator>();
 		mark.BossGroup.SetActive(false);
 
@@ -29,8 +29,8 @@ public static partial class Scenes
 		var items = ui.StartPage.ItemPage;
 		items.Items = new ButtonUseItem[4];
 		for (int i = 0; i < items.Items.Length; i++)
-			items.Items[i] = PlayChild<ButtonUseItem>(items, "Item" + (i + 1));
-		PlayField<RectTransform>(items, "_selectPanel").gameObject.AddComponent<Image>().sprite = Resources.Load<Sprite>("Sprites/SelectItem");
+			items.Items[i] = Child<ButtonUseItem>(items, "Item" + (i + 1));
+		Field<RectTransform>(items, "_selectPanel").gameObject.AddComponent<Image>().sprite = Resources.Load<Sprite>("Sprites/SelectItem");
 		ui.StartPage.PopupBuyItem.gameObject.SetActive(false);
 		ui.StartPage.WarningCp.gameObject.SetActive(false);
 	}
@@ -62,10 +62,10 @@ public static partial class Scenes
 		// The quest badges count with their label (deaths and kills in a run advance the quests).
 		var quest = Object.FindObjectOfType<QuestController>();
 		foreach (var name in new[] { "_noticeMission", "_noticeAchievement" })
-			PlayChild<Text>(PlayField<GameObject>(quest, name).transform, "Text");
+			Child<Text>(Field<GameObject>(quest, name).transform, "Text");
 
-		SetPlayField(Object.FindObjectOfType<ItemPool>(), "itemPrefab", Resources.Load<GameObject>("Prefabs/Items/Item"));
-		SetPlayField(Object.FindObjectOfType<EffectPool>(), "warningWavePrefab", effect);
+		SetField(Object.FindObjectOfType<ItemPool>(), "itemPrefab", Resources.Load<GameObject>("Prefabs/Items/Item"));
+		SetField(Object.FindObjectOfType<EffectPool>(), "warningWavePrefab", effect);
 		Object.FindObjectOfType<ScoreJumpPool>().scoreSpawnPrefab = Resources.Load<GameObject>("Prefabs/Effects/Score");
 		var status = Object.FindObjectOfType<StatusController>();
 		status._aniNames = new List<string> { "Perfect", "Great", "Excellent" };
@@ -80,31 +80,31 @@ public static partial class Scenes
 		};
 
 		// The HUD: ten bullet-level pips, the bomb and card skill buttons.
-		var pips = PlayField<List<Image>>(ui.GamePage.BulletLevelView, "_items");
+		var pips = Field<List<Image>>(ui.GamePage.BulletLevelView, "_items");
 		for (int i = 0; i < 10; i++)
-			pips.Add(PlayChild<Image>(ui.GamePage.BulletLevelView, "Level" + (i + 1)));
-		var bomb = PlayChild<ButtonSkill>(ui.GamePage, "BtnBomb");
-		var card = PlayChild<ButtonSkill>(ui.GamePage, "BtnCard");
-		SetPlayField(card, "_isCardSkill", true);
+			pips.Add(Child<Image>(ui.GamePage.BulletLevelView, "Level" + (i + 1)));
+		var bomb = Child<ButtonSkill>(ui.GamePage, "BtnBomb");
+		var card = Child<ButtonSkill>(ui.GamePage, "BtnCard");
+		SetField(card, "_isCardSkill", true);
 		Object.FindObjectOfType<PlayerController>().ButtonSkillUse = new[] { bomb, card };
 		ui.GamePage.BossHpBar.gameObject.SetActive(false);
 
 		// The popups, closed, each with its controller.
 		var popups = ui.PopupPage;
 		foreach (var name in new[] { "_gameoverObj", "_gameWinnObj", "_gamePauseObj", "_gameRevive", "_moreGame", "_halloweenEndgame" })
-			PlayField<GameObject>(popups, name).SetActive(false);
-		PlayField<GameObject>(popups, "_gameWinnObj").AddComponent<PopupWinGame>();
+			Field<GameObject>(popups, name).SetActive(false);
+		Field<GameObject>(popups, "_gameWinnObj").AddComponent<PopupWinGame>();
 		// The pause popup's buttons are drawn by the images it shows and hides.
-		var pause = PlayField<GameObject>(popups, "_gamePauseObj").AddComponent<PopupPause>();
+		var pause = Field<GameObject>(popups, "_gamePauseObj").AddComponent<PopupPause>();
 		foreach (var pair in new[] { "_imgMap/_btnMap", "_imgReplay/_btnReplay", "_imgContinue/_btnPlay" })
 		{
 			var names = pair.Split('/');
-			SetPlayField(pause, names[0], PlayField<Component>(pause, names[1]).GetComponent<Image>());
+			SetField(pause, names[0], Field<Component>(pause, names[1]).GetComponent<Image>());
 		}
-		PlayField<GameObject>(popups, "_gameRevive").AddComponent<RevicePopup>();
-		PlayField<GameObject>(popups, "_halloweenEndgame").AddComponent<HalloweenEndgamePopup>();
+		Field<GameObject>(popups, "_gameRevive").AddComponent<RevicePopup>();
+		Field<GameObject>(popups, "_halloweenEndgame").AddComponent<HalloweenEndgamePopup>();
 		foreach (var name in new[] { "_endlessEndgame", "_bossBattleCompletePopup", "_bossBattleOverPopup", "_skipBossBattlePopup" })
-			PlayField<Component>(popups, name).gameObject.SetActive(false);
+			Field<Component>(popups, name).gameObject.SetActive(false);
 	}
 
 	/// <summary>
@@ -123,19 +123,19 @@ public static partial class Scenes
 		player.gameObject.AddComponent<PlayerMovement>().enabled = false;
 		player.gameObject.AddComponent<ItemCheckRegion>();
 		foreach (var name in new[] { "_dieEffect", "_levelUpEffect", "_powerEffect", "_changeShipEffect", "_bombEffect", "_halloweenItemEffect" })
-			SetPlayField(player, name, effect);
+			SetField(player, name, effect);
 
 		// Rockets pick their targets in flight; the prefabs hold none.
 		var rocket = Resources.Load<GameObject>("Prefabs/Player/PlayerRocket");
-		SetPlayField(rocket.GetComponent<PlayerRocket>(), "_target", null);
+		SetField(rocket.GetComponent<PlayerRocket>(), "_target", null);
 		var droneRocket = Resources.Load<GameObject>("Prefabs/Player/DroneRocket");
-		SetPlayField(droneRocket.GetComponent<DroneRocketBullet>(), "Target", null);
+		SetField(droneRocket.GetComponent<DroneRocketBullet>(), "Target", null);
 
 		var positions = Resources.Load<BulletLevelsPositionData>("BulletLevelsPositionData");
 		var bullet = Resources.Load<GameObject>("Prefabs/Player/PlayerBullet");
 		var ships = new[] { typeof(Player1Attack), typeof(Player2Attack), typeof(Player3Attack), typeof(Player4Attack),
 			typeof(Player5Attack), typeof(Player6Attack), typeof(HalloweenPlayerAttack) };
-		var container = PlayField<Transform>(player, "_playerContainer");
+		var container = Field<Transform>(player, "_playerContainer");
 		for (int i = 0; i < ships.Length; i++)
 		{
 			var ship = new GameObject("Ship" + (i + 1));
@@ -149,10 +149,10 @@ public static partial class Scenes
 		}
 		var laser = container.GetChild(4).GetComponent<Player5Attack>();
 		laser.Type = TypeShoot.Laser;
-		SetPlayField(laser, "_layerEnemy", (LayerMask)(1 << PlayEnemyLayer));
-		SetPlayField(laser, "_hitParticle", effect.transform);
-		SetPlayField(laser, "_effectLaser", effect.transform);
-		SetPlayField(container.GetChild(5).GetComponent<Player6Attack>(), "_Bullets", new[] { Resources.Load<Sprite>("Sprites/Bullet6") });
+		SetField(laser, "_layerEnemy", (LayerMask)(1 << PlayEnemyLayer));
+		SetField(laser, "_hitParticle", effect.transform);
+		SetField(laser, "_effectLaser", effect.transform);
+		SetField(container.GetChild(5).GetComponent<Player6Attack>(), "_Bullets", new[] { Resources.Load<Sprite>("Sprites/Bullet6") });
 
 		var droneBullet = Resources.Load<GameObject>("Prefabs/Player/DroneBullet");
 		var drones = new[] { typeof(Drone1Attack), typeof(Drone2Attack), typeof(Drone3Attack), typeof(Drone4Attack), typeof(Drone5Attack) };
@@ -160,57 +160,22 @@ public static partial class Scenes
 		player.DroneController.gameObject.AddComponent<DroneMovement>();
 		for (int i = 0; i < drones.Length; i++)
 		{
-			var drone = PlayChild<DroneAttack>(player.DroneController, "Drone" + (i + 1), drones[i]);
+			var drone = Child<DroneAttack>(player.DroneController, "Drone" + (i + 1), drones[i]);
 			if (i == 0)
-				SetPlayField(drone, "_bulletPrefab", droneBullet);
+				SetField(drone, "_bulletPrefab", droneBullet);
 			if (i == 2)
-				SetPlayField(drone, "_bulletPrefab", droneRocket);
+				SetField(drone, "_bulletPrefab", droneRocket);
 			if (i == 1)
-				SetPlayField(drone, "_layerMask", (LayerMask)(1 << PlayEnemyLayer));
+				SetField(drone, "_layerMask", (LayerMask)(1 << PlayEnemyLayer));
 		}
 
 		var cards = Object.FindObjectOfType<CardEffectController>();
-		var shield = PlayField<GameObject>(cards, "_shield");
+		var shield = Field<GameObject>(cards, "_shield");
 		shield.AddComponent<SpriteRenderer>();
 		shield.SetActive(false);
-		PlayField<PowCard>(cards, "_powCard").gameObject.SetActive(false);
-		var missile = PlayField<MissileCardLauncher>(cards, "_missile");
-		SetPlayField(missile, "_missilePrefab", rocket);
+		Field<PowCard>(cards, "_powCard").gameObject.SetActive(false);
+		var missile = Field<MissileCardLauncher>(cards, "_missile");
+		SetField(missile, "_missilePrefab", rocket);
 		missile.gameObject.SetActive(false);
-	}
-
-	static T PlayField<T>(object owner, string name)
-	{
-		return (T)PlayFieldInfo(owner, name).GetValue(owner);
-	}
-
-	/// <summary>Sets a serialized field; the blank placeholder it held, if any, goes.</summary>
-	static void SetPlayField(Component owner, string name, object value)
-	{
-		var field = PlayFieldInfo(owner, name);
-		var old = field.GetValue(owner);
-		var blank = old is Component ? ((Component)old).gameObject : old as GameObject;
-		if (blank != null && blank.transform.parent == owner.transform)
-			Object.DestroyImmediate(blank);
-		field.SetValue(owner, value);
-	}
-
-	static FieldInfo PlayFieldInfo(object owner, string name)
-	{
-		for (var type = owner.GetType(); type != null; type = type.BaseType)
-		{
-			var field = type.GetField(name, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.DeclaredOnly);
-			if (field != null)
-				return field;
-		}
-		throw new System.ArgumentException("no field " + name + " in " + owner.GetType().Name);
-	}
-
-	/// <summary>A new child of that name holding a T (or the given subtype).</summary>
-	static T PlayChild<T>(Component parent, string name, System.Type type = null) where T : Component
-	{
-		var child = new GameObject(name);
-		child.transform.SetParent(parent.transform, false);
-		return (T)child.AddComponent(type ?? typeof(T));
 	}
 }

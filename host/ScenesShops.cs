@@ -35,7 +35,7 @@ public static partial class Scenes
 			var button = topBar.transform.Find(buttons[i]).gameObject;
 			if (button.GetComponent<DataShow>() == null)
 			{
-				SetShopField(button.AddComponent<DataShow>(), "_type", (DataType)i);
+				SetField(button.AddComponent<DataShow>(), "_type", (DataType)i);
 			}
 		}
 	}
@@ -58,7 +58,7 @@ public static partial class Scenes
 		if (counter.GetComponent<LocalCountDown>() == null)
 		{
 			counter.gameObject.AddComponent<LocalCountDown>().MaxTime = 24 * 3600;
-			ShopChild<LocalCountDown>(counter, "Cooldown").MaxTime = 60;
+			Child<LocalCountDown>(counter, "Cooldown").MaxTime = 60;
 			counter.Reset();
 		}
 	}
@@ -82,33 +82,33 @@ public static partial class Scenes
 	{
 		var tabUSA = page.transform.Find("_tabUSA").gameObject;
 		var contentUSA = page.transform.Find("_contentUSA").gameObject;
-		page.ItemTabs = new[] { ShopChild<Image>(page, "TabSpecial"), ShopChild<Image>(page, "TabFirstBuy"), tabUSA.AddComponent<Image>(), ShopChild<Image>(page, "TabPremium") };
+		page.ItemTabs = new[] { Child<Image>(page, "TabSpecial"), Child<Image>(page, "TabFirstBuy"), tabUSA.AddComponent<Image>(), Child<Image>(page, "TabPremium") };
 		foreach (var tab in page.ItemTabs)
 		{
 			tab.sprite = new Sprite();
 		}
-		page.ItemContents = new[] { ShopObject(page, "ContentSpecial"), page.FirstBuyContent, contentUSA, ShopObject(page, "ContentPremium") };
+		page.ItemContents = new[] { Child(page.transform, "ContentSpecial"), page.FirstBuyContent, contentUSA, Child(page.transform, "ContentPremium") };
 
 		page.ItemSpecial.transform.SetParent(page.ItemContents[0].transform, false);
 		EmptyPackage(page.ItemSpecial.AddComponent<SpecialItemUI>());
-		EmptyPackage(ShopChild<SpecialItemUI>(page.FirstBuyContent.transform, "ItemFirstBuy"));
+		EmptyPackage(Child<SpecialItemUI>(page.FirstBuyContent.transform, "ItemFirstBuy"));
 		page.Loyalty.transform.SetParent(page.ItemContents[3].transform, false);
 		page.Loyalty.AddComponent<LoyaltyPointPackage>();
 
 		// The USA pack and its quest share one object: a bought pack refreshes the quest's buttons.
-		var usa = ShopChild<SpecialItemUSAItem>(contentUSA.transform, "USAQuest");
+		var usa = Child<SpecialItemUSAItem>(contentUSA.transform, "USAQuest");
 		var quest = usa.gameObject.AddComponent<USAQuestProgress>();
-		SetShopField(quest, "_item", usa);
-		SetShopField(quest, "_levelGet", 10);
-		SetShopField(quest, "_droneUnlock", new[] { 1, 2 });
-		SetShopField(quest, "_shipGet", 5);
+		SetField(quest, "_item", usa);
+		SetField(quest, "_levelGet", 10);
+		SetField(quest, "_droneUnlock", new[] { 1, 2 });
+		SetField(quest, "_shipGet", 5);
 		var icons = new Image[2];
 		for (int i = 0; i < icons.Length; i++)
 		{
-			icons[i] = ShopChild<Image>(usa.transform, "IconDrone" + i);
-			ShopObject(icons[i].transform, "Owned");
+			icons[i] = Child<Image>(usa.transform, "IconDrone" + i);
+			Child(icons[i].transform.transform, "Owned");
 		}
-		SetShopField(quest, "_iconDrone", icons);
+		SetField(quest, "_iconDrone", icons);
 		contentUSA.AddComponent<USASpecialPackage>().Items = new[] { usa };
 	}
 
@@ -117,7 +117,7 @@ public static partial class Scenes
 	/// </summary>
 	static void EmptyPackage(SpecialItemUI cell)
 	{
-		SetShopField(cell, "_package", new SpecialPackage { Content = string.Empty, Iap = string.Empty, Sale = string.Empty });
+		SetField(cell, "_package", new SpecialPackage { Content = string.Empty, Iap = string.Empty, Sale = string.Empty });
 	}
 
 	/// <summary>
@@ -131,9 +131,9 @@ public static partial class Scenes
 		packs.SetParent(home.transform.Find("_rightPanel"), false);
 		foreach (PackType type in Enum.GetValues(typeof(PackType)))
 		{
-			var button = ShopChild<PackBtn>(packs, type.ToString());
+			var button = Child<PackBtn>(packs, type.ToString());
 			button.transform.SetSiblingIndex((int)type);
-			SetShopField(button, "_type", type);
+			SetField(button, "_type", type);
 		}
 		packs.gameObject.SetActive(false);
 		home.transform.Find("_btaBlackPanel").gameObject.SetActive(false);
@@ -142,9 +142,9 @@ public static partial class Scenes
 		foreach (PackType type in Enum.GetValues(typeof(PackType)))
 		{
 			popup.PackDecors.Add(new PackPopup.PackDecor { PriceColor = Color.white });
-			ships.Add(ShopObject(popup.transform.Find("_topPanel"), "Ship" + type));
+			ships.Add(Child(popup.transform.Find("_topPanel").transform, "Ship" + type));
 		}
-		SetShopField(popup.transform.Find("_topPanel").GetComponent<PackTopPanel>(), "_lsShip", ships);
+		SetField(popup.transform.Find("_topPanel").GetComponent<PackTopPanel>(), "_lsShip", ships);
 	}
 
 	/// <summary>
@@ -160,34 +160,8 @@ public static partial class Scenes
 		var slots = new SpecialIapItemUI[5];
 		for (int i = 0; i < slots.Length; i++)
 		{
-			slots[i] = ShopChild<SpecialIapItemUI>(go.transform, "Item" + i);
+			slots[i] = Child<SpecialIapItemUI>(go.transform, "Item" + i);
 		}
-		SetShopField(page, "_itemsShow", slots);
-	}
-
-	static GameObject ShopObject(Component parent, string name)
-	{
-		var go = new GameObject(name);
-		go.transform.SetParent(parent.transform, false);
-		return go;
-	}
-
-	static T ShopChild<T>(Component parent, string name) where T : Component
-	{
-		return ShopObject(parent, name).AddComponent<T>();
-	}
-
-	static void SetShopField(object target, string name, object value)
-	{
-		for (var type = target.GetType(); type != null; type = type.BaseType)
-		{
-			var field = type.GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-			if (field != null)
-			{
-				field.SetValue(target, value);
-				return;
-			}
-		}
-		throw new ArgumentException("no field " + name + " in " + target.GetType().Name);
+		SetField(page, "_itemsShow", slots);
 	}
 }
