@@ -4,6 +4,7 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Text.Json.Nodes;
 
 public sealed class GameRun
 {
@@ -35,6 +36,40 @@ public sealed class GameRun
 			process.WaitForExit(120000);
 			return output + error.Result;
 		}
+	}
+
+	/// <summary>A saved object (the game saves PlayerInfo, Inventory and the like as JSON strings).</summary>
+	public JsonObject Saved(string key)
+	{
+		return JsonNode.Parse((string)Prefs()["strings"][key] ?? "{}").AsObject();
+	}
+
+	/// <summary>Sets fields of a saved object between two sessions, as a player who got that far has them.</summary>
+	public GameRun Seed(string key, string json)
+	{
+		var saved = Saved(key);
+		foreach (var field in JsonNode.Parse(json.Replace('\'', '"')).AsObject().ToList())
+			saved[field.Key] = field.Value.DeepClone();
+		return SeedString(key, saved.ToJsonString());
+	}
+
+	/// <summary>Sets a saved string between two sessions.</summary>
+	public GameRun SeedString(string key, string value)
+	{
+		var prefs = Prefs();
+		prefs["strings"][key] = value;
+		File.WriteAllText(PrefsFile, prefs.ToJsonString());
+		return this;
+	}
+
+	string PrefsFile
+	{
+		get { return Path.Combine(DataDir, "PlayerPrefs.json"); }
+	}
+
+	JsonNode Prefs()
+	{
+		return File.Exists(PrefsFile) ? JsonNode.Parse(File.ReadAllText(PrefsFile)) : new JsonObject { ["strings"] = new JsonObject() };
 	}
 
 	/// <summary>The value that the last `show WHAT` printed.</summary>

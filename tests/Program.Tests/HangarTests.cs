@@ -58,7 +58,7 @@ public class HangarTests
 	public void EquippedShipShowsOnHomeAndInCombatPower()
 	{
 		var run = Player();
-		SetString(run, "shipData", "{\"Items\":[{\"Level\":0},{\"Level\":3}]}");
+		run.SeedString("shipData", "{\"Items\":[{\"Level\":0},{\"Level\":3}]}");
 		var output = run.Play("tap UIManager/DailyRewardPage/_btnTap", "wait 0.5", "tap UIManager/HomePage/_btaShipPage", "wait 1",
 			"tap " + Tile + "1", "tap UIManager/EquipmentPage/_btaEquipItem", "show UIManager/EquipmentPage/_btaEquipItem/Text",
 			"tap " + Tile + "2", "show UIManager/EquipmentPage/_btaEquipItem/Text", "tap UIManager/EquipmentPage/_btaEquipItem",
@@ -75,7 +75,7 @@ public class HangarTests
 	public void CardsSortByTypeRarityAndLevelAndTheEquippedOneAddsItsEffect()
 	{
 		var run = Player();
-		SetString(run, "Inventory", ThreeCards);
+		run.SeedString("Inventory", ThreeCards);
 		var output = run.Play("tap UIManager/HomePage/_btaCardPage", "wait 1", "show " + Tile + "0/_textLevel",
 			"tap UIManager/EquipmentPage/_btaSortType", "tap UIManager/EquipmentPage/_btaSortType",
 			"show UIManager/EquipmentPage/_textType", "show " + Tile + "0/_textLevel",
@@ -94,7 +94,7 @@ public class HangarTests
 	public void CardUpgradeMergesIngredientsForGold()
 	{
 		var run = Player(("_gold", 1000));
-		SetString(run, "Inventory", "{\"Cards\":[" + string.Join(",", new[] { 0, 5, 10, 15 }.Select(i =>
+		run.SeedString("Inventory", "{\"Cards\":[" + string.Join(",", new[] { 0, 5, 10, 15 }.Select(i =>
 			"{\"Index\":" + i + ",\"Numeral\":[10,1,0],\"IsFavorite\":[false,false,false]}")) + "]}");
 		var output = run.Play("tap UIManager/HomePage/_btaCardPage", "wait 1", "tap " + Right + "_btaCardUpgrade",
 			"tap " + Tile + "0", "tap " + Tile + "1", "tap " + Tile + "2", "show " + Upgrade + "Cost",
@@ -105,7 +105,7 @@ public class HangarTests
 		Assert.Equal("700", GameRun.Value(output, Gold));
 		Assert.Equal("1", GameRun.Value(output, "GameData.Inventory.Cards.Count"));
 		Assert.Equal("Lvl 2/10", GameRun.Value(output, Right + "Level"));
-		Assert.Equal(1, (int)Saved(run, "Inventory")["Cards"][0]["Level"]);
+		Assert.Equal(1, (int)run.Saved("Inventory")["Cards"][0]["Level"]);
 	}
 
 	[Fact]
@@ -170,13 +170,13 @@ public class HangarTests
 			"tap " + Mission + "_btaClaim", "tap " + Mission + "_btaClaim" }).ToArray());
 		Assert.Equal("True", GameRun.Value(output, "UIManager.MissionPage.IsHaveMission"));
 		Assert.Equal(2, output.Split('\n').Count(l => l.StartsWith("Get item Gold")));
-		var missions = Saved(run, "CurrentMissionData").ToJsonString();
-		var claimed = Saved(run, "CurrentMissionProgress")["Items"].AsArray().Count(m => (bool)m["WasGet"]);
+		var missions = run.Saved("CurrentMissionData").ToJsonString();
+		var claimed = run.Saved("CurrentMissionProgress")["Items"].AsArray().Count(m => (bool)m["WasGet"]);
 		Assert.Equal(2, claimed);
 
 		run.Play("call HomePage.ButtonMissionClicked", "wait 1");
-		Assert.Equal(missions, Saved(run, "CurrentMissionData").ToJsonString());
-		Assert.Equal(claimed, Saved(run, "CurrentMissionProgress")["Items"].AsArray().Count(m => (bool)m["WasGet"]));
+		Assert.Equal(missions, run.Saved("CurrentMissionData").ToJsonString());
+		Assert.Equal(claimed, run.Saved("CurrentMissionProgress")["Items"].AsArray().Count(m => (bool)m["WasGet"]));
 	}
 
 	[Fact]
@@ -198,9 +198,9 @@ public class HangarTests
 	public void ProfileRenamesAndChoosesAvatarShipAndFavouriteCard()
 	{
 		var run = Player();
-		SetString(run, "shipData", "{\"Items\":[{\"Level\":0,\"Win\":1,\"Fight\":4},{\"Level\":3}]}");
-		SetString(run, "Inventory", ThreeCards);
-		SetString(run, "CurrentUnlockAvatarProgress", "{\"Items\":[{\"Type\":0,\"Number\":5},{\"Type\":0,\"Number\":5},{\"Type\":0,\"Number\":5},{\"Type\":1},{\"Type\":1}]}");
+		run.SeedString("shipData", "{\"Items\":[{\"Level\":0,\"Win\":1,\"Fight\":4},{\"Level\":3}]}");
+		run.SeedString("Inventory", ThreeCards);
+		run.SeedString("CurrentUnlockAvatarProgress", "{\"Items\":[{\"Type\":0,\"Number\":5},{\"Type\":0,\"Number\":5},{\"Type\":0,\"Number\":5},{\"Type\":1},{\"Type\":1}]}");
 		const string popup = "UIManager/ProfilePage/ChangePopup/";
 		var output = run.Play("tap UIManager/HomePage/_btaProfile", "wait 1", "show GameData.PlayerInfo.PlayerProfile.Name",
 			"show UIManager/ProfilePage/AircraftPanel/_txtWinrate", "call InputField.set_text ace", "call InputField.DeactivateInputField",
@@ -285,16 +285,16 @@ public class HangarTests
 		Assert.Equal("0 / 20 3999", GameRun.Value(output, Right + "Level") + " " + GameRun.Value(output, Gold));
 
 		// VIP: 20 % off, so Hornet's 5000 coins cost 4000 and its 50 gems 40.
-		SetPlayer(run, "_gold", 4000);
-		SetPlayer(run, "_playerProfile", JsonNode.Parse("{\"IsVip\":true}"));
-		SetString(run, "VipController", "{\"BoughtDay\":" + DateTime.Today.Ticks + "}");
+		run.Seed("_playerData", "{'_gold':4000}");
+		run.Seed("_playerData", "{'_playerProfile':{'IsVip':true}}");
+		run.SeedString("VipController", "{\"BoughtDay\":" + DateTime.Today.Ticks + "}");
 		output = run.Play(lines);
 		Assert.Equal("0", GameRun.Value(output, Gold));
 		Assert.Equal("48", GameRun.Value(output, Gem));
 		Assert.Equal("1 / 20", GameRun.Value(output, Right + "Level"));
 
 		// At the last level: MAX and no price.
-		SetString(run, "shipData", "{\"Items\":[{\"Level\":0},{\"Level\":20}]}");
+		run.SeedString("shipData", "{\"Items\":[{\"Level\":0},{\"Level\":20}]}");
 		output = run.Play(lines.Take(3).Concat(new[] { "show " + Right + "TxtMax", "show " + Right + "_btaCoinUpgrade" }).ToArray());
 		Assert.Equal("active", GameRun.Value(output, Right + "TxtMax"));
 		Assert.Equal("inactive", GameRun.Value(output, Right + "_btaCoinUpgrade"));
@@ -304,7 +304,7 @@ public class HangarTests
 	public void CardUpgradeIsRefusedWithoutIngredientsOrGold()
 	{
 		var run = Player(("_gold", 99));
-		SetString(run, "Inventory", ThreeCards);
+		run.SeedString("Inventory", ThreeCards);
 		var output = run.Play("tap UIManager/HomePage/_btaCardPage", "wait 1", "tap " + Right + "_btaCardUpgrade",
 			"tap " + Upgrade + "_btaUpgradeCard", "show UIManager.Announce.gameObject.activeSelf", "tap " + Tile + "0",
 			"tap " + Upgrade + "_btaUpgradeCard", "show " + Announce, "wait 3", "show GameData.Inventory.Cards.Count", "show " + Gold);
@@ -318,9 +318,9 @@ public class HangarTests
 	public void ChestGivesItsTargetCardWhenThePityCountIsReached()
 	{
 		var run = Player();
-		SetString(run, "Inventory", "{\"Treasures\":[{},{\"num\":1,\"time\":4},{}]}");
+		run.SeedString("Inventory", "{\"Treasures\":[{},{\"num\":1,\"time\":4},{}]}");
 		run.Play("call HomePage.OpenTreasure", "wait 1", "tap " + Chest + "Cell1/_btnTreasure", "tap " + Chest + "_btnOpen", "wait 1.5");
-		var inventory = Saved(run, "Inventory");
+		var inventory = run.Saved("Inventory");
 		// The Silver chest's target is a three-star (Epic) card: every fifth card from index 2.
 		Assert.Contains(inventory["Cards"].AsArray(), c => (int)c["Index"] % 5 == 2);
 		Assert.Equal(0, (int)inventory["Treasures"][1]["time"]);
@@ -336,7 +336,7 @@ public class HangarTests
 		var output = run.Play(lines);
 		Assert.Equal("True", GameRun.Value(output, "UIManager.Announce.gameObject.activeSelf"));
 
-		SetPlayer(run, "_gem", 30);
+		run.Seed("_playerData", "{'_gem':30}");
 		output = run.Play(lines);
 		Assert.Equal("2", GameRun.Value(output, Chest + "Cell0/_txtNum"));
 		Assert.Equal("0", GameRun.Value(output, Gem));
@@ -352,7 +352,7 @@ public class HangarTests
 		Assert.Equal("0", GameRun.Value(output, Chest + "Cell0/_txtNum"));
 
 		// Four hours later.
-		SetString(run, "LocalCountDown_CountDownController/CountDownBox", DateTime.Now.AddMinutes(-1).ToString("o"));
+		run.SeedString("LocalCountDown_CountDownController/CountDownBox", DateTime.Now.AddMinutes(-1).ToString("o"));
 		output = run.Play("call HomePage.OpenTreasure", "wait 1", "show " + Chest + "Cell0/_txtNum", "show " + Chest + "Cell0/_txtTime");
 		Assert.Equal("Free", GameRun.Value(output, Chest + "Cell0/_txtTime"));
 	}
@@ -362,7 +362,7 @@ public class HangarTests
 	{
 		var run = new GameRun();
 		run.Play("tap UIManager/DailyRewardPage/Days/DayCell/_buttonClaim", "wait 1");
-		SetString(run, "DRCurDay", DateTime.Now.AddDays(-1).ToShortDateString());
+		run.SeedString("DRCurDay", DateTime.Now.AddDays(-1).ToShortDateString());
 		var output = run.Play("show UIManager.DailyRewardPage.gameObject.activeSelf", "show GameData.DailyRewardInfor.CurIndex",
 			"tap UIManager/DailyRewardPage/Days/DayCell(Clone)/_buttonClaim", "wait 1", "show " + Fuel, "show " + Gold);
 		Assert.Equal("True", GameRun.Value(output, "UIManager.DailyRewardPage.gameObject.activeSelf"));
@@ -375,7 +375,7 @@ public class HangarTests
 	public void AchievementShowsDoneAfterItsLastTier()
 	{
 		var run = Player();
-		SetString(run, "CurrentAchievementProgress", "{\"Items\":[" + string.Join(",", Enumerable.Range(0, 6).Select(t =>
+		run.SeedString("CurrentAchievementProgress", "{\"Items\":[" + string.Join(",", Enumerable.Range(0, 6).Select(t =>
 			"{\"Type\":" + t + ",\"Level\":3,\"CurrentNumber\":300}")) + "]}");
 		var output = run.Play("call HomePage.ButtonAchivementClicked", "wait 1", "show UIManager.AchievementPage.IsHaveAchieve",
 			"show " + Achievement + "_txtClaim", "show " + Achievement + "_txtContentAchieve", "tap " + Achievement + "_btnClaim", "show " + Gold);
@@ -400,31 +400,7 @@ public class HangarTests
 		var run = new GameRun();
 		run.Play();
 		foreach (var (field, value) in fields)
-			SetPlayer(run, field, value);
+			run.Seed("_playerData", "{\"" + field + "\":" + value + "}");
 		return run;
-	}
-
-	static JsonNode Prefs(GameRun run)
-	{
-		return JsonNode.Parse(File.ReadAllText(Path.Combine(run.DataDir, "PlayerPrefs.json")));
-	}
-
-	static JsonNode Saved(GameRun run, string key)
-	{
-		return JsonNode.Parse((string)Prefs(run)["strings"][key]);
-	}
-
-	static void SetString(GameRun run, string key, string value)
-	{
-		var prefs = Prefs(run);
-		prefs["strings"][key] = value;
-		File.WriteAllText(Path.Combine(run.DataDir, "PlayerPrefs.json"), prefs.ToJsonString());
-	}
-
-	static void SetPlayer(GameRun run, string field, JsonNode value)
-	{
-		var player = Saved(run, "_playerData");
-		player[field] = value;
-		SetString(run, "_playerData", player.ToJsonString());
 	}
 }

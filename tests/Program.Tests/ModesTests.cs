@@ -56,25 +56,6 @@ public class ModesTests : IDisposable
 			.Concat(lines).ToArray();
 	}
 
-	/// <summary>A saved object (the game saves PlayerInfo, Inventory and BackupData as JSON strings).</summary>
-	static JsonObject Saved(GameRun run, string key)
-	{
-		var prefs = JsonNode.Parse(File.ReadAllText(Path.Combine(run.DataDir, "PlayerPrefs.json")));
-		return JsonNode.Parse((string)prefs["strings"][key] ?? "{}").AsObject();
-	}
-
-	/// <summary>Changes fields of a saved object between two sessions.</summary>
-	static void Seed(GameRun run, string key, string json)
-	{
-		var file = Path.Combine(run.DataDir, "PlayerPrefs.json");
-		var prefs = JsonNode.Parse(File.ReadAllText(file));
-		var saved = Saved(run, key);
-		foreach (var field in JsonNode.Parse(json).AsObject().ToList())
-			saved[field.Key] = field.Value.DeepClone();
-		prefs["strings"][key] = saved.ToJsonString();
-		File.WriteAllText(file, prefs.ToJsonString());
-	}
-
 	/// <summary>The start in this process, with its own saved data, for what typed lines cannot reach.</summary>
 	static void StartHere(string inventory)
 	{
@@ -193,8 +174,8 @@ public class ModesTests : IDisposable
 		var run = new GameRun();
 		run.Play();
 		// The app was left in round 3 of a run (best 5) with 20000 points, 500 coins and a Bad chest won.
-		Seed(run, "BackupData", "{\"EndlessScore\": 20000, \"EndlessRound\": 3, \"EndlessReward\": [500, 0, 0, 0, 0, 0, 1, 0, 0]}");
-		Seed(run, "_playerData", "{\"_playerEndlessInfor\": {\"TotalScore\": 0, \"BestWave\": 5, \"CurRank\": 0}}");
+		run.Seed("BackupData", "{\"EndlessScore\": 20000, \"EndlessRound\": 3, \"EndlessReward\": [500, 0, 0, 0, 0, 0, 1, 0, 0]}");
+		run.Seed("_playerData", "{\"_playerEndlessInfor\": {\"TotalScore\": 0, \"BestWave\": 5, \"CurRank\": 0}}");
 		var output = run.Play(Lines("_btnEndless",
 			"show " + Endless + "_rewardPopup/_backupReward", "show " + Endless + "_rewardPopup/_txtScore",
 			"show " + Endless + "_rewardPopup/_txtScoreSub",
@@ -212,7 +193,7 @@ public class ModesTests : IDisposable
 		Assert.Equal("6000", GameRun.Value(output, "GameData.PlayerInfo.PLayerEndlessInfor.TotalScore"));
 		Assert.Equal("SILVER", GameRun.Value(output, Endless + "_top/_txtRankName"));
 		// The new player's free Bad chest, the backed-up one and Silver's.
-		Assert.Equal(3, (int)Saved(run, "Inventory")["Treasures"][0]["num"]);
+		Assert.Equal(3, (int)run.Saved("Inventory")["Treasures"][0]["num"]);
 	}
 
 	[Fact]
@@ -234,7 +215,7 @@ public class ModesTests : IDisposable
 		Assert.Equal("active", GameRun.Value(output, Popups + "_bossBattleCompletePopup"));
 		// Boss 1 gave a Bad chest (beside the new player's free one); the next boss came with no new
 		// fuel charge (20 - 2).
-		Assert.Equal(2, (int)Saved(run, "Inventory")["Treasures"][0]["num"]);
+		Assert.Equal(2, (int)run.Saved("Inventory")["Treasures"][0]["num"]);
 		Assert.Equal("Boss02(Clone)", GameRun.Value(output, "EnemyBase.name"));
 		Assert.Equal("18", GameRun.Value(output, "GameData.PlayerInfo.Fuel"));
 		Assert.Equal("2000", GameRun.Value(output, "GameData.PlayerInfo.Gold"));
@@ -258,7 +239,7 @@ public class ModesTests : IDisposable
 		Assert.StartsWith("You don't have enough funds", GameRun.Value(output, Announce));
 		Assert.Equal("inactive", GameRun.Value(output, Popups + "_bossBattleCompletePopup"));
 
-		Seed(run, "_playerData", "{\"_gem\": 15}");
+		run.Seed("_playerData", "{\"_gem\": 15}");
 		output = run.Play(skip);
 		Assert.Equal("5", GameRun.Value(output, "GameData.PlayerInfo.Gem"));
 		Assert.Equal("active", GameRun.Value(output, Popups + "_bossBattleCompletePopup"));
@@ -337,7 +318,7 @@ public class ModesTests : IDisposable
 	{
 		var run = new GameRun();
 		run.Play();
-		Seed(run, "_playerData", "{\"_gem\": 50}");
+		run.Seed("_playerData", "{\"_gem\": 50}");
 		var output = run.Play(Lines("_btnHalloween",
 			// The first visit offers free candy.
 			"tap " + Halloween + "_freeCandyPopup/_btnClaimFreeCandy",
@@ -349,7 +330,7 @@ public class ModesTests : IDisposable
 		Assert.Equal("8", GameRun.Value(output, "GameData.Inventory.Candies"));
 		Assert.Equal("10", GameRun.Value(output, "GameData.PlayerInfo.Gem"));
 		Assert.StartsWith("You don't have enough funds", GameRun.Value(output, Announce));
-		Assert.Equal(8, (int)Saved(run, "Inventory")["Candies"]);
+		Assert.Equal(8, (int)run.Saved("Inventory")["Candies"]);
 	}
 
 	[Fact]
@@ -357,7 +338,7 @@ public class ModesTests : IDisposable
 	{
 		var run = new GameRun();
 		run.Play();
-		Seed(run, "Inventory", "{\"HalloweenItems\": [6, 0, 0, 0, 0]}");
+		run.Seed("Inventory", "{\"HalloweenItems\": [6, 0, 0, 0, 0]}");
 		var output = run.Play(Lines("_btnHalloween",
 			"tap " + Halloween + "_btnExchange", "wait 1",
 			// Row 0: 1000 coins for 5 common items; the one item left is too few for a second trade.
@@ -366,7 +347,7 @@ public class ModesTests : IDisposable
 			"show " + Halloween + "_exchangePage/_itemList/_txtItemNumber"));
 		Assert.Equal("1000", GameRun.Value(output, "GameData.PlayerInfo.Gold"));
 		Assert.Equal("x1", GameRun.Value(output, Halloween + "_exchangePage/_itemList/_txtItemNumber"));
-		Assert.Equal(1, (int)Saved(run, "Inventory")["HalloweenItems"][0]);
+		Assert.Equal(1, (int)run.Saved("Inventory")["HalloweenItems"][0]);
 	}
 
 	[Fact]

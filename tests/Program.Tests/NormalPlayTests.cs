@@ -198,13 +198,8 @@ public class NormalPlayTests
 	/// </summary>
 	static GameRun PlayerWith(string playerData, string shipData = null)
 	{
-		var run = new GameRun();
-		var strings = new JsonObject { ["_playerData"] = playerData.Replace('\'', '"') };
-		if (shipData != null)
-			strings["shipData"] = shipData.Replace('\'', '"');
-		var prefs = new JsonObject { ["ints"] = new JsonObject(), ["floats"] = new JsonObject(), ["strings"] = strings };
-		File.WriteAllText(Path.Combine(run.DataDir, "PlayerPrefs.json"), prefs.ToJsonString());
-		return run;
+		var run = new GameRun().Seed("_playerData", playerData);
+		return shipData == null ? run : run.Seed("shipData", shipData);
 	}
 
 	/// <summary>Every value that `show WHAT` printed, in order.</summary>
