@@ -11,6 +11,9 @@ using UnityEngine.UI;
 
 public static class GameHost
 {
+	/// <summary>The app is in the background (a `pause` line not yet followed by `resume`).</summary>
+	static bool s_Paused;
+
 	public static void Main(string[] args)
 	{
 		Start();
@@ -44,6 +47,17 @@ public static class GameHost
 				case "tap":
 					Tap(parts[1]);
 					break;
+				case "type":
+					string rest = line.TrimStart().Substring(parts[0].Length).TrimStart().Substring(parts[1].Length);
+					TypeText(parts[1], rest.Length > 0 ? rest.Substring(1) : rest);
+					break;
+				case "touch":
+					Input.mousePosition = new Vector3(float.Parse(parts[1], CultureInfo.InvariantCulture), float.Parse(parts[2], CultureInfo.InvariantCulture));
+					Input.SetMouseButton(0, true);
+					break;
+				case "release":
+					Input.SetMouseButton(0, false);
+					break;
 				case "call":
 					Call(parts[1], parts.Skip(2).ToArray());
 					break;
@@ -55,9 +69,11 @@ public static class GameHost
 					break;
 				case "pause":
 					EngineLoop.SendApplicationPause(true);
+					s_Paused = true;
 					break;
 				case "resume":
 					EngineLoop.SendApplicationPause(false);
+					s_Paused = false;
 					break;
 				case "quit":
 					Quit();
@@ -77,10 +93,14 @@ public static class GameHost
 		return false;
 	}
 
-	/// <summary>As the player closes the app: every object gets its OnDisable and OnDestroy.</summary>
+	/// <summary>
+	/// As the player closes the app: every object gets its OnDisable and OnDestroy. An app in the
+	/// background is ended by the OS as it is, with neither.
+	/// </summary>
 	static void Quit()
 	{
-		EngineLoop.Reset();
+		if (!s_Paused)
+			EngineLoop.Reset();
 	}
 
 	/// <summary>A player's touch on the button at that path.</summary>
@@ -98,6 +118,22 @@ public static class GameHost
 			return;
 		}
 		button.onClick.Invoke();
+	}
+
+	/// <summary>A player's text typed into the field at that path; leaving the field ends the edit.</summary>
+	public static void TypeText(string path, string text)
+	{
+		var go = GameObject.FindByPath(path);
+		var field = go != null ? go.GetComponent<InputField>() : null;
+		if (field == null)
+			throw new ArgumentException("no input field at " + path);
+		if (!go.activeInHierarchy || !field.interactable)
+		{
+			Console.WriteLine("not typeable: " + path);
+			return;
+		}
+		field.text = text;
+		field.DeactivateInputField();
 	}
 
 	/// <summary>A public method of the scene's object of that type, as a button wired in the inspector calls it.</summary>

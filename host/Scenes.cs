@@ -13,6 +13,9 @@ public static partial class Scenes
 	{
 		SceneManager.RegisterBuilder("UIScene", BuildUIScene);
 		SceneManager.RegisterBuilder("InGameScene", BuildInGameScene);
+		// The chest's Spine animation fires its open event halfway (the skeleton data is not here).
+		Spine.AnimationEventTable.Clear();
+		Spine.AnimationEventTable.Add("open", "open_box", 0.5f);
 	}
 
 	/// <summary>The menu scene: services, data holders, then UIManager with every page.</summary>
@@ -60,6 +63,7 @@ public static partial class Scenes
 		Root<EffectPool>();
 		Root<ScoreJumpPool>();
 		Root<ImageEfxPool>();
+		SetUpHangar(ui);
 		SetUpPlay(ui);
 		SetUpModes(ui);
 	}

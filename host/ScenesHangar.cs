@@ -1,6 +1,6 @@
-// The start's part of the menu scene for the hangar jobs (ships, drones, cards, chests, daily reward,
-// spin, missions, achievements, profile, settings, exit): what the missing scene held beside the
-// blank placeholders, as Unity's inspector would have set it.
+// The start's part of the scenes for the hangar jobs (ships, drones, cards, chests, daily reward,
+// spin, missions, achievements, profile, settings, exit; the play scene's UIManager holds these pages
+// too): what the missing scenes held beside the blank placeholders, as Unity's inspector would have set it.
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
@@ -17,11 +17,6 @@ public static partial class Scenes
 		config.BoundCards = Sprites("BoundCard", 5);
 		config.BoundIconCards = Sprites("BoundIconCard", 5);
 		config.BoundRewardIconCards = Sprites("BoundRewardIconCard", 5);
-
-		// The flying currency icon is an image.
-		var effect = Object.FindObjectOfType<EffectCurrency>();
-		if (effect.Icon.GetComponent<Image>() == null)
-			effect.Icon.gameObject.AddComponent<Image>();
 
 		// The mission and achievement badges show their count.
 		var quest = Object.FindObjectOfType<QuestController>();
@@ -106,7 +101,6 @@ public static partial class Scenes
 		treasure.openedIcon.transform.SetParent(treasure.openedPanel.transform, false);
 		SetField(treasure.openedIcon, "_animationName", "open");
 		SetField(treasure.openedIcon.gameObject.AddComponent<OpenTreasureEvent>(), "_eventOpen", "open_box");
-		Spine.AnimationEventTable.Add("open", "open_box", 0.5f);
 		var strip = treasure.showRewards;
 		var icons = (List<TreasureRewardIcon>)Field<object>(strip, "_lsRewardIcon");
 		var rewards = (List<GameObject>)Field<object>(strip, "_lsReward");
@@ -140,7 +134,6 @@ public static partial class Scenes
 		// device's back key.
 		var home = ui.HomePage;
 		home.ExitPanel.SetActive(false);
-		home.VipPopup.gameObject.SetActive(false);
 		((Button)Field<object>(home, "_btaExitGame")).transform.SetParent(home.ExitPanel.transform, false);
 		((Button)Field<object>(home, "_btaDontExitGame")).transform.SetParent(home.ExitPanel.transform, false);
 		home.UseBack = true;

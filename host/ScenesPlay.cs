@@ -59,11 +59,6 @@ public static partial class Scenes
 
 		SetUpPlayer(effect);
 
-		// The quest badges count with their label (deaths and kills in a run advance the quests).
-		var quest = Object.FindObjectOfType<QuestController>();
-		foreach (var name in new[] { "_noticeMission", "_noticeAchievement" })
-			Child<Text>(Field<GameObject>(quest, name).transform, "Text");
-
 		SetField(Object.FindObjectOfType<ItemPool>(), "itemPrefab", Resources.Load<GameObject>("Prefabs/Items/Item"));
 		SetField(Object.FindObjectOfType<EffectPool>(), "warningWavePrefab", effect);
 		Object.FindObjectOfType<ScoreJumpPool>().scoreSpawnPrefab = Resources.Load<GameObject>("Prefabs/Effects/Score");

@@ -1,8 +1,8 @@
-// What the shop jobs need set in the menu scene, beside what host/Scenes.cs builds: the top-bar counters,
-// the coin shop's free-video counters, the tabs and cells of the special offers page, the home sale-pack
-// list and its popup, the VIP popup hidden until opened, the rotating special offer page, the loading
-// overlay that the server backup shows, and the texts of the comeback reminders. Values that the inspector
-// would have set on private fields are set by name.
+// What the shop jobs need set in the menu scene, beside what host/Scenes.cs builds: the top-bar counters
+// and the fuel refill timer, the coin shop's free-video counters, the tabs and cells of the special offers
+// page, the home sale-pack list and its popup, the VIP popup laid out as its Init wires it, the rotating
+// special offer page, the loading overlay that the server backup shows, and the texts of the comeback
+// reminders. Values that the inspector would have set on private fields are set by name.
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -19,7 +19,7 @@ public static partial class Scenes
 		SetUpCurrencyIcon();
 		SetUpSpecialPage(ui.SpecialPage);
 		SetUpSalePacks(ui.HomePage, ui.PackPopup);
-		ui.HomePage.VipPopup.gameObject.SetActive(false);
+		SetUpVipPopup(ui.HomePage.VipPopup);
 		SetUpSpecialHalloween(ui);
 		var notification = MonoService<NotificationController>.Instance;
 		notification.Title = new[] { "Your squadron is waiting", "Fuel tanks are full" };
@@ -35,9 +35,36 @@ public static partial class Scenes
 			var button = topBar.transform.Find(buttons[i]).gameObject;
 			if (button.GetComponent<DataShow>() == null)
 			{
-				SetField(button.AddComponent<DataShow>(), "_type", (DataType)i);
+				var show = button.AddComponent<DataShow>();
+				SetField(show, "_type", (DataType)i);
+				// The fuel button's refill timer.
+				if ((DataType)i == DataType.Fuel)
+				{
+					show.CountDown.AddComponent<FuelCountDownShow>();
+				}
 			}
 		}
+	}
+
+	/// <summary>
+	/// The VIP popup, hidden until opened, laid out as its editor-only Init finds and wires it: the buy
+	/// part "BG" holding "btnBuy" (its price in "Text") and "btnClose", the daily reward
+	/// "VipDailyReward" holding "btnClaim", hidden until ShowDailyReward shows it.
+	/// </summary>
+	static void SetUpVipPopup(VipPopup popup)
+	{
+		foreach (var blank in new[] { "_buyPopup", "_btnBuy", "_btnClose", "_txtPrice", "_dailyPopup", "_btnClaimReward" })
+		{
+			SetField(popup, blank, null);
+		}
+		var buy = Child(popup.transform, "BG");
+		Child<Text>(Child<ButtonAnimation>(buy.transform, "btnBuy"), "Text");
+		Child<ButtonAnimation>(buy.transform, "btnClose");
+		var daily = Child(popup.transform, "VipDailyReward");
+		Child<ButtonAnimation>(daily.transform, "btnClaim");
+		typeof(VipPopup).GetMethod("Init", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(popup, null);
+		daily.SetActive(false);
+		popup.gameObject.SetActive(false);
 	}
 
 	/// <summary>

@@ -38,7 +38,9 @@ public class GamePage : PageBase
 	}
 
 	/// <summary>
-	/// Ignored while another popup (win, game over, revive, pause) is already open.
+	/// Ignored while another popup (win, game over, revive, pause) is already open. An Endless run is
+	/// marked as quit until the pause popup closes (PopupPause.OnDisable), so an app ended meanwhile
+	/// loses the run's score.
 	/// </summary>
 	private void ButtonPauseClicked()
 	{
@@ -46,6 +48,8 @@ public class GamePage : PageBase
 		if (UIManager.Instance.PopupPage.gameObject.activeInHierarchy) return;
 
 		SoundController.Instance.RunClickSound();
+		if (Service<GamePlayState>.Instance.ModePlay == ModePlay.Endless)
+			GameData.Instance.BackupData.OnEndlessPause(true);
 		UIManager.Instance.PopupPage.ShowGamePausePopup();
 	}
 }

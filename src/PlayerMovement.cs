@@ -1,8 +1,9 @@
 /*
- * Moves the player's ship with the player's drag: the ship moves by the finger's (or mouse's)
- * movement in world units times MaxMoveSpeed (the Sensitive setting, 1 by default), and stays
- * inside the camera's view. Disabling the component stops the input. Each applied move is passed
- * to DroneMovement, which the drone follows. Drag feeds a move in world units directly.
+ * Moves the player's ship with the player's finger (or mouse), as GameConfig.MoveMode says: in mode 1
+ * the ship moves by the finger's movement in world units times MaxMoveSpeed (the Sensitive setting,
+ * 1 by default); in mode 0 it goes to the point under the finger. Either way it stays inside the
+ * camera's view. Disabling the component stops the input. Each applied move is passed to
+ * DroneMovement, which the drone follows. Drag feeds a move in world units directly.
  */
 using System;
 using UnityEngine;
@@ -33,6 +34,10 @@ public class PlayerMovement : MonoBehaviour
         {
             _isDragging = true;
             _lastPointer = Input.mousePosition;
+            if (GameConfig.MoveMode == 0)
+            {
+                MoveToPointer();
+            }
             return;
         }
 
@@ -42,7 +47,11 @@ public class PlayerMovement : MonoBehaviour
             var delta = pointer - _lastPointer;
             _lastPointer = pointer;
             var camera = Camera.main;
-            if (camera != null && Screen.height > 0)
+            if (GameConfig.MoveMode == 0)
+            {
+                MoveToPointer();
+            }
+            else if (camera != null && Screen.height > 0)
             {
                 // An orthographic camera shows 2 × orthographicSize world units over the screen's
                 // height, so one pixel is that divided by the height.
@@ -63,14 +72,31 @@ public class PlayerMovement : MonoBehaviour
         Move(new Vector3(x, y));
     }
 
+    /// <summary>
+    /// Mode 0: the ship goes to the world point under the finger.
+    /// </summary>
+    private void MoveToPointer()
+    {
+        var camera = Camera.main;
+        if (camera != null)
+        {
+            var point = camera.ScreenToWorldPoint(Input.mousePosition);
+            MoveTo(new Vector3(point.x, point.y, _trans.position.z));
+        }
+    }
+
     private void Move(Vector3 delta)
+    {
+        MoveTo(_trans.position + delta * MaxMoveSpeed);
+    }
+
+    private void MoveTo(Vector3 position)
     {
         if (!enabled || !gameObject.activeInHierarchy)
         {
             return;
         }
 
-        var position = _trans.position + delta * MaxMoveSpeed;
         var camera = Camera.main;
         if (camera != null)
         {

@@ -17,6 +17,7 @@ namespace UnityEngine
 		private static readonly List<MonoBehaviour> s_StartQueue = new List<MonoBehaviour>();
 		private static readonly List<Component> s_Deferred = new List<Component>();
 		private static readonly List<Object> s_DestroyQueue = new List<Object>();
+		private static readonly MainThreadContext s_Context = new MainThreadContext();
 		private static int s_DeferDepth;
 		private static bool s_InStep;
 		private static bool s_ObjectsDirty;
@@ -40,6 +41,7 @@ namespace UnityEngine
 		public static void Step()
 		{
 			s_InStep = true;
+			s_Context.Install();
 			try
 			{
 				Time.BeginFrame();
@@ -57,6 +59,7 @@ namespace UnityEngine
 					if (mb.m_OnEnableCalled && mb.m_Started && mb.m_Enabled && !mb.m_Destroyed && mb.m_LateUpdateCall != null)
 						Guard(mb.m_LateUpdateCall);
 				Coroutines.Tick();
+				s_Context.RunPosted();
 				if (OnFrame != null)
 				{
 					try
@@ -100,6 +103,7 @@ namespace UnityEngine
 			s_DestroyQueue.Clear();
 			s_DeferDepth = 0;
 			Coroutines.Clear();
+			s_Context.Clear();
 			Animator.ResetAll();
 			Physics2D.ResetAll();
 			Resources.ClearCache();

@@ -205,23 +205,36 @@ namespace UnityEngine
 		}
 
 		// Stand-in only: the scene object at "Root/Child/..." from the scene's roots, inactive ones
-		// included (for the host and the tests).
+		// included (for the host and the tests). A child "NAME#N" is the N-th child of that name,
+		// counting from 0.
 		public static GameObject FindByPath(string path)
 		{
 			if (string.IsNullOrEmpty(path))
 				return null;
-			int slash = path.IndexOf('/');
-			string rootName = slash < 0 ? path : path.Substring(0, slash);
+			string[] names = path.Split('/');
 			foreach (GameObject go in EngineLoop.SceneObjects())
 			{
-				if (go.transform.m_Parent != null || go.name != rootName)
+				if (go.transform.m_Parent != null || go.name != names[0])
 					continue;
-				if (slash < 0)
-					return go;
-				Transform found = go.transform.Find(path.Substring(slash + 1));
+				Transform found = go.transform;
+				for (int i = 1; i < names.Length && found != null; i++)
+					if (names[i].Length > 0)
+						found = NthChild(found, names[i]);
 				if (found != null)
 					return found.gameObject;
 			}
+			return null;
+		}
+
+		private static Transform NthChild(Transform parent, string name)
+		{
+			int n = 0;
+			int hash = name.LastIndexOf('#');
+			if (hash >= 0 && int.TryParse(name.Substring(hash + 1), out n))
+				name = name.Substring(0, hash);
+			foreach (Transform child in parent.m_Children)
+				if (child.m_GameObject.name == name && n-- == 0)
+					return child;
 			return null;
 		}
 

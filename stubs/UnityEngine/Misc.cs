@@ -189,6 +189,15 @@ namespace UnityEngine
 			get { return (float)Screen.width / Screen.height; }
 		}
 
+		// Orthographic: the screen spans 2 × orthographicSize world units in height around the camera.
+		public Vector3 ScreenToWorldPoint(Vector3 position)
+		{
+			float unit = 2f * orthographicSize / Screen.height;
+			Vector3 center = transform.position;
+			return new Vector3(center.x + (position.x - Screen.width / 2f) * unit,
+				center.y + (position.y - Screen.height / 2f) * unit, center.z + position.z);
+		}
+
 		// The enabled camera tagged MainCamera (else any camera); a scene without one gets one.
 		public static Camera main
 		{

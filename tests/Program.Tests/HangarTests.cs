@@ -203,7 +203,7 @@ public class HangarTests
 		run.SeedString("CurrentUnlockAvatarProgress", "{\"Items\":[{\"Type\":0,\"Number\":5},{\"Type\":0,\"Number\":5},{\"Type\":0,\"Number\":5},{\"Type\":1},{\"Type\":1}]}");
 		const string popup = "UIManager/ProfilePage/ChangePopup/";
 		var output = run.Play("tap UIManager/HomePage/_btaProfile", "wait 1", "show GameData.PlayerInfo.PlayerProfile.Name",
-			"show UIManager/ProfilePage/AircraftPanel/_txtWinrate", "call InputField.set_text ace", "call InputField.DeactivateInputField",
+			"show UIManager/ProfilePage/AircraftPanel/_txtWinrate", "type UIManager/ProfilePage/PlayerPanel/_nameField ace pilot", "type UIManager/ProfilePage/PlayerPanel/_nameField",
 			"tap UIManager/ProfilePage/PlayerPanel/_btnAvatar", "wait 0.5", "tap " + popup + "_shipAndAvatar/Item2/_btnChoose",
 			"show GameData.PlayerInfo.PlayerProfile.AvatarID", "tap " + popup + "_shipAndAvatar/Item1/_btnChoose",
 			"tap UIManager/ProfilePage/AircraftPanel/_btnChange", "wait 0.5", "tap " + popup + "_shipAndAvatar/Item1/_btnChoose",
@@ -216,7 +216,8 @@ public class HangarTests
 		output = run.Play("tap UIManager/HomePage/_btaProfile", "wait 1", "show GameData.PlayerInfo.PlayerProfile.Name",
 			"show GameData.PlayerInfo.PlayerProfile.AvatarID", "show UIManager/ProfilePage/AircraftPanel/_txtPower",
 			"show UIManager/ProfilePage/Card2/_txtName", "show UIManager/ProfilePage/Card0/_backSide");
-		Assert.Equal("Ace", GameRun.Value(output, "GameData.PlayerInfo.PlayerProfile.Name"));
+		// Spaces go; an empty name keeps the last one.
+		Assert.Equal("Acepilot", GameRun.Value(output, "GameData.PlayerInfo.PlayerProfile.Name"));
 		Assert.Equal("1", GameRun.Value(output, "GameData.PlayerInfo.PlayerProfile.AvatarID"));
 		Assert.Equal("Power: 195", GameRun.Value(output, "UIManager/ProfilePage/AircraftPanel/_txtPower"));
 		Assert.Equal("CombatPower", GameRun.Value(output, "UIManager/ProfilePage/Card2/_txtName"));
@@ -298,6 +299,21 @@ public class HangarTests
 		output = run.Play(lines.Take(3).Concat(new[] { "show " + Right + "TxtMax", "show " + Right + "_btaCoinUpgrade" }).ToArray());
 		Assert.Equal("active", GameRun.Value(output, Right + "TxtMax"));
 		Assert.Equal("inactive", GameRun.Value(output, Right + "_btaCoinUpgrade"));
+	}
+
+	[Fact]
+	public void CardLevelsUpToTenAndKeepsTheExpLeftOver()
+	{
+		var run = Player(("_gold", 100));
+		// Level 5 with 3000 exp, and a one-star ingredient (20 exp): levels 6 to 10 need 1750.
+		run.SeedString("Inventory", "{\"Cards\":[{\"Index\":0,\"Level\":4,\"CurrentExp\":3000,\"Numeral\":[13,1,0],\"IsFavorite\":[false,false,false]}," +
+			"{\"Index\":5,\"Numeral\":[20,0,0],\"IsFavorite\":[false,false,false]}]}");
+		var output = run.Play("tap UIManager/HomePage/_btaCardPage", "wait 1", "tap " + Right + "_btaCardUpgrade", "tap " + Tile + "0",
+			"tap " + Upgrade + "_btaUpgradeCard", "wait 10", "tap UIManager/EquipmentPage/_btaBackPage", "show " + Right + "Level");
+		Assert.Equal("Lvl 10/10", GameRun.Value(output, Right + "Level"));
+		var card = run.Saved("Inventory")["Cards"][0];
+		Assert.Equal(9, (int)card["Level"]);
+		Assert.Equal(1270, (int)card["CurrentExp"]);
 	}
 
 	[Fact]

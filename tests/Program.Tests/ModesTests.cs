@@ -16,7 +16,7 @@ using Xunit;
 public class ModesTests : IDisposable
 {
 	const string Halloween = "UIManager/HalloweenPage/";
-	const string Exchange = Halloween + "_exchangePage/_rewardScroll/Content/_reward/_btnClaim";
+	const string Exchange = Halloween + "_exchangePage/_rewardScroll/Content/";
 	const string Endless = "UIManager/EndlessPage/";
 	const string Popups = "UIManager/PopupPage/";
 	const string EndGame = Popups + "_endlessEndgame/";
@@ -152,6 +152,19 @@ public class ModesTests : IDisposable
 		Assert.Equal("0", Label(EndGame + "_txtScore"));
 		Assert.Equal(0, gameData.PlayerInfo.PLayerEndlessInfor.TotalScore);
 		Assert.NotEqual(0, gameData.PlayerInfo.PLayerEndlessInfor.BestWave);
+	}
+
+	[Fact]
+	public void EndlessRunEndedByTheOsWhilePausedScoresNothingOnReturn()
+	{
+		var run = new GameRun();
+		run.Seed("_playerData", "{'_indexShip': 5}").Seed("shipData", "{'Items': [{'Level': 0}, {'Level': -1}, {'Level': -1}, {'Level': -1}, {'Level': -1}, {'Level': 20}, {'Level': -1}]}");
+		run.Play(PlayEndless(Sweep(2).Concat(new[] { "tap UIManager/GamePage/_btnPause", "wait 1", "pause" }).ToArray()));
+		var output = run.Play(Lines("_btnEndless", "show " + Endless + "_rewardPopup/_backupReward",
+			"show " + Endless + "_rewardPopup/_txtScore", "show " + Endless + "_rewardPopup/_txtScoreSub"));
+		Assert.Equal("active", GameRun.Value(output, Endless + "_rewardPopup/_backupReward"));
+		Assert.Equal("0", GameRun.Value(output, Endless + "_rewardPopup/_txtScore"));
+		Assert.Equal("(-100%)", GameRun.Value(output, Endless + "_rewardPopup/_txtScoreSub"));
 	}
 
 	[Fact]
@@ -338,16 +351,20 @@ public class ModesTests : IDisposable
 	{
 		var run = new GameRun();
 		run.Play();
-		run.Seed("Inventory", "{\"HalloweenItems\": [6, 0, 0, 0, 0]}");
+		run.Seed("Inventory", "{\"HalloweenItems\": [31, 0, 0, 0, 0]}");
 		var output = run.Play(Lines("_btnHalloween",
 			"tap " + Halloween + "_btnExchange", "wait 1",
-			// Row 0: 1000 coins for 5 common items; the one item left is too few for a second trade.
-			"tap " + Exchange, "wait 1", "tap " + Exchange, "wait 1",
-			"show GameData.PlayerInfo.Gold",
+			// Rows 2 and 4 (clones 1 and 3): 10 gems for 10 common items, a Bad chest for 15.
+			"tap " + Exchange + "_reward(Clone)#1/_btnClaim", "wait 1", "tap " + Exchange + "_reward(Clone)#3/_btnClaim", "wait 1",
+			// Row 0: 1000 coins for 5; the one item left is too few for a second trade.
+			"tap " + Exchange + "_reward/_btnClaim", "wait 1", "tap " + Exchange + "_reward/_btnClaim", "wait 1",
+			"show GameData.PlayerInfo.Gold", "show GameData.PlayerInfo.Gem",
 			"show " + Halloween + "_exchangePage/_itemList/_txtItemNumber"));
 		Assert.Equal("1000", GameRun.Value(output, "GameData.PlayerInfo.Gold"));
+		Assert.Equal("10", GameRun.Value(output, "GameData.PlayerInfo.Gem"));
 		Assert.Equal("x1", GameRun.Value(output, Halloween + "_exchangePage/_itemList/_txtItemNumber"));
 		Assert.Equal(1, (int)run.Saved("Inventory")["HalloweenItems"][0]);
+		Assert.Equal(1, (int)run.Saved("Inventory")["Treasures"][0]["num"]);
 	}
 
 	[Fact]

@@ -153,6 +153,7 @@ public class NormalPlayTests
 			"GameData.PlayerInfo.Fuel", "20",
 			"GameData.PlayerInfo.Gold", "0",
 			"GameData.PlayerInfo.CurrentLevel", "0");
+		Assert.DoesNotContain("Error:", output);
 	}
 
 	[Fact]
@@ -160,8 +161,10 @@ public class NormalPlayTests
 	{
 		var run = new GameRun();
 		var output = run.Play(Lines(StartLevel1, Pause, "wait 1", "tap UIManager/PopupPage/_gamePauseObj/_btnMap",
-			"wait 3", "show GameData.PlayerInfo.Fuel", "wait 300", "show GameData.PlayerInfo.Fuel", "show TopBarController.Fuel.TextShow.text"));
+			"wait 3", "show GameData.PlayerInfo.Fuel", "show FuelCountDownShow.TimeShow.text", "wait 300", "show GameData.PlayerInfo.Fuel",
+			"show TopBarController.Fuel.TextShow.text"));
 		Assert.Contains("GameData.PlayerInfo.Fuel = 18", output);
+		Assert.Matches("^04:[45][0-9]$", GameRun.Value(output, "FuelCountDownShow.TimeShow.text"));
 		Assert.Equal("19", GameRun.Value(output, "GameData.PlayerInfo.Fuel"));
 		Assert.Equal("19/20", GameRun.Value(output, "TopBarController.Fuel.TextShow.text"));
 
@@ -172,7 +175,25 @@ public class NormalPlayTests
 		var end = DateTime.Parse((string)prefs["strings"][key], null, System.Globalization.DateTimeStyles.RoundtripKind);
 		prefs["strings"][key] = end.AddSeconds(-310).ToString("o");
 		File.WriteAllText(prefsPath, prefs.ToJsonString());
-		Assert.Equal("20", GameRun.Value(run.Play("show GameData.PlayerInfo.Fuel"), "GameData.PlayerInfo.Fuel"));
+		output = run.Play("show GameData.PlayerInfo.Fuel", "show FuelCountDownShow.TimeShow.gameObject.activeSelf");
+		Assert.Equal("20", GameRun.Value(output, "GameData.PlayerInfo.Fuel"));
+		Assert.Equal("False", GameRun.Value(output, "FuelCountDownShow.TimeShow.gameObject.activeSelf"));
+	}
+
+	[Fact]
+	public void ShipFollowsTheFingersDragInMode1AndGoesToItsPointInMode0()
+	{
+		const string ship = "PlayerController.transform.position";
+		var run = new GameRun();
+		var output = run.Play(Lines(StartLevel1, "touch 540 960", "wait 0.1", "touch 810 960", "wait 0.1", "release", "show " + ship));
+		// A quarter of the screen's width is 1.41 world units; the ship starts at (0, -4).
+		Assert.Equal("(1.41, -4.00, 0.00)", GameRun.Value(output, ship));
+
+		output = run.Play(Lines("tap UIManager/HomePage/_btaSetting", "wait 1", "tap UIManager/SettingPopup/_btnMoveMode", StartLevel1,
+			"touch 810 480", "wait 0.1", "show " + ship, "touch 270 1440", "wait 0.1", "show " + ship));
+		var points = Values(output, ship);
+		Assert.Equal("(1.41, -2.50, 0.00)", points[0]);
+		Assert.Equal("(-1.41, 2.50, 0.00)", points[1]);
 	}
 
 	[Fact]

@@ -120,17 +120,28 @@ public class ShopTests : IDisposable
 	}
 
 	[Fact]
-	public void VipPopupShowsItsPriceAndAsksTheStore()
+	public void VipPopupAsksTheStoreAndAVipClaimsTheDailyGemsOnce()
 	{
-		var output = new GameRun().Play(
+		const string claim = "tap UIManager/HomePage/VipPopup/VipDailyReward/btnClaim";
+		var run = new GameRun();
+		var output = run.Play(
 			"tap UIManager/HomePage/_btaVip", "wait 1",
-			"show UIManager/HomePage/VipPopup/_txtPrice",
-			"tap UIManager/HomePage/VipPopup/_btnBuy",
+			"show UIManager/HomePage/VipPopup/BG/btnBuy/Text",
+			"tap UIManager/HomePage/VipPopup/BG/btnBuy", claim,
 			"show GameData.PlayerInfo.PlayerProfile.IsVip", "show GameData.PlayerInfo.Gem");
-		Assert.Equal("$ 14.99", GameRun.Value(output, "UIManager/HomePage/VipPopup/_txtPrice"));
+		Assert.Equal("$ 14.99", GameRun.Value(output, "UIManager/HomePage/VipPopup/BG/btnBuy/Text"));
 		Assert.Contains("[IAP] vip_pack not paid", output);
+		Assert.Contains("not tappable: UIManager/HomePage/VipPopup/VipDailyReward/btnClaim", output);
 		Assert.Equal("False", GameRun.Value(output, "GameData.PlayerInfo.PlayerProfile.IsVip"));
 		Assert.Equal("0", GameRun.Value(output, "GameData.PlayerInfo.Gem"));
+
+		// A member since three days: the daily reward shows at the start, once.
+		run.Seed("_playerData", "{'_gem':5,'_playerProfile':{'IsVip':true}}");
+		run.SeedString("VipController", "{\"BoughtDay\":" + DateTime.Today.AddDays(-3).Ticks + "}");
+		output = run.Play(claim, "wait 1", "show GameData.PlayerInfo.Gem", "tap UIManager/HomePage/_btaVip", "wait 1", claim,
+			"show GameData.PlayerInfo.Gem");
+		Assert.Equal("25", GameRun.Value(output, "GameData.PlayerInfo.Gem"));
+		Assert.Contains("not tappable", output);
 	}
 
 	[Fact]
@@ -169,6 +180,8 @@ public class ShopTests : IDisposable
 	public void ServerBackupRestoresTheSavedCoins()
 	{
 		var output = new GameRun().Play(
+			// Nothing backed up yet: the error is logged and the game goes on.
+			"call ServerController.ButtonLoad", "wait 1",
 			"tap UIManager/TopBarController/_btaCoin", "wait 1",
 			"tap UIManager/CoinShopPage/_btnFreeVideo", "wait 1",
 			"call ServerController.ButtonSave", "wait 1",
@@ -187,6 +200,7 @@ public class ShopTests : IDisposable
 		Assert.Equal("0", GameRun.Value(output, "GameData.PlayerInfo.Gem"));
 		Assert.Equal("200", GameRun.Value(output, "UIManager/TopBarController/_btaCoin/TextShow"));
 		Assert.Equal("False", GameRun.Value(output, "LoadingPage.Instance.gameObject.activeSelf"));
+		Assert.Contains("Error: NullReferenceException", output);
 	}
 
 	// ---- in the process ----
@@ -360,16 +374,16 @@ public class ShopTests : IDisposable
 		StartMenu();
 		UnityIap.PaidForTests = key => key == "vip_pack";
 		Tap("UIManager/HomePage/_btaVip");
-		Tap("UIManager/HomePage/VipPopup/_btnBuy");
+		Tap("UIManager/HomePage/VipPopup/BG/btnBuy");
 		Assert.True(Data.PlayerInfo.PlayerProfile.IsVip);
 		Assert.True(GameData.IsRemoveAds);
 		Assert.Equal(300, Data.PlayerInfo.Gem);
 		Assert.Equal("∞", GameHost.Show("UIManager/TopBarController/_btaFeul/TextShow"));
-		Assert.Equal("active", GameHost.Show("UIManager/HomePage/VipPopup/_dailyPopup"));
-		Tap("UIManager/HomePage/VipPopup/_btnClaimReward");
+		Assert.Equal("active", GameHost.Show("UIManager/HomePage/VipPopup/VipDailyReward"));
+		Tap("UIManager/HomePage/VipPopup/VipDailyReward/btnClaim");
 		Assert.Equal(320, Data.PlayerInfo.Gem);
 		Tap("UIManager/HomePage/_btaVip");
-		Assert.Equal("inactive", GameHost.Show("UIManager/HomePage/VipPopup/_dailyPopup"));
+		Assert.Equal("inactive", GameHost.Show("UIManager/HomePage/VipPopup/VipDailyReward"));
 
 		Assert.True(Data.PlayerInfo.UseFuel(5));
 		Assert.Equal(20, Data.PlayerInfo.Fuel);
