@@ -159,7 +159,9 @@ public class ModesTests : IDisposable
 	{
 		var run = new GameRun();
 		run.Seed("_playerData", "{'_indexShip': 5}").Seed("shipData", "{'Items': [{'Level': 0}, {'Level': -1}, {'Level': -1}, {'Level': -1}, {'Level': -1}, {'Level': 20}, {'Level': -1}]}");
-		run.Play(PlayEndless(Sweep(2).Concat(new[] { "tap UIManager/GamePage/_btnPause", "wait 1", "pause" }).ToArray()));
+		// The waves are drawn at random; this seed gives a run that the ship survives into round 2.
+		run.Play(new[] { "call UnityEngine.Random.InitState 1" }
+			.Concat(PlayEndless(Sweep(2).Concat(new[] { "tap UIManager/GamePage/_btnPause", "wait 1", "pause" }).ToArray())).ToArray());
 		var output = run.Play(Lines("_btnEndless", "show " + Endless + "_rewardPopup/_backupReward",
 			"show " + Endless + "_rewardPopup/_txtScore", "show " + Endless + "_rewardPopup/_txtScoreSub"));
 		Assert.Equal("active", GameRun.Value(output, Endless + "_rewardPopup/_backupReward"));
