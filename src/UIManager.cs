@@ -16,7 +16,7 @@ public class UIManager : MonoBehaviour
 	public static bool IsLockClick = false;
 	/// <summary>
 	/// Static, so it outlives a scene load. The next UIManager runs it in Start, after the page
-	/// stack has been rebuilt.
+	/// stack has been rebuilt, and then clears it, so it runs once.
 	/// </summary>
 	public static Action ActionLoadPage;
 	public static ShopClose ShopClose;
@@ -141,6 +141,7 @@ public class UIManager : MonoBehaviour
 		if (ActionLoadPage != null)
 		{
 			ActionLoadPage();
+			ActionLoadPage = null;
 		}
 		
 		if (IsUIScene && _isFirstTimeOpen)
@@ -170,7 +171,7 @@ public class UIManager : MonoBehaviour
 		}
 		else if (SelectLevelPage._assign && StartPage)
 		{
-			if (UIManagerStatic.PageStack.Peek().Equals(StartPage))
+			if (UIManagerStatic.PageStack.Count > 0 && UIManagerStatic.PageStack.Peek().Equals(StartPage))
 			{
 				var popPage = UIManagerStatic.PageStack.Pop();
 				popPage.ShowPageWhenOpenUIScene();

@@ -69,13 +69,18 @@ public static class UIManagerStatic
 
     private static void ConvertStackToListName<T>(Stack<T> stack) where T : PageBase
     {
-        PagesName.Clear();
+        var savedNames = PagesName;
         PagesName = new List<string>();
-        foreach (var s in stack.ToList())
+        var pages = stack.ToList();
+        foreach (var s in pages)
         {
             if (s == null)
             {
-                stack = GetPageStackByListName<T>(PagesName);
+                // This entry and those below it are pages of an earlier scene. Their names are the
+                // bottom of the saved list; the stack is refilled with this scene's pages of all the
+                // names, then listed again.
+                PagesName.AddRange(savedNames.Skip(savedNames.Count - (pages.Count - PagesName.Count)));
+                RefillStackByListName(stack);
                 ConvertStackToListName(stack);
                 break;
             }
@@ -95,7 +100,7 @@ public static class UIManagerStatic
         
         if (curPage == null)
         {
-            stack = GetPageStackByListName<T>(PagesName);
+            RefillStackByListName(stack);
             curPage = stack.Pop();
         }
         
@@ -111,7 +116,7 @@ public static class UIManagerStatic
         
         if (curPage == null)
         {
-            stack = GetPageStackByListName<T>(PagesName);
+            RefillStackByListName(stack);
             curPage = stack.Peek();
         }
         return curPage;
@@ -125,6 +130,26 @@ public static class UIManagerStatic
         // on top. Example: [Shop, Home] becomes [Home, Shop], so Shop ends up on top.
         pages.Reverse();
         PageStack = GetPageStackByListName<PageBase>(pages);
+        // In the menu scene, where the stack is used, names with no page here are dropped from the
+        // list too, so that it mirrors the stack. Another scene keeps them for the way back.
+        if (UIManager.Instance.IsUIScene)
+        {
+            ConvertStackToListName(PageStack);
+        }
+    }
+
+    /// <summary>
+    /// Refills the stack in place with this scene's pages named in PagesName. The names are top
+    /// first, so the stack built from them holds the pages upside down and lists them bottom first.
+    /// </summary>
+    private static void RefillStackByListName<T>(Stack<T> stack) where T : PageBase
+    {
+        var pages = GetPageStackByListName<T>(PagesName);
+        stack.Clear();
+        foreach (var page in pages)
+        {
+            stack.Push(page);
+        }
     }
     
     private static Stack<T> GetPageStackByListName<T>(List<string> pageName) where T : PageBase

@@ -83,6 +83,19 @@ public class NormalPlayTests
 	}
 
 	[Fact]
+	public void ShipUpgradeAfterAWinBacksOutToHomeAlsoWithTheSpecialOfferLeftOpen()
+	{
+		// The offer page (opened from outside the game's code) is not among the pages the menu
+		// scene restores by name.
+		var output = new GameRun().Play(Lines(
+			"tap UIManager/HomePage/_btaStartGame", "wait 1", "call SpecialHalloween.ShowPage", "wait 1",
+			"tap UIManager/SelectLevelPage/_levelContainer/Level1/Button", "wait 1", Play, "wait 6", Sweeps(7), "wait 3",
+			"tap UIManager/PopupPage/_gameWinnObj/BtnUpgradeShip", "wait 3", "show UIManager.EquipmentPage.gameObject.activeSelf",
+			"tap UIManager/EquipmentPage/_btaBackPage", "wait 1", "show UIManager.HomePage.gameObject.activeSelf"));
+		AssertShown(output, "UIManager.EquipmentPage.gameObject.activeSelf", "True", "UIManager.HomePage.gameObject.activeSelf", "True");
+	}
+
+	[Fact]
 	public void ShotDownShipRevivesByVideoThenGoldAndTheThirdTimeIsOver()
 	{
 		var output = new GameRun().Play(Lines(StartLevel1, Sweeps(7), "wait 3",
