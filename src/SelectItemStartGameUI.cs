@@ -241,7 +241,7 @@ public class SelectItemStartGameUI : MonoBehaviour
         int shipIndex = GameData.Instance.PlayerInfo.IndexShip;
         int droneIndex = GameData.Instance.PlayerInfo.IndexDrone;
 
-        if (shipIndex != -1 && shipIndex < GameData.Instance.CurrentAircraftData.Ships.Count)
+        if (shipIndex != -1 && shipIndex < GameData.Instance.ShipsUpgradeData.Ships.Count)
         {
             var shipData = GameData.Instance.ShipsUpgradeData.Ships[shipIndex];
             _ship.sprite = shipData.Icon;
@@ -277,8 +277,8 @@ public class SelectItemStartGameUI : MonoBehaviour
         GamePlayState.Instance.CurPlayerIndex = GameData.Instance.PlayerInfo.IndexShip;
         GamePlayState.Instance.CurDroneIndex = GameData.Instance.PlayerInfo.IndexDrone;
         // Also runs after PlayerInfo.AfterLoadData, so the warning follows upgrades made while
-        // this page is open.
-        if (GamePlayState.Instance.ModePlay != ModePlay.Endless)
+        // this page is open. As in LoadDataMap, only Normal mode has a power warning.
+        if (GamePlayState.Instance.ModePlay == ModePlay.Normal)
         {
             float cp = GameData.Instance.GetPlayerCp();
             bool isEnough = cp >= LevelService.Instance.GetById(GamePlayState.Instance.CurrentLevelSelect).CombatPower;

@@ -276,6 +276,19 @@ public class NormalPlayTests
 	}
 
 	[Fact]
+	public void BossStartPageShowsNoPowerWarningOfTheLevelLeftOnTheMap()
+	{
+		var output = PlayerWith("{'_currentLevel':2}").Play(
+			"tap UIManager/HomePage/_btaStartGame", "wait 1", "tap UIManager/SelectLevelPage/_levelContainer/Level3/Button", "wait 1",
+			"show UIManager/StartPage/ItemPage/_warning", "tap UIManager/StartPage/ItemPage/_btnExit", "wait 1",
+			"tap UIManager/SelectLevelPage/_btnBossBattle", "wait 1", "tap UIManager/BossBattlePage/_contentEasyLoader/Boss01",
+			"tap UIManager/BossBattlePage/_playGameButton", "wait 1", "show UIManager/StartPage/ItemPage/_level",
+			"show UIManager/StartPage/ItemPage/_warning");
+		Assert.Contains("UIManager/StartPage/ItemPage/_warning = active", output);
+		AssertShown(output, "UIManager/StartPage/ItemPage/_level", "BOSS   1", "UIManager/StartPage/ItemPage/_warning", "inactive");
+	}
+
+	[Fact]
 	public void BombSpendsItsItemOnEveryEnemyAndNothingWithout()
 	{
 		var output = PlayerWith("{'_numberItem':[0,0,0,1]}").Play(Lines(StartLevel1,
