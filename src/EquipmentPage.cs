@@ -424,7 +424,6 @@ public class EquipmentPage : PageBase
         LoadDataCardFromInventory();
         BottomPanelCard.ChangeTab();
         SetButtonShow();
-        OldIndexItemSelect = -2;
     }
 
     /// <summary>

@@ -169,7 +169,8 @@ public class RightPanelShow : MonoBehaviour
 
 	/// <summary>
 	/// There are three buy modes. With videos and ads enabled it shows "seen / count". For
-	/// non-chest events coin and gem may stay hidden. For chests it shows coin and gem prices.
+	/// non-chest events it shows the event button, and coin and gem may stay hidden. For chests it
+	/// shows coin and gem prices.
 	/// </summary>
 	private void ShowBuy(AircraftDataShow data)
 	{
@@ -184,6 +185,7 @@ public class RightPanelShow : MonoBehaviour
 		else if (data.Event != TypeBuyShip.Chest)
 		{
 			TxtBuy.SetActive(false);
+			_btaEvent.gameObject.SetActive(true);
 			if (MonoService<GameData>.Instance.CurrentAircraftData.Ships[6].Level < 0)
 			{
 				_btaGemUpgrade.gameObject.SetActive(false);

@@ -72,6 +72,16 @@ public class HangarTests
 	}
 
 	[Fact]
+	public void DroneShownFirstOnItsTabIsEquippedWithoutATap()
+	{
+		var run = Player();
+		run.SeedString("droneData", "{\"Items\":[{\"Level\":0}]}");
+		var output = run.Play("tap UIManager/HomePage/_btaDronePage", "wait 1", "tap UIManager/EquipmentPage/_btaEquipItem",
+			"show GameData.PlayerInfo.IndexDrone");
+		Assert.Equal("0", GameRun.Value(output, "GameData.PlayerInfo.IndexDrone"));
+	}
+
+	[Fact]
 	public void CardsSortByTypeRarityAndLevelAndTheEquippedOneAddsItsEffect()
 	{
 		var run = Player();

@@ -387,4 +387,14 @@ public class ModesTests : IDisposable
 		Assert.Equal(0, gameData.CurrentAircraftData.Ships[6].Level);
 		Assert.Equal(7, gameData.Inventory.HalloweenItems[(int)HalloweenItemType.Legendary]);
 	}
+
+	[Fact]
+	public void HalloweenShipInTheHangarLeadsToTheEventPage()
+	{
+		var output = new GameRun().Play("tap UIManager/HomePage/_btaShipPage", "wait 1",
+			"tap UIManager/EquipmentPage/MainContent/ScrollBase/_mainScroll/Item6", "show UIManager/EquipmentPage/RightPanel/Name",
+			"tap UIManager/EquipmentPage/RightPanel/_btaEvent", "wait 1", "show UIManager.HalloweenPage.gameObject.activeSelf");
+		Assert.Equal("Dark", GameRun.Value(output, "UIManager/EquipmentPage/RightPanel/Name"));
+		Assert.Equal("True", GameRun.Value(output, "UIManager.HalloweenPage.gameObject.activeSelf"));
+	}
 }
