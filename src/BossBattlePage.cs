@@ -36,6 +36,8 @@ public class BossBattlePage : PageBase
     private void Init()
     {
         BossBattleLoader.SetBossBattleData(BossBattleData);
+        // Init runs on every open, so the listener is taken off first to keep one per click.
+        _playGameButton.onClick.RemoveListener(ShowStartGamePage);
         _playGameButton.onClick.AddListener(ShowStartGamePage);
     }
 

@@ -129,6 +129,11 @@ public class BossBattlePopUpController : MonoBehaviour
     {
         SetIconLOD(indexStagesClear, totalStages, true);
 
+        if (_iFocusTrans == null)
+        {
+            _iFocusTrans = transform.GetChild(0).Find(IFocusKey).GetComponent<RectTransform>();
+        }
+
         Transform currentTarget = null;
         Transform nextTarget = null;
         
@@ -154,11 +159,6 @@ public class BossBattlePopUpController : MonoBehaviour
         if (indexStagesClear >= totalStages)
         {
             indexStagesClear = totalStages - 1;
-        }
-        
-        if (_iFocusTrans == null)
-        {
-            _iFocusTrans = transform.GetChild(0).Find(IFocusKey).GetComponent<RectTransform>();
         }
         
         _tGem.text = gem.ToString();
@@ -226,7 +226,7 @@ public class BossBattlePopUpController : MonoBehaviour
     /// </summary>
     private void SetIconLOD(int clearedStage, int totalStages, bool isWinABoss)
     {
-        Button[] levels = _left.GetComponentsInChildren<Button>();
+        Button[] levels = _left.GetComponentsInChildren<Button>(true);
         
         _bLevels = ((IEnumerable<Button>) levels).ToList();
       
@@ -274,7 +274,7 @@ public class BossBattlePopUpController : MonoBehaviour
         
         // Connector lines are found by name. Only totalStages - 1 are shown, one between each pair
         // of stages.
-        List<Transform> verticleLine = (from elem in _left.GetComponentsInChildren<Transform>()
+        List<Transform> verticleLine = (from elem in _left.GetComponentsInChildren<Transform>(true)
             where elem.name.Equals(verticleKey) select elem).ToList();
         
         for (int i = 0; i < verticleLine.Count; i++)

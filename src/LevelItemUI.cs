@@ -29,7 +29,8 @@ public class LevelItemUI : MonoBehaviour
     private int _previousLevel;
     /// <summary>
     /// True until the first full OnEnable pass. After that, OnEnable skips redrawing when
-    /// TxtLevel's visibility already matches the lock state.
+    /// TxtLevel's visibility already matches the lock state and, for an unlocked level, the
+    /// player's CurrentLevel is the one it was drawn for (_previousLevel).
     /// </summary>
     private bool _isStart = true;
 
@@ -65,7 +66,8 @@ public class LevelItemUI : MonoBehaviour
         // colorNotAllow, and level 6 is locked.
         if (MonoService<GameData>.Instance.PlayerInfo.CurrentLevel >= Level)
         {
-            if (TxtLevel.gameObject.activeInHierarchy && !_isStart)
+            if (TxtLevel.gameObject.activeInHierarchy && !_isStart
+                && _previousLevel == MonoService<GameData>.Instance.PlayerInfo.CurrentLevel)
             {
                 return;
             }
@@ -114,6 +116,7 @@ public class LevelItemUI : MonoBehaviour
                 Dots[i].color = colorNotAllow;
             }
         }
+        _previousLevel = MonoService<GameData>.Instance.PlayerInfo.CurrentLevel;
         _isStart = false;
     }
 

@@ -60,7 +60,7 @@ public class PopupPage : PageBase
     /// </summary>
     private void InitPopups()
     {
-        popupGameObjects = new List<GameObject> {_gameoverObj, _gameWinnObj, _gamePauseObj, _gameRevive, _moreGame, _bossBattleCompletePopup.gameObject, _bossBattleOverPopup.gameObject, _skipBossBattlePopup.gameObject};
+        popupGameObjects = new List<GameObject> {_gameoverObj, _gameWinnObj, _gamePauseObj, _gameRevive, _moreGame, _halloweenEndgame, _endlessEndgame.gameObject, _bossBattleCompletePopup.gameObject, _bossBattleOverPopup.gameObject, _skipBossBattlePopup.gameObject};
     }
 
     private void Awake()
