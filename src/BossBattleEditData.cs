@@ -21,6 +21,7 @@ public class BossBattleEditData : ScriptableObject
 /// Shared tuning for every boss: key, name, base fire rate, and the DecsRateShoot and
 /// IncsHealthPoint values.
 /// </summary>
+[System.Serializable]
 public class BossBattleEditDataBase
 {
     [Space(10)] public int Key;

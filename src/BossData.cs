@@ -19,8 +19,7 @@ public class BossInfoData : ScriptableObject
     public Boss13Data Boss13Data = new Boss13Data();
 
     /// <summary>
-    /// Keys 1–11 map to names. Keys 12 and 13, zero, negatives and any other key return
-    /// string.Empty.
+    /// Keys 1–13 map to names. Zero, negatives and any other key return string.Empty.
     /// </summary>
     public string GetNameBoss(int keyBoss)
     {
@@ -37,6 +36,8 @@ public class BossInfoData : ScriptableObject
             case 9: return Boss9Data.NameBoss;
             case 10: return Boss10Data.NameBoss;
             case 11: return Boss11Data.NameBoss;
+            case 12: return Boss12Data.NameBoss;
+            case 13: return Boss13Data.NameBoss;
             default: return string.Empty;
         }
     }
@@ -176,6 +177,7 @@ public class NumOfBulletAndFireRate : FireRate
 /// <summary>
 /// Runtime boss stats. Unlike BossBattleEditDataBase, there is no DecsRateShoot or IncsHealthPoint.
 /// </summary>
+[System.Serializable]
 public class BossDataBase
 {
     public int Key;

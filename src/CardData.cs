@@ -372,7 +372,7 @@ public class PlayerCard
         CurrentExp = playerCard.CurrentExp;
         Level = playerCard.Level;
         Numeral = new List<float>(playerCard.Numeral);
-        IsFavorite = new List<bool>(playerCard.IsFavorite);
+        IsFavorite = playerCard.IsFavorite == null ? null : new List<bool>(playerCard.IsFavorite);
     }
 
     public PlayerCard(int index)

@@ -26,9 +26,10 @@ public class CountDownController : MonoService<CountDownController>
         if (MonoService<GameData>.Instance)
         {
             MonoService<GameData>.Instance.CurrentLoad();
-            // This is subscribed once per Start. Unlike in LoadData, CountDownFuel is not
-            // null-checked here.
-            CountDownFuel.OnComplete += MonoService<GameData>.Instance.PlayerInfo.FuelRecovery;
+            // This is subscribed once per Start. As in LoadData, an unassigned CountDownFuel is
+            // skipped.
+            if (CountDownFuel)
+                CountDownFuel.OnComplete += MonoService<GameData>.Instance.PlayerInfo.FuelRecovery;
         }
     }
 

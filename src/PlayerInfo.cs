@@ -290,6 +290,7 @@ public class PlayerInfo
         IndexDrone = oldInfo.IndexDrone;
         CurrentLevel = oldInfo.CurrentLevel;
         _currentLP = oldInfo.CurrentLp;
+        _extraLife = oldInfo.ExtraLife;
         // A missing or empty list becomes one zero per start item. UseItem, AddItem and
         // GetNumberItem bound-check against this count.
         if (oldInfo.NumberItem == null || oldInfo.NumberItem.Count == 0)

@@ -181,12 +181,13 @@ public class QuestController : MonoBehaviour
             return;
         }
 
-        if (info.NumberNeeded > mission.Current)
+        if (mission.WasGet || info.NumberNeeded > mission.Current)
         {
             Debug.Log("Cant get reward");
             return;
         }
 
+        mission.WasGet = true;
         Debug.Log(string.Format("Get item Gold {0}, Gem {1} and Fuel {2}", info.RewardGold, info.RewardGem, info.RewardFuel));
 
         GameData.Instance.PlayerInfo.GetReward(new CurrencyReward(info.RewardGold, info.RewardGem, info.RewardFuel));

@@ -41,10 +41,10 @@ public class HalloweenData:ScriptableObject
 
     public int GetItem(int wave)
     {
-        // Draws a float from 0 to 99, then subtracts each weight in turn until the draw falls
+        // Draws a float from 0 to 100, then subtracts each weight in turn until the draw falls
         // below one, and returns that weight's index. Weights 60, 25, 10, 4, 1 with a draw of 70
-        // give 1, rare. A draw past the weights' sum returns 5.
-        float random = UnityEngine.Random.Range(0f, 99f);
+        // give 1, rare. A draw at or past the weights' sum returns 5.
+        float random = UnityEngine.Random.Range(0f, 100f);
         float[] probabilities = Rate(wave);
         int itemType = 0;
 

@@ -127,6 +127,8 @@ public class SpecialHalloween : PageBase
                     }
                     UIManager.Instance.ShopPage.RepairAfterLoad();
 
+                    MonoService<GameData>.Instance.PlayerInfo.BoughtIapPacks.Add(_pack.Iap);
+
                     // Inventory and player info are saved only after every item has been added.
                     MonoService<GameData>.Instance.SaveInventory();
                     MonoService<GameData>.Instance.SavePlayerInfo();

@@ -91,6 +91,10 @@ public class SpecialItemUSAItem : MonoBehaviour
 						aircraftData.Ships [5].Level = 0;
 					}
 
+					// Record the pack and save the unlocked ships and drones with the player data.
+					data.PlayerInfo.BoughtIapPacks.Add(_package.Content);
+					data.SavePlayerInfo();
+
 					// Requires a USAQuestProgress on the same GameObject.
 					this.GetComponent<USAQuestProgress> ().SetUIButton ();
 				});

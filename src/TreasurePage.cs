@@ -242,13 +242,13 @@ public class TreasurePage : PageBase
     }
 
     /// <summary>
-    /// Walks cumulative buckets. Random.Range with ints excludes the max, so the roll is 0–98.
+    /// Walks cumulative buckets. Random.Range with ints excludes the max, so the roll is 0–99.
     /// Example: rates {50,30,20}, roll 60 → 60-50=10 &lt; 30 → index 1. Returns rate.Length if the
     /// rates do not cover the roll.
     /// </summary>
     private int GetItemIndex(float[] rate)
     {
-        float rand = Random.Range(0, 99);
+        float rand = Random.Range(0, 100);
         int i;
         for (i = 0; i < rate.Length; i++)
         {

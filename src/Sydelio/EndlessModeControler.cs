@@ -221,7 +221,7 @@ namespace Sydelio
                 item.SetItem(1);
             }
 
-            waveIndex++;
+            ForTestRound();
             // Runs after the increment, so the round it checks is the next one: finishing the
             // first wave checks round 2.
             CheckRoundReward();
@@ -257,6 +257,7 @@ namespace Sydelio
             int currentRound = waveIndex + 1;
             int last = rewards.Count - 1;
             BackupData backupData = MonoService<GameData>.Instance.BackupData;
+            int coinBefore = backupData.EndlessReward[0];
             backupData.EndlessScore = Service<GamePlayState>.Instance.InGameScore;
             backupData.EndlessRound = currentRound;
             if (currentRound >= rewards[last].InRound)
@@ -284,9 +285,9 @@ namespace Sydelio
                     }
                 }
             }
-            // The first reward slot is scaled by the coin bonus card and rounded up on every call,
-            // then everything is saved.
-            backupData.EndlessReward[0] = Mathf.CeilToInt(backupData.EndlessReward[0] *  MonoService<GameData>.Instance.GetPercentCard(CardType.CoinBonus));
+            // The coins this round added to the first reward slot are scaled by the coin bonus card
+            // and rounded up, then everything is saved.
+            backupData.EndlessReward[0] = coinBefore + Mathf.CeilToInt((backupData.EndlessReward[0] - coinBefore) *  MonoService<GameData>.Instance.GetPercentCard(CardType.CoinBonus));
             backupData.SaveData();
         }
 

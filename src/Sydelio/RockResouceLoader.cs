@@ -4,7 +4,7 @@ using UnityEngine;
 
 namespace Sydelio
 {
-    public class RockResouceLoader : Service<BossResouceLoader>
+    public class RockResouceLoader : Service<RockResouceLoader>
     {
         private const string ResourcePath = "Prefabs/Rocks";
         public const string FullPath = "Assets/SpaceShooter/Resources/" + ResourcePath;

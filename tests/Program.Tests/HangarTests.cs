@@ -180,6 +180,16 @@ public class HangarTests
 	}
 
 	[Fact]
+	public void MissionClaimedByItsTypePaysOnce()
+	{
+		var run = Player();
+		run.Seed("CurrentMissionData", "{'Items': [{'Name': 'Play Game', 'Type': 0, 'NumberNeeded': 3, 'RewardGold': 500}]}");
+		run.Seed("CurrentMissionProgress", "{'Items': [{'Type': 0, 'Current': 3}]}");
+		var output = run.Play("call QuestController.TestGetItemMission", "call QuestController.TestGetItemMission", "show " + Gold);
+		Assert.Equal("500", GameRun.Value(output, Gold));
+	}
+
+	[Fact]
 	public void AchievementPaysItsTierThenCountsTowardsTheNext()
 	{
 		var output = new GameRun().Play(new[] { "call HomePage.ButtonAchivementClicked", "wait 1", "tap " + Achievement + "_btnClaim" }
@@ -222,6 +232,16 @@ public class HangarTests
 		Assert.Equal("Power: 195", GameRun.Value(output, "UIManager/ProfilePage/AircraftPanel/_txtPower"));
 		Assert.Equal("CombatPower", GameRun.Value(output, "UIManager/ProfilePage/Card2/_txtName"));
 		Assert.Equal("active", GameRun.Value(output, "UIManager/ProfilePage/Card0/_backSide"));
+	}
+
+	[Fact]
+	public void NewPlayerFindsTheFirstAvatarOpenAndTheNextLocked()
+	{
+		const string popup = "UIManager/ProfilePage/ChangePopup/_shipAndAvatar/";
+		var output = new GameRun().Play("tap UIManager/HomePage/_btaProfile", "wait 1", "tap UIManager/ProfilePage/PlayerPanel/_btnAvatar",
+			"wait 0.5", "tap " + popup + "Item1/_btnChoose", "show GameData.PlayerInfo.PlayerProfile.AvatarID");
+		Assert.DoesNotContain("Exception", output);
+		Assert.Equal("0", GameRun.Value(output, "GameData.PlayerInfo.PlayerProfile.AvatarID"));
 	}
 
 	[Fact]

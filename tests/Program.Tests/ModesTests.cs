@@ -184,6 +184,23 @@ public class ModesTests : IDisposable
 	}
 
 	[Fact]
+	public void EndlessCoinBonusCardRaisesEachRoundRewardOnce()
+	{
+		StartHere("{}");
+		var gameData = MonoService<GameData>.Instance;
+		// A Coin Bonus card of +10 %.
+		gameData.PlayerInfo.Card = new PlayerCard(0) { Numeral = new System.Collections.Generic.List<float> { 10, 0, 0 } };
+		var controller = new GameObject("EndlessModeControler").AddComponent<EndlessModeControler>();
+		var checkRoundReward = typeof(EndlessModeControler).GetMethod("CheckRoundReward", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+		// Waves 5 and 6 cleared: round 5 paid 500 coins, round 6 nothing.
+		controller.waveIndex = 4;
+		checkRoundReward.Invoke(controller, null);
+		controller.waveIndex = 5;
+		checkRoundReward.Invoke(controller, null);
+		Assert.Equal(550, gameData.BackupData.EndlessReward[0]);
+	}
+
+	[Fact]
 	public void EndlessQuitRunIsPaidBackCutBelowTheBestAndRanksUp()
 	{
 		var run = new GameRun();
@@ -326,6 +343,16 @@ public class ModesTests : IDisposable
 		EngineLoop.Run(3f);
 		Assert.Equal(5, MonoService<GameData>.Instance.Inventory.HalloweenItems.Sum());
 		Assert.Equal(0, controller.halloweenItems.Sum());
+	}
+
+	[Fact]
+	public void HalloweenDropsReachTheLegendaryTier()
+	{
+		var data = Resources.Load<HalloweenData>("HalloweenData");
+		UnityEngine.Random.InitState(1);
+		// In round 10 the tiers weigh 60, 25, 10, 4 and 1 in 100.
+		var tiers = Enumerable.Range(0, 2000).Select(_ => data.GetItem(10)).ToList();
+		Assert.Contains((int)HalloweenItemType.Legendary, tiers);
 	}
 
 	[Fact]

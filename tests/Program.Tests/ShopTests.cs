@@ -103,6 +103,16 @@ public class ShopTests : IDisposable
 	}
 
 	[Fact]
+	public void LoyaltyExtraLivesAreKeptOnTheNextStart()
+	{
+		var run = new GameRun();
+		run.Seed("_playerData", "{'_extraLife': 2}");
+		var output = run.Play("show GameData.PlayerInfo.ExtraLife");
+		Assert.Equal("2", GameRun.Value(output, "GameData.PlayerInfo.ExtraLife"));
+		Assert.Equal(2, (int)run.Saved("_playerData")["_extraLife"]);
+	}
+
+	[Fact]
 	public void SalePackOpensFromTheHomeListAndAsksTheStore()
 	{
 		var output = new GameRun().Play(
@@ -422,6 +432,9 @@ public class ShopTests : IDisposable
 		Assert.Equal(3, Data.PlayerInfo.NumberItem[1]);
 		Assert.Equal(0, Data.CurrentAircraftData.Ships[4].Level);
 		Assert.Equal(-1, Data.CurrentAircraftData.Ships[5].Level);
+		// Once bought, the pack cannot be bought again.
+		Tap("UIManager/SpecialHalloween/_buy");
+		Assert.Equal(250, Data.PlayerInfo.Gem);
 	}
 
 	[Fact]
@@ -458,5 +471,10 @@ public class ShopTests : IDisposable
 		Assert.Equal(0, ships[5].Level);
 		Assert.Equal(0, Data.CurrentAircraftData.Drones[4].Level);
 		Assert.Equal(50000, Data.PlayerInfo.Gold);
+		// What the pack gave is saved: read back as the next start reads it.
+		Data.CurrentAircraftData.LoadDrone();
+		Data.PlayerInfo.LoadData();
+		Assert.Equal(0, Data.CurrentAircraftData.Drones[4].Level);
+		Assert.Contains("Independence pack", Data.PlayerInfo.BoughtIapPacks);
 	}
 }
