@@ -198,7 +198,8 @@ public class PlayerController : MonoBehaviour
     }
 
     /// <summary>
-    /// _isUnDead also latches death, so several hits in one frame cause only one death.
+    /// _isUnDead also latches death, so several hits in one frame cause only one death. It is set
+    /// after the object is disabled, because OnDisable clears it.
     /// </summary>
     public void PlayerHitBullet()
     {
@@ -206,8 +207,6 @@ public class PlayerController : MonoBehaviour
         {
             return;
         }
-
-        _isUnDead = true;
 
         Singleton<BulletPool>.Instance.Pool.DespawnAll();
 
@@ -236,6 +235,7 @@ public class PlayerController : MonoBehaviour
         DroneController.gameObject.SetActive(false);
         // Disabling stops Update, coroutines and collisions until revive.
         gameObject.SetActive(false);
+        _isUnDead = true;
     }
 
     public void MoveAppear()

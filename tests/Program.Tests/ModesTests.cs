@@ -127,6 +127,8 @@ public class ModesTests : IDisposable
 
 		PlayerController.Instance.Undead(new GameObject().AddComponent<Image>());
 		var score = Service<GamePlayState>.Instance.InGameScore;
+		// Two hits in the same step are one death.
+		PlayerController.Instance.HitPlayer();
 		PlayerController.Instance.HitPlayer();
 		Type("wait 3");
 		// Died in that round: a first run keeps its whole score, and the round rewards are paid.
