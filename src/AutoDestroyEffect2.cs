@@ -21,9 +21,9 @@ public class AutoDestroyEffect2 : MonoBehaviour
     {
         if (_isStop)
         {
-            // Timed from enable, not from the stop: with LiveTime 1 and delay 2, it stops at 1 s
-            // and despawns at 3 s.
-            if(Time.time - startTime >= (_delayRemoveTime + 1f))        
+            // Timed from enable, _delayRemoveTime after the stop: with LiveTime 1 and delay 2, it
+            // stops at 1 s and despawns at 3 s.
+            if(Time.time - startTime >= (_delayRemoveTime + LiveTime))        
                 Singleton<EffectPool>.Instance.Pool.Despawn(transform);
             return;
         }

@@ -61,6 +61,7 @@ public class Boss12 : Boss
     [SerializeField] private float _fireBallSpeed;
 
     [SerializeField] private AttackType _type;
+    private bool _isStarted;
     #endregion
 
     #region BossMethod
@@ -69,11 +70,12 @@ public class Boss12 : Boss
     {
         base.Start();
         StartCoroutine(SetAttack());
-        // Any completed animation other than _normalLoop and _laserLoop starts a new SetAttack
-        // cycle.
+        _isStarted = true;
+        // Any completed animation other than the idle, _normalLoop and _laserLoop starts a new
+        // SetAttack cycle; the idle loops while SetAttack waits.
         Anim.AnimationState.Complete += (entry) =>
         {
-            if(entry.animation.Name != _normalLoop && entry.animation.name != _laserLoop)
+            if(entry.animation.Name != IdleAnim && entry.animation.Name != _normalLoop && entry.animation.name != _laserLoop)
             {
                 Debug.Log("End ani " + entry.animation.Name + "|entry:" + entry.trackIndex);
                 StartCoroutine(SetAttack());
@@ -192,6 +194,17 @@ public class Boss12 : Boss
         // In Halloween mode, the kill is also reported to HalloweenModeController.
         if (Service<Sydelio.GamePlayState>.Instance.ModePlay == ModePlay.Halloween)
             Singleton<HalloweenModeController>.Instance.KilledBoss(EnemyBase);
+    }
+
+    /// <summary>
+    /// A pooled boss comes back without the cycle that OnDisable stopped, so a new one starts here;
+    /// the first starts in Start.
+    /// </summary>
+    public override void OnEnable()
+    {
+        base.OnEnable();
+        if (_isStarted)
+            StartCoroutine(SetAttack());
     }
 
     private void OnDisable()

@@ -218,7 +218,7 @@ public class Boss4 : Boss
                 bulletTrans.position = _startPosFire.position;
 
                 //calcuatle angle
-                float angle = (_type2NumOfBulletInALine / 2 - i) * anglePerBullet;
+                float angle = (_type2NumOfLine / 2 - i) * anglePerBullet;
                 //set direction to bullet
                 direct.x = Mathf.Sin(angle * Mathf.Deg2Rad);
                 // The negated cosine makes angle 0 point down, unlike Attack1 and Attack3.

@@ -53,6 +53,7 @@ public class Boss7 : Boss
         _type1SpeedOfBullet = data.Type1.SpeedOfBullet;
         
         _type2NumOfBullet = data.Type2.NumOfBullet;
+        _type2FireOfRate = data.Type2.FireOfRate;
         _type2SpeedOfBullet = data.Type2.SpeedOfBullet;
 
         _type3TimeOfFire = data.Type3.TimeOfFire;
@@ -81,6 +82,7 @@ public class Boss7 : Boss
         _type1SpeedOfBullet = data.Type1.SpeedOfBullet;
         
         _type2NumOfBullet = data.Type2.NumOfBullet;
+        _type2FireOfRate = data.Type2.FireOfRate;
         _type2SpeedOfBullet = data.Type2.SpeedOfBullet;
 
         _type3TimeOfFire = data.Type3.TimeOfFire;
@@ -214,7 +216,7 @@ public class Boss7 : Boss
             int numberBulletPerTime = Random.Range(lowRange, highRange);
             int columPer3Bullet = 3;
 
-            for (int indexBullet = 0; indexBullet < numberBulletPerTime; indexBullet++)
+            for (int indexBullet = 0; indexBullet < numberBulletPerTime;)
             {
                 for (int i = 0; i < columPer3Bullet; i++)
                 {

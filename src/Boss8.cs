@@ -125,13 +125,13 @@ public class Boss8 : Boss
 
         Anim.state.SetAnimation(1, Attack1Anim,true);
 
-        var fireRate = 0.1f;
+        var fireRate = _type1FireOfRate;
         var direct = Vector3.down;
 
         // One fire interval passes before the first shot.
         yield return wfsFireRate;
-        // The countdown drops a fixed 0.1 per volley whatever _type1FireOfRate is, and zero still
-        // fires, so TimeOfFire 2 gives about 21 volleys. With y at -1 and x in -1 to 1, each
+        // The countdown drops one fire interval per volley, and zero still fires, so TimeOfFire 2
+        // and FireOfRate 0.25 give 9 volleys, one every 0.25 s. With y at -1 and x in -1 to 1, each
         // normalised shot falls within 45 degrees of straight down. Each cannon draws its own x.
         while (_type1TimeOfFire1 >= 0)
         {
@@ -202,6 +202,7 @@ public class Boss8 : Boss
 
             yield return w;
         }
+        Anim.state.SetEmptyAnimation(1, 0.5f);
         
         yield return waitNextFire;
     }

@@ -37,8 +37,6 @@ public class Boss9 : Boss
     private float _type3FireOfRate;
     private float _type1FireOfRate;
     private float _type2FireOfRate;
-
-    private float _type1TimeOfFire1; // save _type1TimeOfFire when spawn
     #endregion
 
     #region PROPERTY
@@ -134,9 +132,10 @@ public class Boss9 : Boss
 
     private IEnumerator Attack1Each(Transform pos)
     {
-        _type1TimeOfFire1 = _type1TimeOfFire;
+        // Each attack point counts down its own copy of the fire time.
+        var timeOfFire = _type1TimeOfFire;
         Vector3 direct = new Vector3();
-        while (_type1TimeOfFire1 >= 0)
+        while (timeOfFire >= 0)
         {
             direct.x = Random.Range(-1f, 1f);
             // y stays in [-1, -0.1], so every bullet has a downward component, while x covers the
@@ -150,7 +149,7 @@ public class Boss9 : Boss
             _enemyBulletMoveDirect.ResetMoveSpeed();
             _enemyBulletMoveDirect.MoveSpeed = _type1SpeedOfBullet;
             _enemyBulletMoveDirect.SetDirect(direct.normalized);
-            _type1TimeOfFire1 -= _type1FireOfRate;
+            timeOfFire -= _type1FireOfRate;
             yield return Yielders.Get(_type1FireOfRate);
         }
     }
@@ -195,6 +194,8 @@ public class Boss9 : Boss
                 direction.x = Mathf.Cos(posfire * Mathf.Deg2Rad);
             }
             startPosFire -= diffPerFire;
+            direction.y = Mathf.Sin(startPosFire * Mathf.Deg2Rad);
+            direction.x = Mathf.Cos(startPosFire * Mathf.Deg2Rad);
             yield return wfsFireRate;
         }
         Anim.state.SetEmptyAnimation(1, .5f);
@@ -234,12 +235,14 @@ public class Boss9 : Boss
                 var bulletTrans = Singleton<EnemyBulletPool>.Instance.Pool.Spawn(_bulletBase).transform;
                 bulletTrans.position = _leftAttack.position;
                 bulletTrans.GetComponent<EnemyBulletMoveDirect>().SetDirect(direction.normalized);
+                bulletTrans.GetComponent<EnemyBulletMoveDirect>().SetSpeed(_type3SpeedOfBullet);
 
                 direction.y = Mathf.Sin(right * Mathf.Deg2Rad);
                 direction.x = Mathf.Cos(right * Mathf.Deg2Rad);
                 bulletTrans = Singleton<EnemyBulletPool>.Instance.Pool.Spawn(_bulletBase).transform;
                 bulletTrans.position = _rightAttack.position;
                 bulletTrans.GetComponent<EnemyBulletMoveDirect>().SetDirect(direction.normalized);
+                bulletTrans.GetComponent<EnemyBulletMoveDirect>().SetSpeed(_type3SpeedOfBullet);
                 left += anglePerBullet;
                 right += anglePerBullet;
             }

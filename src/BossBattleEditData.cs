@@ -95,7 +95,7 @@ public class Boss6EditData : BossBattleEditDataBase
 public class Boss7EditData : BossBattleEditDataBase
 {
     public NumOfBulletAndFireRate Type1;
-    public NumberOfBullet Type2;
+    public NumOfBulletAndFireRate Type2;
     public TimeFireAndFireRate Type3;
     public LineTypeNumberLineAndNumOfBulletInALineAndFireRateAndTimeFire Type4;
 }

@@ -75,6 +75,7 @@ public class DroneRocketBullet : MonoBehaviour
 
     private void FindTarget()
     {
+        Target = null;
         var closest = EnemyPool.Instance.FindClosest(_transform.position ,e => e.gameObject.activeInHierarchy && e.transform);
         if (closest != null)
         {

@@ -48,9 +48,9 @@ public class Enemy17Attack : EnemyAttack
         float anglePerBullet = (_diffAngle * 2) / _numberBullet;
         for (var i = 0; i < AttackEffect.Length; i++)
         {
-            // With the defaults the fan starts at -138° and ends at -42°, which is centred on
-            // -90°.
-            var angle = -90 - _diffAngle - (_numberBullet % 2 == 0 ? anglePerBullet / 2f : -anglePerBullet / 2);
+            // Half a step in from -90 - _diffAngle, so the fan is centred on -90° for any count:
+            // with the defaults it starts at -138° and ends at -42°.
+            var angle = -90 - _diffAngle + anglePerBullet / 2;
             for (var j = 0; j < _numberBullet; j++)
             {
                 var bulletTrans = Singleton<EnemyBulletPool>.Instance.Pool.Spawn(BaseBulletPrefab).transform;

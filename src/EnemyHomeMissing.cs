@@ -31,8 +31,7 @@ public class EnemyHomeMissing : EnemyBulletMoveDirect
 
     private void FollowPlayer()
     {
-        // MoveDirect already includes MoveSpeed, and base Update multiplies by it again. While
-        // homing, a MoveSpeed of 5 moves the bullet 25 units per second.
-        MoveDirect = (_target.position - Trans.position).normalized * MoveSpeed;
+        // Base Update multiplies the unit direction by MoveSpeed.
+        MoveDirect = (_target.position - Trans.position).normalized;
     }
 }

@@ -21,7 +21,7 @@ public class EnemyHorizonBullet : EnemyBulletMove
     {
         // The bullet moves down its local axis at MoveSpeed plus one unit per second sideways,
         // while turning at _speedRotate degrees per second. The result is a curved path.
-        Trans.Translate((-Trans.up * MoveSpeed + Trans.right) * Time.deltaTime);
+        Trans.Translate((Vector3.down * MoveSpeed + Vector3.right) * Time.deltaTime);
         Trans.Rotate(-Vector3.back, _speedRotate * Time.deltaTime);
         base.Update();
     }

@@ -83,7 +83,7 @@ public class PlayerRocket : MonoBehaviour
 				Mathf.MoveTowardsAngle(_transform.eulerAngles.z, GameHelper.GetAngle(_target.position - _transform.position) - 90,
 					Time.deltaTime * 80));
 		else _target = null;
-		_transform.Translate(_transform.up * Time.deltaTime * _moveSpeed);
+		_transform.Translate(Vector3.up * Time.deltaTime * _moveSpeed);
 	}
 
 	private void OnDie()

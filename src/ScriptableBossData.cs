@@ -22,7 +22,7 @@ public class Boss6Data : BossDataBase
 public class Boss7Data : BossDataBase
 {
     public NumOfBulletAndFireRate Type1;
-    public NumberOfBullet Type2;
+    public NumOfBulletAndFireRate Type2;
     public TimeFireAndFireRate Type3;
     public LineTypeNumberLineAndNumOfBulletInALineAndFireRateAndTimeFire Type4;
 }
