@@ -71,7 +71,7 @@ public class Drone5Attack : DroneAttack
         }
         else
         {
-            _line.SetPosition(1, _transform.position + Vector3.up * 15);
+            _line.SetPosition(1, Vector3.up * 15);
         }
 
         _effect1.transform.position = _transform.position + _line.GetPosition(1);
@@ -112,7 +112,7 @@ public class Drone5Attack : DroneAttack
             }
             else
             {
-                _line.SetPosition(1, _transform.position + Vector3.up * 15);
+                _line.SetPosition(1, Vector3.up * 15);
             }
 
             _effect1.transform.position = _transform.position + _line.GetPosition(1);

@@ -122,7 +122,7 @@ public class GameController : MonoBehaviour
     }
 
     [ContextMenu("Change type game")]
-    public static void ChangeTypeGame()
+    public void ChangeTypeGame()
     {
         Service<GamePlayState>.Instance.TypeGame = Service<GamePlayState>.Instance.TypeGame == TypeGame.CombatPower
             ? TypeGame.HitRate
