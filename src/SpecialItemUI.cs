@@ -69,8 +69,8 @@ public class SpecialItemUI : MonoBehaviour
                 string symbol = "$";
                 float priceFull = _package.Price;
                 // Sale must end in one non-digit character, which is dropped. "20%" gives a factor
-                // of 0.8, so a price of 4 shows an old price of 5.
-                float percent = 1 - float.Parse(_package.Sale.Substring(0, _package.Sale.Length - 1)) / 100f;
+                // of 0.8, so a price of 4 shows an old price of 5. An empty Sale gives 1.
+                float percent = _package.Sale.Equals(string.Empty) ? 1 : 1 - float.Parse(_package.Sale.Substring(0, _package.Sale.Length - 1)) / 100f;
                 float oldPrice = priceFull / percent;
                 // "###,##0.##" keeps at least one integer digit and up to two decimals, so 4.5
                 // prints as "4.5".
@@ -86,7 +86,7 @@ public class SpecialItemUI : MonoBehaviour
 
                 char symbol = localPrice.symbol;
                 decimal priceFull = localPrice.localizedPrice;
-                float percent = 1 - float.Parse(_package.Sale.Substring(0, _package.Sale.Length - 1)) / 100f;
+                float percent = _package.Sale.Equals(string.Empty) ? 1 : 1 - float.Parse(_package.Sale.Substring(0, _package.Sale.Length - 1)) / 100f;
                 float oldPrice = (float)priceFull / percent;
                 _oldPrice.text = symbol + " " + oldPrice.ToString("###,##0.##");
             }

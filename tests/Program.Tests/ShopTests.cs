@@ -305,6 +305,18 @@ public class ShopTests : IDisposable
 	}
 
 	[Fact]
+	public void SpecialPackWithoutASaleShowsItsPriceAndNoBadge()
+	{
+		StartMenu();
+		Data.SpecialData.SpecialPackages[0].Sale = "";
+		GameHost.Call("HomePage.OpenPackage", new string[0]);
+		EngineLoop.Run(1f);
+		Assert.Equal("$ 4.99", GameHost.Show("UIManager/SpecialPage/ContentSpecial/ItemSpecial/_newPrice"));
+		Assert.Equal("inactive", GameHost.Show("UIManager/SpecialPage/ContentSpecial/ItemSpecial/_sale"));
+		Assert.False(GameObject.FindByPath("UIManager/SpecialPage/ContentSpecial/ItemSpecial/_oldPrice").activeSelf);
+	}
+
+	[Fact]
 	public void LoyaltyPacksAddPointsRaiseTheRankAndCanBeBoughtAgain()
 	{
 		StartMenu();
