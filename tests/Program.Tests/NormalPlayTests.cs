@@ -161,10 +161,12 @@ public class NormalPlayTests
 	{
 		var run = new GameRun();
 		var output = run.Play(Lines(StartLevel1, Pause, "wait 1", "tap UIManager/PopupPage/_gamePauseObj/_btnMap",
-			"wait 3", "show GameData.PlayerInfo.Fuel", "show FuelCountDownShow.TimeShow.text", "wait 300", "show GameData.PlayerInfo.Fuel",
-			"show TopBarController.Fuel.TextShow.text"));
+			"wait 3", "show GameData.PlayerInfo.Fuel", "show FuelCountDownShow.TimeShow.text", "show CountDownController.CountDownFuel.OnTick.HasSingleTarget",
+			"wait 300", "show GameData.PlayerInfo.Fuel", "show TopBarController.Fuel.TextShow.text"));
 		Assert.Contains("GameData.PlayerInfo.Fuel = 18", output);
 		Assert.Matches("^04:[45][0-9]$", GameRun.Value(output, "FuelCountDownShow.TimeShow.text"));
+		// The label that went with the menu scene let go of the timer; only the new one writes to it.
+		Assert.Equal("True", GameRun.Value(output, "CountDownController.CountDownFuel.OnTick.HasSingleTarget"));
 		Assert.Equal("19", GameRun.Value(output, "GameData.PlayerInfo.Fuel"));
 		Assert.Equal("19/20", GameRun.Value(output, "TopBarController.Fuel.TextShow.text"));
 
