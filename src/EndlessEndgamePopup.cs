@@ -104,9 +104,9 @@ public class EndlessEndgamePopup : MonoBehaviour
 
         bool hasClone = false;
         bool isNoReward = false;
-        // Index 0 is the coin count shown separately, and the last index is not drawn. Each index
-        // from 1 onward picks its icon from RewardIcons.
-        for (int i = 1; i < backupData.EndlessReward.Count - 1; i++)
+        // Index 0 is the coin count shown separately. Each index from 1 onward picks its icon from
+        // RewardIcons.
+        for (int i = 1; i < backupData.EndlessReward.Count; i++)
         {
             if (backupData.EndlessReward[i] > 0)
             {

@@ -94,7 +94,7 @@ public class EndlessRewardPopup : MonoBehaviour
         var haveReward = false;
         var isShowing = false;
         // Index 0 holds the coin total, which goes to _txtCoin, so this list starts at 1.
-        for (int i = 1; i < MonoService<GameData>.Instance.BackupData.EndlessReward.Count - 1; i++)
+        for (int i = 1; i < MonoService<GameData>.Instance.BackupData.EndlessReward.Count; i++)
         {
             if (MonoService<GameData>.Instance.BackupData.EndlessReward[i] > 0) {
                 EndlessRankReward reward;

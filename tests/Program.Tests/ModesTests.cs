@@ -188,12 +188,12 @@ public class ModesTests : IDisposable
 	{
 		var run = new GameRun();
 		run.Play();
-		// The app was left in round 3 of a run (best 5) with 20000 points, 500 coins and a Bad chest won.
-		run.Seed("BackupData", "{\"EndlessScore\": 20000, \"EndlessRound\": 3, \"EndlessReward\": [500, 0, 0, 0, 0, 0, 1, 0, 0]}");
+		// The app was left in round 3 of a run (best 5) with 20000 points, 500 coins, a Bad and two Good chests won.
+		run.Seed("BackupData", "{\"EndlessScore\": 20000, \"EndlessRound\": 3, \"EndlessReward\": [500, 0, 0, 0, 0, 0, 1, 0, 2]}");
 		run.Seed("_playerData", "{\"_playerEndlessInfor\": {\"TotalScore\": 0, \"BestWave\": 5, \"CurRank\": 0}}");
 		var output = run.Play(Lines("_btnEndless",
 			"show " + Endless + "_rewardPopup/_backupReward", "show " + Endless + "_rewardPopup/_txtScore",
-			"show " + Endless + "_rewardPopup/_txtScoreSub",
+			"show " + Endless + "_rewardPopup/_txtScoreSub", "show " + Endless + "_rewardPopup/_rewardList/_reward(Clone)/_txtNum",
 			"tap " + Endless + "_rewardPopup/_backupReward/_btnClaimBackup", "wait 9",
 			"show " + Endless + "_rewardPopup/_txtCoinUpRank",
 			"tap " + Endless + "_rewardPopup/_upRank/_btnClaimUpRank", "wait 1",
@@ -202,6 +202,8 @@ public class ModesTests : IDisposable
 		Assert.Equal("active", GameRun.Value(output, Endless + "_rewardPopup/_backupReward"));
 		Assert.Equal("6,000", GameRun.Value(output, Endless + "_rewardPopup/_txtScore"));
 		Assert.Equal("(-70%)", GameRun.Value(output, Endless + "_rewardPopup/_txtScoreSub"));
+		// The Bad chest is listed first, on the template; the Good chests, the last slot, after it.
+		Assert.Equal("2", GameRun.Value(output, Endless + "_rewardPopup/_rewardList/_reward(Clone)/_txtNum"));
 		// 6000 reaches Silver (5000): 2000 coins and a Bad chest more.
 		Assert.Equal("2000", GameRun.Value(output, Endless + "_rewardPopup/_txtCoinUpRank"));
 		Assert.Equal("2500", GameRun.Value(output, "GameData.PlayerInfo.Gold"));
@@ -209,6 +211,7 @@ public class ModesTests : IDisposable
 		Assert.Equal("SILVER", GameRun.Value(output, Endless + "_top/_txtRankName"));
 		// The new player's free Bad chest, the backed-up one and Silver's.
 		Assert.Equal(3, (int)run.Saved("Inventory")["Treasures"][0]["num"]);
+		Assert.Equal(2, (int)run.Saved("Inventory")["Treasures"][2]["num"]);
 	}
 
 	[Fact]
