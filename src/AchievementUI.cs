@@ -38,9 +38,9 @@ public class AchievementUI : MonoBehaviour
 
         var progress = data.CurrentNumber;
         var number = achieveInfo.NumberNeeded;
-        // Only the first non-zero reward in the order fuel, gold, gem is shown, and 0 is shown
-        // when all are zero.
-        var rewardNumber = achieveInfo.RewardFuel != 0 ? achieveInfo.RewardFuel : achieveInfo.RewardGold != 0 ? achieveInfo.RewardGold : achieveInfo.RewardGem != 0 ? achieveInfo.RewardGem : 0;
+        // Only the first non-zero reward in the order gold, gem, fuel is shown, as its icon below
+        // and the claim's flying icons are, and 0 is shown when all are zero.
+        var rewardNumber = achieveInfo.RewardGold != 0 ? achieveInfo.RewardGold : achieveInfo.RewardGem != 0 ? achieveInfo.RewardGem : achieveInfo.RewardFuel != 0 ? achieveInfo.RewardFuel : 0;
         _txtContentAchieve.text = String.Format("{0} {1} times", data.Name, number);
         _iconReward.sprite = achieveInfo.RewardGold != 0 ? MonoService<GameData>.Instance.ImageData.GoldIcon : (achieveInfo.RewardGem != 0 ? MonoService<GameData>.Instance.ImageData.GemIcon : achieveInfo.RewardFuel != 0 ? MonoService<GameData>.Instance.ImageData.FuelIcon : null);
         _iconReward.GetComponent<RectTransform>().ResizeIconReward(40);

@@ -24,6 +24,8 @@ public class MainContentDataBaseScroll : MonoBehaviour
 
     [SerializeField] private List<ItemShow> _itemShow;
 
+    private Action<IItemShowable> _showDataFunc;
+
 
 
     private void Start()
@@ -43,8 +45,12 @@ public class MainContentDataBaseScroll : MonoBehaviour
         while (_itemShow.Count < _dataShow.Count)
         {
             // New copies come from the template, which Start hides. They receive the click handler
-            // only when SetupShowData runs again.
+            // that SetupShowData last set, if it has run.
             _itemShow.Add(Instantiate(_mainItem, _mainScroll));
+            if (_showDataFunc != null)
+            {
+                _itemShow[_itemShow.Count - 1].SetShowData(_showDataFunc);
+            }
         }
 
         for (var i = 0; i < _itemShow.Count; i++)
@@ -60,6 +66,7 @@ public class MainContentDataBaseScroll : MonoBehaviour
 
     public void SetupShowData(Action<IItemShowable> showDataFunc)
     {
+        _showDataFunc = showDataFunc;
         for (int i = 0; i < _itemShow.Count; i++)
         {
             _itemShow[i].SetShowData(showDataFunc);

@@ -32,7 +32,7 @@ public class MissionUI : MonoBehaviour
     {
         var progress = current.Current;
         var number = mission.NumberNeeded;
-        var rewardNumber = mission.RewardFuel != 0 ? mission.RewardFuel : mission.RewardGold != 0 ? mission.RewardGold : mission.RewardGem != 0 ? mission.RewardGem : 0;
+        var rewardNumber = mission.RewardGold != 0 ? mission.RewardGold : mission.RewardGem != 0 ? mission.RewardGem : mission.RewardFuel != 0 ? mission.RewardFuel : 0;
         _txtAchieveContent.text = String.Format("{0} {1} times", mission.Name, number);
         _iconReward.sprite = mission.RewardGold != 0 ? MonoService<GameData>.Instance.ImageData.GoldIcon : (mission.RewardGem != 0 ? MonoService<GameData>.Instance.ImageData.GemIcon : mission.RewardFuel != 0 ? MonoService<GameData>.Instance.ImageData.FuelIcon : null);
         _iconReward.GetComponent<RectTransform>().ResizeIconReward(40);
@@ -69,6 +69,7 @@ public class MissionUI : MonoBehaviour
             _btaClaim.onClick.RemoveAllListeners();
             _btaClaim.onClick.AddListener(actionClaim.Invoke);
 
+            hasNotice = false;
             if (progress >= number)
             {
                 hasNotice = true;

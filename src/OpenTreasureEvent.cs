@@ -8,10 +8,16 @@ public class OpenTreasureEvent : MonoBehaviour
     string _eventOpen;
 
     /// <summary>
-    /// Hooks openedIcon's Spine animation callbacks each time this object is enabled.
+    /// Hooks openedIcon's Spine animation callbacks each time this object is enabled, and unhooks
+    /// them when it is disabled.
     /// </summary>
     private void OnEnable() {
         ShowEffect();
+    }
+
+    private void OnDisable() {
+        UIManager.Instance.TreasurePage.openedIcon.AnimationState.Event -= HandleEvent;
+        UIManager.Instance.TreasurePage.openedIcon.AnimationState.Complete -= AnimationState_Complete;
     }
 
     void ShowEffect()

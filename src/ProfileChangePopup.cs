@@ -106,6 +106,11 @@ public class ProfileChangePopup : MonoBehaviour
                 obj.SetColor(Color.grey);
                 obj.IsLock = true;
             }
+            else
+            {
+                obj.SetColor(Color.white);
+                obj.IsLock = false;
+            }
             //Change Frame
             if (i == MonoService<GameData>.Instance.PlayerInfo.PlayerProfile.AvatarID)
             {

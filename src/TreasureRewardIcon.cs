@@ -19,9 +19,19 @@ public class TreasureRewardIcon : MonoBehaviour
     }
 
     /// <summary>
-    /// The effect runs only between these renderer visibility callbacks, saving particles for
-    /// off-screen cells.
+    /// The effect runs only while the cell is shown. The cell is a UI image with no renderer, so
+    /// Unity sends it no visibility callbacks; enabling and disabling the cell start and stop it.
     /// </summary>
+    private void OnEnable()
+    {
+        OnBecameVisible();
+    }
+
+    private void OnDisable()
+    {
+        _effect.Stop();
+    }
+
     private void OnBecameVisible()
     {
         _effect.gameObject.SetActive(true);

@@ -1,13 +1,18 @@
 // The hangar jobs through the start as a player types them; saved data is set between sessions where
 // a job needs a player who already has something.
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Text.Json.Nodes;
+using DG.Tweening;
+using Sydelio.Common;
+using UnityEngine;
+using UnityEngine.SceneManagement;
 using Xunit;
 
 [Collection("Engine")]
-public class HangarTests
+public class HangarTests : IDisposable
 {
 	const string Tile = "UIManager/EquipmentPage/MainContent/ScrollBase/_mainScroll/Item";
 	const string Right = "UIManager/EquipmentPage/RightPanel/";
@@ -225,6 +230,18 @@ public class HangarTests
 	}
 
 	[Fact]
+	public void AvatarUnlockedSinceTheListWasLastOpenedCanBeChosen()
+	{
+		var run = Player();
+		run.SeedString("CurrentUnlockAvatarProgress", "{\"Items\":[{\"Type\":0,\"Number\":5},{\"Type\":0,\"Number\":5},{\"Type\":0,\"Number\":5},{\"Type\":1},{\"Type\":1}]}");
+		const string open = "tap UIManager/ProfilePage/PlayerPanel/_btnAvatar", choose = "tap UIManager/ProfilePage/ChangePopup/_shipAndAvatar/Item2/_btnChoose";
+		var output = run.Play("tap UIManager/HomePage/_btaProfile", "wait 1", open, "wait 0.5", "tap UIManager/ProfilePage/ChangePopup/_btnBack",
+			"call QuestController.AddAvatarProgress DefeatBoss 5 True", open, "wait 0.5", choose, "show GameData.PlayerInfo.PlayerProfile.AvatarID");
+		// Avatar 3 needs 10 cleared levels: locked at 5, chosen at 10.
+		Assert.Equal("2", GameRun.Value(output, "GameData.PlayerInfo.PlayerProfile.AvatarID"));
+	}
+
+	[Fact]
 	public void SettingsAreKeptAndTheSoundFollowsThem()
 	{
 		var run = new GameRun();
@@ -374,6 +391,22 @@ public class HangarTests
 	}
 
 	[Fact]
+	public void ChestOpenedAgainPlaysItsOpeningOnceAndItsPreviewCardsSparkle()
+	{
+		var run = Player();
+		run.SeedString("Inventory", "{\"Treasures\":[{\"num\":2},{},{}]}");
+		const string sounds = "show SoundController._effect.playedClips.Count";
+		var flips = Enumerable.Range(0, 5).Select(i => "tap " + Chest + "earnedCardSet/Card" + i + "/_backSide/_btnFlip");
+		var output = run.Play(new[] { "call HomePage.OpenTreasure", "wait 1", "show TreasureRewardIcon._effect.isPlaying",
+				"tap " + Chest + "_btnOpen", "wait 3" }
+			.Concat(flips).Concat(new[] { "tap " + Chest + "_btnClaim", "wait 2", sounds, "tap " + Chest + "_btnOpen", "wait 3", sounds }).ToArray());
+		Assert.Equal("True", GameRun.Value(output, "TreasureRewardIcon._effect.isPlaying"));
+		// The second chest's opening sound is heard once.
+		Assert.Equal(int.Parse(First(output, "SoundController._effect.playedClips.Count")) + 1,
+			int.Parse(GameRun.Value(output, "SoundController._effect.playedClips.Count")));
+	}
+
+	[Fact]
 	public void DailyRewardMovesToTheNextDayAfterMidnight()
 	{
 		var run = new GameRun();
@@ -399,6 +432,57 @@ public class HangarTests
 		Assert.Equal("DONE", GameRun.Value(output, Achievement + "_txtClaim"));
 		Assert.Equal("Play Game 200 times", GameRun.Value(output, Achievement + "_txtContentAchieve"));
 		Assert.Equal("0", GameRun.Value(output, Gold));
+	}
+
+	// ---- in the process, for data that the start does not hold ----
+
+	[Fact]
+	public void AchievementTierPayingGoldAndFuelShowsTheGoldBesideItsIcon()
+	{
+		StartHere("{}");
+		QuestController.Instance.AchievementData.Infos[0].Infos[0].RewardFuel = 5;
+		GameHost.Call("HomePage.ButtonAchivementClicked", new string[0]);
+		EngineLoop.Run(1f);
+		Assert.Equal("1000", GameHost.Show(Achievement + "_numberReward"));
+	}
+
+	[Fact]
+	public void CardTilesAddedWhileTheCardPageIsOpenShowTheirCard()
+	{
+		StartHere(ThreeCards);
+		GameHost.Tap("UIManager/HomePage/_btaCardPage");
+		EngineLoop.Run(1f);
+		// Ten more cards come while the page is open (a restore, a purchase); the list outgrows its ten tiles.
+		for (int i = 0; i < 10; i++)
+			MonoService<GameData>.Instance.Inventory.Cards.Add(new PlayerCard(6) { Numeral = new List<float> { 30, 0, 0 } });
+		UIManager.Instance.ShopPage.RepairAfterLoad();
+		EngineLoop.Run(1f);
+		GameHost.Tap("UIManager/EquipmentPage/MainContent/ScrollBase/_mainScroll/Tile(Clone)");
+		EngineLoop.Run(1f);
+		Assert.Equal("Combat Power", GameHost.Show(Right + "Name"));
+	}
+
+	public void Dispose()
+	{
+		EngineLoop.Reset();
+		DOTween.KillAll();
+	}
+
+	/// <summary>The start in this process, for a player whose saved inventory is this.</summary>
+	static void StartHere(string inventory)
+	{
+		var dir = Path.Combine(Path.GetTempPath(), "hangar-" + Guid.NewGuid().ToString("N"));
+		Directory.CreateDirectory(dir);
+		Environment.SetEnvironmentVariable("GAME_DATA_DIR", dir);
+		EngineLoop.Reset();
+		DOTween.KillAll();
+		UIManager.IsLockClick = false;
+		UIManagerStatic.PageStack.Clear();
+		UIManagerStatic.PagesName.Clear();
+		PlayerPrefs.SetString("Inventory", inventory);
+		Scenes.Register();
+		SceneManager.LoadScene("UIScene");
+		EngineLoop.Run(3f);
 	}
 
 	/// <summary>The value that the first `show WHAT` printed.</summary>
