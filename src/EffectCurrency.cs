@@ -126,7 +126,7 @@ public class EffectCurrency : MonoBehaviour
 		{
 			for (int i = 1; i < listCoin.Count; i++)
 			{
-				if (number > listCoin[i - 1].Value)
+				if (number >= listCoin[i - 1].Value)
 				{
 					index = _numberUse[i];
 				}

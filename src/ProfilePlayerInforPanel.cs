@@ -94,13 +94,13 @@ public class ProfilePlayerInforPanel : MonoBehaviour
         }
     }
     /// <summary>
-    /// Empty input restores the previous name. Otherwise the first character is uppercased and then
-    /// all spaces are removed, so "ace pilot" becomes "Acepilot" and " bob" becomes "bob".
+    /// Empty or blank input restores the previous name. Otherwise the first character is uppercased
+    /// and then all spaces are removed, so "ace pilot" becomes "Acepilot" and " bob" becomes "bob".
     /// </summary>
     private void Rename(string newName)
     {
         string _oldname = MonoService<GameData>.Instance.PlayerInfo.PlayerProfile.Name;
-        if (!string.IsNullOrEmpty(newName))
+        if (!string.IsNullOrWhiteSpace(newName))
         {
             char c = newName.First();
             newName = c.ToString().ToUpper() + newName.Substring(1);

@@ -66,7 +66,7 @@ public class ScrollRecycleController : MonoBehaviour, IDragHandler
 	[SerializeField] int _currentIndex;
 	[SerializeField] int _indexGroupTarget;
 	[SerializeField] Vector2 _spacePerContent;
-	List<List<IItemShowable>> _groupData;
+	List<List<IItemShowable>> _groupData = new List<List<IItemShowable>>();
 	int CurrentIndex
 	{
 		get { return _currentIndex; }

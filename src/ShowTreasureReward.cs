@@ -168,7 +168,7 @@ public class ShowTreasureReward : MonoBehaviour, IPointerDownHandler, IPointerUp
     public void ResetPoint()
     {
         _lefty = _lsReward[0];
-        _righty = _lsReward[0];
+        _righty = _lsReward[_lsReward.Count - 1];
     }
 
     /// <summary>
@@ -213,7 +213,7 @@ public class ShowTreasureReward : MonoBehaviour, IPointerDownHandler, IPointerUp
 
     /// <summary>
     /// The layout is off while paused. On resume it re-lays out the cells, and the ends fall back
-    /// to the first child until the next wrap calls GetPoint.
+    /// to the first and last child until the next wrap calls GetPoint.
     /// </summary>
     private void OnApplicationPause(bool pauseStatus)
     {

@@ -6,8 +6,8 @@ namespace Belmevia
     public static class RectTransformExtend
     {
         /// <summary>
-        /// Fits the icon inside its parent, less 30 units on each axis, keeping its native aspect
-        /// ratio.
+        /// Fits the icon inside its parent, less sizeMinusViaParent units on each axis, keeping its
+        /// native aspect ratio.
         /// </summary>
         public static void ResizeIconReward(this RectTransform iconRectTransform, float sizeMinusViaParent)
         {
@@ -22,17 +22,17 @@ namespace Belmevia
             iconRectTransform.anchorMin = tampAnchorMin;
             iconRectTransform.anchoredPosition = Vector3.zero;
 
-            // Example: parent 230x100, native icon 100x50. Fitting to width gives 200x100; the
-            // height limit 70 gives 0.7, so the result is 140x70.
-            float tamp2 = (tamp.x - 30f) / iconRectTransform.sizeDelta.x;
-            iconRectTransform.sizeDelta = new Vector2(tamp.x - 30f,
+            // Example: parent 230x100, a margin of 30, native icon 100x50. Fitting to width gives
+            // 200x100; the height limit 70 gives 0.7, so the result is 140x70.
+            float tamp2 = (tamp.x - sizeMinusViaParent) / iconRectTransform.sizeDelta.x;
+            iconRectTransform.sizeDelta = new Vector2(tamp.x - sizeMinusViaParent,
                 iconRectTransform.sizeDelta.y * tamp2);
 
-            float tamp3 = (tamp.y - 30f) / iconRectTransform.sizeDelta.y;
+            float tamp3 = (tamp.y - sizeMinusViaParent) / iconRectTransform.sizeDelta.y;
             if (tamp3 <= 1)
             {
                 iconRectTransform.sizeDelta = new Vector2(iconRectTransform.sizeDelta.x * tamp3,
-                    tamp.y - 30f);
+                    tamp.y - sizeMinusViaParent);
             }
         }
     }
