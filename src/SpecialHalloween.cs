@@ -50,6 +50,7 @@ public class SpecialHalloween : PageBase
         }
     }
     LocalCountDown _countDown;
+    System.Action _onTick, _onStateChanged;
 
     void Start()
     {
@@ -60,12 +61,13 @@ public class SpecialHalloween : PageBase
 
     void SetupCountDown()
     {
-        _countDown.OnTick += () =>
+        _countDown.OnTick += _onTick = () =>
         {
             _currentTime.text = _countDown.GetTimeFull();
         };
-        // When the countdown is done, the next pack is shown and the timer restarts.
-        _countDown.OnStateChanged += () =>
+        // When the countdown is done, the next pack is shown and the timer restarts. Both handlers
+        // are removed when the page is destroyed, as the countdown outlives it.
+        _countDown.OnStateChanged += _onStateChanged = () =>
         {
             if (_countDown.Done)
             {
@@ -73,6 +75,15 @@ public class SpecialHalloween : PageBase
                 _countDown.StartCountDown(true);
             }
         };
+    }
+
+    void OnDestroy()
+    {
+        if (_countDown)
+        {
+            _countDown.OnTick -= _onTick;
+            _countDown.OnStateChanged -= _onStateChanged;
+        }
     }
 
     void LoadIndexPack()

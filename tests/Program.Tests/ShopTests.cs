@@ -431,6 +431,11 @@ public class ShopTests : IDisposable
 		GameHost.Call("SpecialHalloween.ShowPage", new string[0]);
 		EngineLoop.Run(1f);
 		Assert.Equal("$5", GameHost.Show("UIManager/SpecialHalloween/_newPrice"));
+		// The menu scene is loaded again, as on coming back from play; the old page lets go of the timer.
+		SceneManager.LoadScene("UIScene");
+		EngineLoop.Run(3f);
+		GameHost.Call("SpecialHalloween.ShowPage", new string[0]);
+		EngineLoop.Run(1f);
 		// The offer moves on with the fuel timer, which runs once fuel is spent.
 		Data.PlayerInfo.UseFuel(2);
 		EngineLoop.Run(301f);
