@@ -22,6 +22,8 @@ public class OpenTreasureEvent : MonoBehaviour
 
     void ShowEffect()
     {
+        // TreasurePage also hooks HandleEvent when it sets the chest's skin, so it is taken off first.
+        UIManager.Instance.TreasurePage.openedIcon.AnimationState.Event -= HandleEvent;
         UIManager.Instance.TreasurePage.openedIcon.AnimationState.Event += HandleEvent;
         UIManager.Instance.TreasurePage.openedIcon.AnimationState.Complete += AnimationState_Complete;
     }

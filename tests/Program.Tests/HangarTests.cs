@@ -429,9 +429,9 @@ public class HangarTests : IDisposable
 		var flips = Enumerable.Range(0, 5).Select(i => "tap " + Chest + "earnedCardSet/Card" + i + "/_backSide/_btnFlip");
 		var output = run.Play(new[] { "call HomePage.OpenTreasure", "wait 1", "show TreasureRewardIcon._effect.isPlaying",
 				"tap " + Chest + "_btnOpen", "wait 3" }
-			.Concat(flips).Concat(new[] { "tap " + Chest + "_btnClaim", "wait 2", sounds, "tap " + Chest + "_btnOpen", "wait 3", sounds }).ToArray());
+			.Concat(flips).Concat(new[] { "tap " + Chest + "_btnClaim", "wait 2", sounds, "tap " + Chest + "Cell0/_btnTreasure", "tap " + Chest + "_btnOpen", "wait 3", sounds }).ToArray());
 		Assert.Equal("True", GameRun.Value(output, "TreasureRewardIcon._effect.isPlaying"));
-		// The second chest's opening sound is heard once.
+		// The second chest, chosen again from its cell, is heard opening once.
 		Assert.Equal(int.Parse(First(output, "SoundController._effect.playedClips.Count")) + 1,
 			int.Parse(GameRun.Value(output, "SoundController._effect.playedClips.Count")));
 	}
