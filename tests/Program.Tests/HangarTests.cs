@@ -8,7 +8,6 @@ using System.Text.Json.Nodes;
 using DG.Tweening;
 using Sydelio.Common;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using Xunit;
 
 [Collection("Engine")]
@@ -469,7 +468,7 @@ public class HangarTests : IDisposable
 	[Fact]
 	public void AchievementTierPayingGoldAndFuelShowsTheGoldBesideItsIcon()
 	{
-		StartHere("{}");
+		ModesTests.StartHere("{}");
 		QuestController.Instance.AchievementData.Infos[0].Infos[0].RewardFuel = 5;
 		GameHost.Call("HomePage.ButtonAchivementClicked", new string[0]);
 		EngineLoop.Run(1f);
@@ -479,7 +478,7 @@ public class HangarTests : IDisposable
 	[Fact]
 	public void CardTilesAddedWhileTheCardPageIsOpenShowTheirCard()
 	{
-		StartHere(ThreeCards);
+		ModesTests.StartHere(ThreeCards);
 		GameHost.Tap("UIManager/HomePage/_btaCardPage");
 		EngineLoop.Run(1f);
 		// Ten more cards come while the page is open (a restore, a purchase); the list outgrows its ten tiles.
@@ -496,23 +495,6 @@ public class HangarTests : IDisposable
 	{
 		EngineLoop.Reset();
 		DOTween.KillAll();
-	}
-
-	/// <summary>The start in this process, for a player whose saved inventory is this.</summary>
-	static void StartHere(string inventory)
-	{
-		var dir = Path.Combine(Path.GetTempPath(), "hangar-" + Guid.NewGuid().ToString("N"));
-		Directory.CreateDirectory(dir);
-		Environment.SetEnvironmentVariable("GAME_DATA_DIR", dir);
-		EngineLoop.Reset();
-		DOTween.KillAll();
-		UIManager.IsLockClick = false;
-		UIManagerStatic.PageStack.Clear();
-		UIManagerStatic.PagesName.Clear();
-		PlayerPrefs.SetString("Inventory", inventory);
-		Scenes.Register();
-		SceneManager.LoadScene("UIScene");
-		EngineLoop.Run(3f);
 	}
 
 	/// <summary>The value that the first `show WHAT` printed.</summary>

@@ -57,7 +57,7 @@ public class ModesTests : IDisposable
 	}
 
 	/// <summary>The start in this process, with its own saved data, for what typed lines cannot reach.</summary>
-	static void StartHere(string inventory)
+	internal static void StartHere(string inventory)
 	{
 		var dir = Path.Combine(Path.GetTempPath(), "modes-" + Guid.NewGuid().ToString("N"));
 		Directory.CreateDirectory(dir);
