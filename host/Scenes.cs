@@ -32,7 +32,7 @@ public static partial class Scenes
 		SetUpPlayPages(ui);
 	}
 
-	// What each group of jobs needs set in a scene, beside the roots (host/Scenes*.cs).
+	// What each group of pages needs set in a scene, beside the roots (host/Scenes*.cs).
 	static partial void SetUpHangar(UIManager ui);
 	static partial void SetUpShops(UIManager ui);
 	static partial void SetUpPlay(UIManager ui);

@@ -1,4 +1,4 @@
-// The start's part of the scenes for the hangar jobs (ships, drones, cards, chests, daily reward,
+// The start's part of the scenes for the hangar pages (ships, drones, cards, chests, daily reward,
 // spin, missions, achievements, profile, settings, exit; the play scene's UIManager holds these pages
 // too): what the missing scenes held beside the blank placeholders, as Unity's inspector would have set it.
 using System.Collections.Generic;

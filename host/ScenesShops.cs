@@ -1,4 +1,4 @@
-// What the shop jobs need set in the menu scene, beside what host/Scenes.cs builds: the top-bar counters
+// What the shop pages need set in the menu scene, beside what host/Scenes.cs builds: the top-bar counters
 // and the fuel refill timer, the coin shop's free-video counters, the tabs and cells of the special offers
 // page, the home sale-pack list and its popup, the VIP popup laid out as its Init wires it, the rotating
 // special offer page, the loading overlay that the server backup shows, and the texts of the comeback

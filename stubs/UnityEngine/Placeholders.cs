@@ -1,7 +1,7 @@
 // Stand-in for the scenes and prefabs that are not here: when a component is created, each serialized
-// reference field that is still null gets what the missing scene would have held (see the team
-// contract): a child named after the field (with the component when the field asks for one), the
-// scene's existing instance of a game component, a blank asset, an empty list. Breadth-first.
+// reference field that is still null gets what the missing scene would have held: a child named
+// after the field (with the component when the field asks for one), the scene's existing instance of
+// a game component, a blank asset, an empty list. Breadth-first.
 using System;
 using System.Collections;
 using System.Collections.Generic;
