@@ -23,8 +23,7 @@ public class EnemiesSampleData : ScriptableObject
         for (int i = 0; i < numberEnemies; i++)
         {
             var id = i + 1;
-            GameObject obj = Resources.Load<GameObject>("Prefabs/Enemies/Enemy" + id);
-            Enemies.Add(obj);
+            Enemies.Add(Resources.Load<GameObject>("Prefabs/Enemies/Enemy" + id));
         }
     }
 

@@ -364,8 +364,7 @@ public class GameData : MonoService<GameData>
     {
         if (PlayerInfo.Card.Index <= -1) return null;
 
-        CardInfo info = CardData.GetInfo(PlayerInfo.Card.Index, 0, true);
-        return info;
+        return CardData.GetInfo(PlayerInfo.Card.Index, 0, true);
     }
 
     public bool IsHaveCard()

@@ -173,8 +173,7 @@ public class LocalCountDownForCurrency : MonoBehaviour
     /// <param name="changed"></param>
     private void OnVideoChange(AdsEvent.OnRewardVideoChanged changed)
     {
-        var available = changed.available;
         // The watch button is enabled only if an ad is available and the cooldown has finished.
-        _whenSubFinish(available && _counterSub.Done, GetCurrent);
+        _whenSubFinish(changed.available && _counterSub.Done, GetCurrent);
     }
 }

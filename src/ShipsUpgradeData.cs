@@ -85,8 +85,7 @@ public class ShipUpgradeData
     protected string GetCombatPower(int level)
     {
         level -= 1;
-        var numb = level < 0 ? CombatPower : Levels[level >= Levels.Count ? Levels.Count - 1 : level].CombatPower;
-        return numb.ToString();
+        return (level < 0 ? CombatPower : Levels[level >= Levels.Count ? Levels.Count - 1 : level].CombatPower).ToString();
     }
 
     /// <summary>
@@ -94,7 +93,7 @@ public class ShipUpgradeData
     /// </summary>
     public AircraftDataShow ToShipData()
     {
-        var data = new AircraftDataShow()
+        return new AircraftDataShow()
         {
             Icon = Icon,
             Name = Name,
@@ -110,7 +109,6 @@ public class ShipUpgradeData
             CombatPower = CombatPower,
             LevelUnlock = LevelUnlock
         };
-        return data;
     }
 }
 
