@@ -99,7 +99,7 @@ public class CardEffectController : Singleton<CardEffectController>
                 {
                     // Gift boxes tagged G are hit as if by a bullet rather than damaged as
                     // enemies.
-                    if (obj.CompareTag("G"))
+                    if (obj.CompareTag(GameTag.GiftBoxTag))
                     {
                         obj.GetComponent<GiftBox>().OnHitBullet(100);
                         continue;

@@ -81,7 +81,7 @@ public class HalloweenReward : MonoBehaviour
         _icon.sprite = _reward.icon;
         // Reward types after the first three (types 3 and up) get a smaller icon. Claim uses the
         // same split to choose the earned-icon animation.
-        if ((int)_reward.type > 2)
+        if (_reward.type > HalloweenRewardType.Fuel)
             _icon.transform.localScale = Vector3.one * .75f;
         _txtNeeded.text = _reward.needed.number.ToString();
         _neededIcon.sprite = _halloweenData.itemInfor[(int)_reward.needed.type].Icon;
@@ -132,7 +132,7 @@ public class HalloweenReward : MonoBehaviour
                     _isLock = true;
                     break;
             }
-            if ((int)_reward.type >= 3)
+            if (_reward.type >= HalloweenRewardType.Box)
             {
                 StartCoroutine(_exchangePage.MoveEarnedIcon(_icon));
             }

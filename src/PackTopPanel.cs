@@ -46,7 +46,7 @@ public class PackTopPanel : MonoBehaviour
 
 
         // Types below 2 show a single bonus. The others also show their drone, which has no count.
-        if ((int)type < 2)
+        if (type < PackType.ChampionPack)
         {
             SetActiveBonus(true, false);
             _oneItem.SetItem(shipSale.BonusReward.Icon, shipSale.BonusReward.Number);

@@ -48,7 +48,7 @@ public class PlayerInfo
     public PlayerInfo()
     {
         _gold = 0;
-        _fuel = 20; //Maximum
+        _fuel = MaximumFuel;
         _gem = 0;
         Card = new PlayerCard(-1);
         _playerProfile = new PlayerProfile();
