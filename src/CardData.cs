@@ -39,11 +39,11 @@ public class CardData : ScriptableObject
     /// <summary>
     /// Returns the first card matching both type and star, or -1 if there is none.
     /// </summary>
-    public int CardIndex(CardType ct, StarType st)
+    public int CardIndex(CardType cardType, StarType star)
     {
         for (var i = 0; i < Cards.Count; i++)
         {
-            if (ct == Cards[i].Name && st == Cards[i].Star)
+            if (cardType == Cards[i].Name && star == Cards[i].Star)
             {
                 return i;
             }
@@ -89,11 +89,11 @@ public class CardData : ScriptableObject
     /// <summary>
     /// Same lookup as CardIndex, except Drone never matches and gives -1.
     /// </summary>
-    public int HasCard(CardType ct, StarType st)
+    public int HasCard(CardType cardType, StarType star)
     {
         for (var i = 0; i < Cards.Count; i++)
         {
-            if (ct != CardType.Drone && ct == Cards[i].Name && st == Cards[i].Star)
+            if (cardType != CardType.Drone && cardType == Cards[i].Name && star == Cards[i].Star)
             {
                 return i;
             }

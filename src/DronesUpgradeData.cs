@@ -16,11 +16,11 @@ public class DronesUpgradeData : ScriptableObject
     /// <summary>
     /// Ordinal, case-sensitive name match; returns -1 when no drone has that name.
     /// </summary>
-    public int GetIndex(string shipName)
+    public int GetIndex(string droneName)
     {
-        return Drones.FindIndex(ship =>
+        return Drones.FindIndex(drone =>
         {
-            return string.Compare(ship.Name, shipName, StringComparison.Ordinal) == 0;
+            return string.Compare(drone.Name, droneName, StringComparison.Ordinal) == 0;
         });
     }
 }
@@ -57,28 +57,28 @@ public class DroneUpgradeData
     /// </summary>
     public string ToString(int level)
     {
-        string d = string.Empty;
+        string description = string.Empty;
         var type = Sydelio.Common.Service<Sydelio.GamePlayState>.Instance.TypeGame;
         bool isCombatPower = type == Sydelio.TypeGame.CombatPower;
-        string e = string.Empty;
+        string stat = string.Empty;
         if (level == -1)
         {
-            d = Description;
-            e = isCombatPower ? "Base power: " + CombatPower :
+            description = Description;
+            stat = isCombatPower ? "Base power: " + CombatPower :
                       "Base damage: " + (BulletDame * 100f);
         }
         else
         {
-            DroneLevelData ld = Levels[level >= Levels.Count ? Levels.Count - 1 : level];
-            d = ld.Description;
-            e = isCombatPower ? (level >= Levels.Count ? "Power: " : "Next power: ") + ld.CombatPower :
-                      (level >= Levels.Count ? "Damage: " : "Next damage: ") + (ld.Dam * 100f);
+            DroneLevelData levelData = Levels[level >= Levels.Count ? Levels.Count - 1 : level];
+            description = levelData.Description;
+            stat = isCombatPower ? (level >= Levels.Count ? "Power: " : "Next power: ") + levelData.CombatPower :
+                      (level >= Levels.Count ? "Damage: " : "Next damage: ") + (levelData.Dam * 100f);
         }
-        return d + "\n" + e;
+        return description + "\n" + stat;
     }
     public AircraftDataShow ToShipData()
     {
-        AircraftDataShow sd = new AircraftDataShow
+        AircraftDataShow shipData = new AircraftDataShow
         {
             Icon = Icon,
             Name = Name,
@@ -94,10 +94,10 @@ public class DroneUpgradeData
         };
         // Only combat power, description and prices carry over per level; FireRate, Dam and
         // BulletSpeed are not copied.
-        sd.Levels = new List<ShipLevelData>();
+        shipData.Levels = new List<ShipLevelData>();
         for (int i = 0; i < Levels.Count; i++)
         {
-            sd.Levels.Add(new ShipLevelData
+            shipData.Levels.Add(new ShipLevelData
             {
                 CombatPower = Levels[i].CombatPower,
                 Description = Levels[i].Description,
@@ -105,7 +105,7 @@ public class DroneUpgradeData
                 Gem = Levels[i].Gem
             });
         }
-        return sd;
+        return shipData;
     }
 }
 

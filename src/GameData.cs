@@ -283,7 +283,7 @@ public class GameData : MonoService<GameData>
 
         int drone = 0;
         // Rounded up, and 0 unless the equipped card is of type CombatPower.
-        int cardDrone = Mathf.CeilToInt(GetNumeralCard(CardType.CombatPower, 0));
+        int card = Mathf.CeilToInt(GetNumeralCard(CardType.CombatPower, 0));
         // A negative IndexDrone means no drone is equipped.
         if (PlayerInfo.IndexDrone >= 0)
         {
@@ -291,7 +291,7 @@ public class GameData : MonoService<GameData>
             DroneUpgradeData droneUpgradeData = DronesUpgradeData.Drones[PlayerInfo.IndexDrone];
             drone = levelDrone == 0 ? droneUpgradeData.CombatPower : droneUpgradeData.Levels[levelDrone - 1].CombatPower;
         }
-        return ship + drone + cardDrone;
+        return ship + drone + card;
     }
 
     [ContextMenu("Test hightest ship")]
@@ -376,16 +376,16 @@ public class GameData : MonoService<GameData>
     {
         // The index is clamped, e.g. 5 on a list of 3 reads element 2. Numeral must be non-empty
         // whenever the card type matches.
-        int indexTmp = index < 0 ? 0 : index >= PlayerInfo.Card.Numeral.Count ? PlayerInfo.Card.Numeral.Count - 1 : index;
-        return CheckCardType(type) ? (PlayerInfo.Card.Numeral[indexTmp]) : 0;
+        int clampedIndex = index < 0 ? 0 : index >= PlayerInfo.Card.Numeral.Count ? PlayerInfo.Card.Numeral.Count - 1 : index;
+        return CheckCardType(type) ? (PlayerInfo.Card.Numeral[clampedIndex]) : 0;
     }
 
     public float GetPercentCard(CardType type, int index = 0)
     {
-        int indexTmp = index < 0 ? 0 : index >= PlayerInfo.Card.Numeral.Count ? PlayerInfo.Card.Numeral.Count - 1 : index;
+        int clampedIndex = index < 0 ? 0 : index >= PlayerInfo.Card.Numeral.Count ? PlayerInfo.Card.Numeral.Count - 1 : index;
         // Turns a percentage into a multiplier, e.g. 20 gives 1.2. Gives 1 when the card doesn't
         // match.
-        return CheckCardType(type) ? (1 + PlayerInfo.Card.Numeral[indexTmp] / 100) : 1;
+        return CheckCardType(type) ? (1 + PlayerInfo.Card.Numeral[clampedIndex] / 100) : 1;
     }
 
     public bool CheckCardType(CardType type)
@@ -510,9 +510,9 @@ public class GameData : MonoService<GameData>
                 return isUpgrade;
             case EquipmentType.Ship:
                 int currentLevelShip = CurrentAircraftData.Ships[order].Level;
-                int PriceShip = isCoin ? (currentLevelShip == -1 ? ShipsUpgradeData.Ships[order].CoinPrice : ShipsUpgradeData.Ships[order].Levels[currentLevelShip].Coin) : (currentLevelShip == -1 ? ShipsUpgradeData.Ships[order].GemPrice : ShipsUpgradeData.Ships[order].Levels[currentLevelShip].Gem);
+                int priceShip = isCoin ? (currentLevelShip == -1 ? ShipsUpgradeData.Ships[order].CoinPrice : ShipsUpgradeData.Ships[order].Levels[currentLevelShip].Coin) : (currentLevelShip == -1 ? ShipsUpgradeData.Ships[order].GemPrice : ShipsUpgradeData.Ships[order].Levels[currentLevelShip].Gem);
 
-                isUpgrade = isCoin ? PlayerInfo.UseGold(PriceShip, true) : PlayerInfo.UseGem(PriceShip, true);
+                isUpgrade = isCoin ? PlayerInfo.UseGold(priceShip, true) : PlayerInfo.UseGem(priceShip, true);
                 if (isUpgrade)
                     CurrentAircraftData.UpgradeShip(order, GetLevelShip(order), true);
                 return isUpgrade;
