@@ -76,23 +76,23 @@ public class HalloweenReward : MonoBehaviour
     }
     void SetReward()
     {
-        HalloweenData _halloweenData = MonoService<GameData>.Instance.HalloweenData;
-        HalloweenRewardInfor _reward = _halloweenData.rewardInfor[_id];
-        _icon.sprite = _reward.icon;
+        HalloweenData halloweenData = MonoService<GameData>.Instance.HalloweenData;
+        HalloweenRewardInfor reward = halloweenData.rewardInfor[_id];
+        _icon.sprite = reward.icon;
         // Reward types after the first three (types 3 and up) get a smaller icon. Claim uses the
         // same split to choose the earned-icon animation.
-        if (_reward.type > HalloweenRewardType.Fuel)
+        if (reward.type > HalloweenRewardType.Fuel)
             _icon.transform.localScale = Vector3.one * .75f;
-        _txtNeeded.text = _reward.needed.number.ToString();
-        _neededIcon.sprite = _halloweenData.itemInfor[(int)_reward.needed.type].Icon;
-        _txtEarned.text = _reward.number.ToString();
+        _txtNeeded.text = reward.needed.number.ToString();
+        _neededIcon.sprite = halloweenData.itemInfor[(int)reward.needed.type].Icon;
+        _txtEarned.text = reward.number.ToString();
         CheckCanClaim();
     }
 
     public void CheckCanClaim()
     {
-        HalloweenRewardInfor _reward = MonoService<GameData>.Instance.HalloweenData.rewardInfor[_id];
-        if (!MonoService<GameData>.Instance.Inventory.IsEnoughPumpkin(_reward.needed.type, _reward.needed.number) || _isLock)
+        HalloweenRewardInfor reward = MonoService<GameData>.Instance.HalloweenData.rewardInfor[_id];
+        if (!MonoService<GameData>.Instance.Inventory.IsEnoughPumpkin(reward.needed.type, reward.needed.number) || _isLock)
         {
             _btnClaimImg.sprite = UIManager.Instance.HalloweenPage.exchangePage.imgCantClaim;
             _txtNeeded.color = UIManager.Instance.HalloweenPage.exchangePage.canNotClaim;
@@ -105,26 +105,26 @@ public class HalloweenReward : MonoBehaviour
     }
     void Claim()
     {
-        Inventory _inventory = MonoService<GameData>.Instance.Inventory;
-        HalloweenRewardInfor _reward = MonoService<GameData>.Instance.HalloweenData.rewardInfor[_id];
-        HalloweenExchangePage _exchangePage = UIManager.Instance.HalloweenPage.exchangePage;
+        Inventory inventory = MonoService<GameData>.Instance.Inventory;
+        HalloweenRewardInfor reward = MonoService<GameData>.Instance.HalloweenData.rewardInfor[_id];
+        HalloweenExchangePage exchangePage = UIManager.Instance.HalloweenPage.exchangePage;
         // The lock is checked before items are spent, so a locked entry costs nothing. Items are
         // spent only if enough are held, and the reward is granted only after that.
-        if (!_isLock && _inventory.UseHalloweenItem(_reward.needed.type, _reward.needed.number))
+        if (!_isLock && inventory.UseHalloweenItem(reward.needed.type, reward.needed.number))
         {
-            switch (_reward.type)
+            switch (reward.type)
             {
                 case HalloweenRewardType.Coin:
-                    MonoService<GameData>.Instance.PlayerInfo.AddGold(_reward.number);
+                    MonoService<GameData>.Instance.PlayerInfo.AddGold(reward.number);
                     break;
                 case HalloweenRewardType.Gem:
-                    MonoService<GameData>.Instance.PlayerInfo.AddGem(_reward.number);
+                    MonoService<GameData>.Instance.PlayerInfo.AddGem(reward.number);
                     break;
                 case HalloweenRewardType.Fuel:
-                    MonoService<GameData>.Instance.PlayerInfo.AddFuel(_reward.number);
+                    MonoService<GameData>.Instance.PlayerInfo.AddFuel(reward.number);
                     break;
                 case HalloweenRewardType.Box:
-                    UIManager.Instance.TreasurePage.AddBox(_reward.treasureType, _reward.number);
+                    UIManager.Instance.TreasurePage.AddBox(reward.treasureType, reward.number);
                     break;
                 case HalloweenRewardType.Plane:
                     MonoService<GameData>.Instance.CurrentAircraftData.BuyShip(6, true);
@@ -132,19 +132,19 @@ public class HalloweenReward : MonoBehaviour
                     _isLock = true;
                     break;
             }
-            if (_reward.type >= HalloweenRewardType.Box)
+            if (reward.type >= HalloweenRewardType.Box)
             {
-                StartCoroutine(_exchangePage.MoveEarnedIcon(_icon));
+                StartCoroutine(exchangePage.MoveEarnedIcon(_icon));
             }
             else
             {
                 // The first three reward types are cast straight to TypeReward, so their order
                 // must match that enum.
-                EffectCurrency.Instance.IconFlow(_icon.transform.position, _reward.number, (TypeReward)_reward.type);
+                EffectCurrency.Instance.IconFlow(_icon.transform.position, reward.number, (TypeReward)reward.type);
             }
             // Keeps the exchange page's item count in step with the inventory before the entries
             // refresh.
-            _exchangePage.UsePumpkin((int)_reward.needed.type);
+            exchangePage.UsePumpkin((int)reward.needed.type);
             MonoService<GameData>.Instance.PlayerInfo.SaveData();
             MonoService<GameData>.Instance.Inventory.SaveData();
             

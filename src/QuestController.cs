@@ -111,9 +111,9 @@ public class QuestController : MonoBehaviour
 
         // The flying icon shows a single currency: gold if any, else gem, else fuel. The full
         // reward is still granted above.
-        var amoutItem = info.Infos[achive.Level].RewardGold != 0 ? info.Infos[achive.Level].RewardGold : info.Infos[achive.Level].RewardGem != 0 ? info.Infos[achive.Level].RewardGem : info.Infos[achive.Level].RewardFuel;
+        var amount = info.Infos[achive.Level].RewardGold != 0 ? info.Infos[achive.Level].RewardGold : info.Infos[achive.Level].RewardGem != 0 ? info.Infos[achive.Level].RewardGem : info.Infos[achive.Level].RewardFuel;
 
-        EffectCurrency.Instance.IconFlow(position, amoutItem, info.Infos[achive.Level].RewardGold != 0 ? TypeReward.Gold : info.Infos[achive.Level].RewardGem != 0 ? TypeReward.Gem : TypeReward.Gas);
+        EffectCurrency.Instance.IconFlow(position, amount, info.Infos[achive.Level].RewardGold != 0 ? TypeReward.Gold : info.Infos[achive.Level].RewardGem != 0 ? TypeReward.Gem : TypeReward.Gas);
 
         achive.Level += 1;
         SaveAchievement();
@@ -125,25 +125,25 @@ public class QuestController : MonoBehaviour
     {
         // Draws five distinct missions by removing each pick from the pool. MissionData.Infos
         // needs at least five entries.
-        List<int> indexRemove = new List<int>();
-        List<int> indexRemoveFilter = new List<int>();
+        List<int> remainingIndexes = new List<int>();
+        List<int> pickedIndexes = new List<int>();
         for (int i = 0; i < MissionData.Infos.Count; i++)
         {
-            indexRemove.Add(i);
+            remainingIndexes.Add(i);
         }
         for (int i = 0; i < 5; i++)
         {
-            var index = UnityEngine.Random.Range(0, indexRemove.Count);
-            indexRemoveFilter.Add(indexRemove[index]);
-            indexRemove.RemoveAt(index);
+            var index = UnityEngine.Random.Range(0, remainingIndexes.Count);
+            pickedIndexes.Add(remainingIndexes[index]);
+            remainingIndexes.RemoveAt(index);
         }
         // Sorting keeps the chosen missions in the same order as MissionData.
-        indexRemoveFilter = indexRemoveFilter.OrderBy(s => s).ToList();
+        pickedIndexes = pickedIndexes.OrderBy(s => s).ToList();
 
         CurrentMission = new List<MissionInfo>();
-        for (int i = 0; i < indexRemoveFilter.Count; i++)
+        for (int i = 0; i < pickedIndexes.Count; i++)
         {
-            CurrentMission.Add(MissionData.Infos[indexRemoveFilter[i]]);
+            CurrentMission.Add(MissionData.Infos[pickedIndexes[i]]);
         }
 
         for (int i = 0; i < CurrentMission.Count; i++)
@@ -192,9 +192,9 @@ public class QuestController : MonoBehaviour
 
         GameData.Instance.PlayerInfo.GetReward(new CurrencyReward(info.RewardGold, info.RewardGem, info.RewardFuel));
 
-        var amoutItem = info.RewardGold != 0 ? info.RewardGold : info.RewardGem != 0 ? info.RewardGem : info.RewardFuel;
+        var amount = info.RewardGold != 0 ? info.RewardGold : info.RewardGem != 0 ? info.RewardGem : info.RewardFuel;
 
-        EffectCurrency.Instance.IconFlow(position, amoutItem, info.RewardGold != 0 ? TypeReward.Gold : info.RewardGem != 0 ? TypeReward.Gem : TypeReward.Gas);
+        EffectCurrency.Instance.IconFlow(position, amount, info.RewardGold != 0 ? TypeReward.Gold : info.RewardGem != 0 ? TypeReward.Gem : TypeReward.Gas);
 
         SaveMission();
         UpdateUIMission();
@@ -234,17 +234,17 @@ public class QuestController : MonoBehaviour
 
         GameData.Instance.PlayerInfo.GetReward(new CurrencyReward(info.RewardGold, info.RewardGem, info.RewardFuel));
 
-        var amoutItem = info.RewardGold != 0 ? info.RewardGold : info.RewardGem != 0 ? info.RewardGem : info.RewardFuel;
+        var amount = info.RewardGold != 0 ? info.RewardGold : info.RewardGem != 0 ? info.RewardGem : info.RewardFuel;
 
-        EffectCurrency.Instance.IconFlow(position, amoutItem, info.RewardGold != 0 ? TypeReward.Gold : info.RewardGem != 0 ? TypeReward.Gem : TypeReward.Gas);
+        EffectCurrency.Instance.IconFlow(position, amount, info.RewardGold != 0 ? TypeReward.Gold : info.RewardGem != 0 ? TypeReward.Gem : TypeReward.Gas);
 
         SaveMission();
         UpdateUIMission();
     }
-    public void Progress(TypeQuest typeQyest)
+    public void Progress(TypeQuest typeQuest)
     {
-        ProgressAchieve(typeQyest);
-        ProgressMission(typeQyest);
+        ProgressAchieve(typeQuest);
+        ProgressMission(typeQuest);
     }
     [ContextMenu("Save data")]
     public void SaveData()
@@ -284,9 +284,9 @@ public class QuestController : MonoBehaviour
     {
         // A new set is drawn whenever the saved short date differs from today's. That includes a
         // change of culture date format, since ToShortDateString follows the current culture.
-        var dateResult = PlayerPrefs.GetString(_currentDateMission);
+        var savedDate = PlayerPrefs.GetString(_currentDateMission);
         _currentDate = DateTime.Now.ToShortDateString();
-        if (dateResult == _currentDate)
+        if (savedDate == _currentDate)
         {
             MissionProgress = JsonHelper.FromJson<CurrentMission>(PlayerPrefs.GetString(_missionFileProgress, string.Empty));
             CurrentMission = JsonHelper.FromJson<MissionInfo>(PlayerPrefs.GetString(_missionFile, string.Empty));
@@ -300,22 +300,22 @@ public class QuestController : MonoBehaviour
 
     private void UpdateUIMission()
     {
-        int m_number = 0;
+        int readyCount = 0;
         for (int i = 0; i < this.CurrentMission.Count; i++)
         {
             // The badge counts missions that are finished but not yet claimed, matching
             // MissionProgress[i] to CurrentMission[i] by index.
             if (!this.MissionProgress[i].WasGet && this.MissionProgress[i].Current >= this.CurrentMission[i].NumberNeeded)
             {
-                m_number++;
+                readyCount++;
             }
         }
         if (_noticeMission)
         {
-            if (m_number != 0)
+            if (readyCount != 0)
             {
                 _noticeMission.gameObject.SetActive(true);
-                _noticeMission.GetComponentInChildren<Text>().text = m_number.ToString();
+                _noticeMission.GetComponentInChildren<Text>().text = readyCount.ToString();
             }
             else
             {
@@ -326,22 +326,22 @@ public class QuestController : MonoBehaviour
 
     private void UpdateUiAchievement()
     {
-        int m_number = 0;
+        int readyCount = 0;
         // Stops at the shorter list, so saved progress whose count differs from the data does not
         // index out of range.
         for (int i = 0; i < this.AchieveProgress.Count && i < this.AchievementData.Infos.Count; i++)
         {
             if (this.AchievementData.Infos[i].Infos.Count > AchieveProgress[i].Level && AchieveProgress[i].CurrentNumber >= this.AchievementData.Infos[i].Infos[AchieveProgress[i].Level].NumberNeeded)
             {
-                m_number++;
+                readyCount++;
             }
         }
         if (_noticeAchievement)
         {
-            if (m_number != 0)
+            if (readyCount != 0)
             {
                 _noticeAchievement.gameObject.SetActive(true);
-                _noticeAchievement.GetComponentInChildren<Text>().text = m_number.ToString();
+                _noticeAchievement.GetComponentInChildren<Text>().text = readyCount.ToString();
             }
             else
             {
@@ -383,8 +383,8 @@ public class QuestController : MonoBehaviour
     {
         // An empty string means nothing was saved yet, so progress is built from the current
         // totals instead.
-        string _avatarProgress = PlayerPrefs.GetString(_unlockAvatarProgress);
-        if (_avatarProgress != string.Empty)
+        string savedProgress = PlayerPrefs.GetString(_unlockAvatarProgress);
+        if (savedProgress != string.Empty)
         {
             this.AllAvatarProgress = JsonHelper.FromJson<AvatarProgress>(PlayerPrefs.GetString(this._unlockAvatarProgress));
         }
@@ -400,20 +400,20 @@ public class QuestController : MonoBehaviour
         this.AllAvatarProgress = new List<AvatarProgress>();
         if (this.AllAvatarProgress.Count == 0)
         {
-            var _avatarData = GameData.Instance.AvatarData.AvatarInfor;
-            for (int i = 0; i < _avatarData.Count; i++)
+            var avatarInfor = GameData.Instance.AvatarData.AvatarInfor;
+            for (int i = 0; i < avatarInfor.Count; i++)
             {
-                AvatarProgress _tempProgress = new AvatarProgress();
-                _tempProgress.Type = _avatarData[i].Type;
+                AvatarProgress avatarProgress = new AvatarProgress();
+                avatarProgress.Type = avatarInfor[i].Type;
 
                 // Seeds progress from existing totals so that levels and Halloween waves reached
                 // earlier already count.
-                if (_tempProgress.Type == AvatarMissionType.DefeatBoss)
-                    _tempProgress.Number = GameData.Instance.PlayerInfo.CurrentLevel;
-                else if (_tempProgress.Type == AvatarMissionType.DefeatHalloweenBoss)
-                    _tempProgress.Number = GameData.Instance.PlayerInfo.halloweenBestWave;
+                if (avatarProgress.Type == AvatarMissionType.DefeatBoss)
+                    avatarProgress.Number = GameData.Instance.PlayerInfo.CurrentLevel;
+                else if (avatarProgress.Type == AvatarMissionType.DefeatHalloweenBoss)
+                    avatarProgress.Number = GameData.Instance.PlayerInfo.halloweenBestWave;
                 
-                this.AllAvatarProgress.Add(_tempProgress);
+                this.AllAvatarProgress.Add(avatarProgress);
             }
 
         }
@@ -478,16 +478,16 @@ public class AchiveGameData
     /// </summary>
     private void SetName()
     {
-        string m_typeName = Type.ToString();
-        for (int i = 1; i < m_typeName.Length; i++)
+        string typeName = Type.ToString();
+        for (int i = 1; i < typeName.Length; i++)
         {
-            if (Char.IsUpper(m_typeName[i]))
+            if (Char.IsUpper(typeName[i]))
             {
-                m_typeName = m_typeName.Insert(i, " ");
+                typeName = typeName.Insert(i, " ");
                 i++;
             }
         }
-        this.Name = m_typeName;
+        this.Name = typeName;
     }
 }
 

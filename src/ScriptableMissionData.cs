@@ -21,17 +21,17 @@ public class MissionData:ScriptableObject
     {
         for (int i = 0; i < Infos.Count; i++)
         {
-            string t = Infos[i].Type.ToString();
-            for (int j = 1; j < t.Length; j++)
+            string name = Infos[i].Type.ToString();
+            for (int j = 1; j < name.Length; j++)
             {
-                if (char.IsUpper(t[j]))
+                if (char.IsUpper(name[j]))
                 {
-                    t = t.Insert(j, " ");
+                    name = name.Insert(j, " ");
                     j++;
                 }
             }
 
-            Infos[i].Name = t;
+            Infos[i].Name = name;
         }
     }
 }

@@ -48,12 +48,12 @@ public class USAQuestProgress : MonoBehaviour
         // This follows ownership only, not whether either condition has been met.
         _colorButton._Saturation     = IsShipUnlock() ? 0 : -1;
 
-        List<ShipDataInfor> aircraft = GameData.Instance.CurrentAircraftData.Drones;
+        List<ShipDataInfor> drones = GameData.Instance.CurrentAircraftData.Drones;
         // Bounded by both arrays so their lengths may differ. Every _droneUnlock entry must be a
         // valid index into Drones.
         for (int i = 0; i < _iconDrone.Length && i < _droneUnlock.Length; i++)
         {
-            bool isUnlock = aircraft[_droneUnlock[i]].Level > -1;
+            bool isUnlock = drones[_droneUnlock[i]].Level > -1;
             _iconDrone[i].color = isUnlock ? _darkColor : Color.white;
             // Each icon needs at least one child. It is shown only for owned drones.
             _iconDrone[i].transform.GetChild(0).gameObject.SetActive(isUnlock);
@@ -102,10 +102,10 @@ public class USAQuestProgress : MonoBehaviour
     }
 
     private void UnlockNewItem() {
-        List<ShipDataInfor> aircraft = GameData.Instance.CurrentAircraftData.Ships;
+        List<ShipDataInfor> ships = GameData.Instance.CurrentAircraftData.Ships;
         // Only a ship at -1 is raised to 0. An owned or upgraded ship keeps its level.
-        if (aircraft[_shipGet].Level == -1)
-            aircraft[_shipGet].Level = 0;
+        if (ships[_shipGet].Level == -1)
+            ships[_shipGet].Level = 0;
         UIManager.Instance.Announce.StartAnnounce(string.Empty, "Congratulation, you can play special ship now",
          GameData.Instance.ShipsUpgradeData.Ships[_shipGet].Icon, 0, true);
         // Refresh the buttons before saving so they already show the ship as owned.
