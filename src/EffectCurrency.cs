@@ -70,9 +70,9 @@ public class EffectCurrency : MonoBehaviour
 
 
 
-	void SetUp(Text textShow, int info)
+	void SetUp(Text textShow, int number)
     {
-		if (info < 0)
+		if (number < 0)
 			return;
 
 		// Completing rather than killing runs the previous onComplete first, so the position read
@@ -80,7 +80,7 @@ public class EffectCurrency : MonoBehaviour
 		textShow.DOKill(true);
 		textShow.transform.DOKill(true);
 
-		textShow.text = info > 0 ? "+ " + info : info.ToString();
+		textShow.text = number > 0 ? "+ " + number : number.ToString();
 
 		Vector3 currentPosition = textShow.transform.localPosition;
 
@@ -106,38 +106,38 @@ public class EffectCurrency : MonoBehaviour
 	public void IconFlow(Vector3 startPosition,int number,TypeReward typeCurrency)
     {
 		var dataConfig = DataConfig.Instance;
-		var coinSprite = typeCurrency == TypeReward.Coin ? dataConfig.CoinSprite : typeCurrency == TypeReward.Fuel ? dataConfig.FuelSprite : typeCurrency == TypeReward.Gem ? dataConfig.GemSprite : null;
-		if (coinSprite == null)
+		var iconSprite = typeCurrency == TypeReward.Coin ? dataConfig.CoinSprite : typeCurrency == TypeReward.Fuel ? dataConfig.FuelSprite : typeCurrency == TypeReward.Gem ? dataConfig.GemSprite : null;
+		if (iconSprite == null)
 			return;
 
 		Vector3 positionTo = typeCurrency == TypeReward.Coin ? _coinTrans.position : typeCurrency == TypeReward.Fuel  ? _fuelTrans.position : _gemTrans.position;
 
 		var shopCoinData = GameData.Instance.ShopCoinData;
-		var listCoin = typeCurrency == TypeReward.Coin ? shopCoinData.Coins : typeCurrency == TypeReward.Fuel ? shopCoinData.Fule : shopCoinData.Gem;
-		int index = 0;
+		var offers = typeCurrency == TypeReward.Coin ? shopCoinData.Coins : typeCurrency == TypeReward.Fuel ? shopCoinData.Fule : shopCoinData.Gem;
+		int iconCount = 0;
 		// Picks how many icons to fly from the shop thresholds. With thresholds 100, 500, 1000 and
 		// the default counts, 50 gives 3 icons and 600 gives 15. _numberUse needs at least as many
-		// entries as listCoin, and listCoin must not be empty.
-		if (number < listCoin[0].Value)
+		// entries as offers, and offers must not be empty.
+		if (number < offers[0].Value)
 		{
-			index = _numberUse[0];
+			iconCount = _numberUse[0];
 		}
 		else
 		{
-			for (int i = 1; i < listCoin.Count; i++)
+			for (int i = 1; i < offers.Count; i++)
 			{
-				if (number >= listCoin[i - 1].Value)
+				if (number >= offers[i - 1].Value)
 				{
-					index = _numberUse[i];
+					iconCount = _numberUse[i];
 				}
 			}
 		}
 
 		// When no threshold branch set a count, the last and largest count is used.
-		if (index == 0)
-			index = _numberUse[_numberUse.Length - 1];
+		if (iconCount == 0)
+			iconCount = _numberUse[_numberUse.Length - 1];
 
-		for(int i = 0; i < index; i++)
+		for(int i = 0; i < iconCount; i++)
 		{
 			Transform icon = Sydelio.Common.Singleton<ImageEfxPool>.Instance.Pool.Spawn(Icon).transform;
 
@@ -180,7 +180,7 @@ public class EffectCurrency : MonoBehaviour
 			});
 
 			Image image = icon.GetComponent<Image>();
-			image.sprite = coinSprite;
+			image.sprite = iconSprite;
 			image.SetNativeSize();
 
 

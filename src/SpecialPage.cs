@@ -77,9 +77,9 @@ public class SpecialPage : PageBase
         List<GameObject> pnlClose = new List<GameObject>(ItemContents);
         pnlClose.RemoveAt(index);
 
-        Image panelUse = ItemTabs[index];
-        List<Image> panelClose = new List<Image>(ItemTabs);
-        panelClose.RemoveAt(index);
+        Image tabOpen = ItemTabs[index];
+        List<Image> tabsClose = new List<Image>(ItemTabs);
+        tabsClose.RemoveAt(index);
 
 
         if (!isStart)
@@ -90,7 +90,7 @@ public class SpecialPage : PageBase
                 pnlClose.ForEach(o => o.SetActive(false));
             });
 
-            ChangeAnimButton(panelUse, panelClose);
+            ChangeAnimButton(tabOpen, tabsClose);
         }
         else
         {
@@ -102,8 +102,8 @@ public class SpecialPage : PageBase
             pnlOpen.SetActive(true);
 
             pnlClose.ForEach(o => o.SetActive(false));
-            GameHelperDOTween.DOSetSizeFollowWidth(panelUse, 150, TimeCloseAndOpen).SetEase(Ease.InBack);
-            panelUse.DOColor(Color.white, TimeCloseAndOpen);
+            GameHelperDOTween.DOSetSizeFollowWidth(tabOpen, 150, TimeCloseAndOpen).SetEase(Ease.InBack);
+            tabOpen.DOColor(Color.white, TimeCloseAndOpen);
         }
     }
 
@@ -135,17 +135,17 @@ public class SpecialPage : PageBase
         SizeFitter.enabled = true;
     }
 
-    void ChangeAnimButton(Image panelUse, List<Image> panelClose)
+    void ChangeAnimButton(Image tabOpen, List<Image> tabsClose)
     {
         // The timings are doubled so that the tab animation spans both the close and the open.
-        GameHelperDOTween.DOSetSizeFollowWidth(panelUse, 150, TimeCloseAndOpen * 2).SetEase(Ease.InBack);
-        panelUse.DOColor(Color.white, TimeCloseAndOpen * 2);
+        GameHelperDOTween.DOSetSizeFollowWidth(tabOpen, 150, TimeCloseAndOpen * 2).SetEase(Ease.InBack);
+        tabOpen.DOColor(Color.white, TimeCloseAndOpen * 2);
 
-        panelClose.ForEach(image =>
+        tabsClose.ForEach(image =>
         {
             GameHelperDOTween.DOSetSizeFollowWidth(image, 120, TimeCloseAndOpen * 2).SetEase(Ease.InBack);
         });
-        panelClose.ForEach(image =>
+        tabsClose.ForEach(image =>
         {
             image.DOColor(ColorDeselect, TimeCloseAndOpen * 2);
         });

@@ -98,10 +98,10 @@ public class VipPopup : MonoBehaviour
     public void ShowDailyReward()
     {
         string today = DateTime.Today.ToShortDateString();
-        // isNewDay is true when today's date is already in ClaimDays. The daily popup opens only
-        // for VIP players whose list lacks today.
-        bool isNewDay = MonoService<GameData>.Instance.VipController.ClaimDays.Exists(day => string.Equals(day, today));
-        if (MonoService<GameData>.Instance.PlayerInfo.PlayerProfile.IsVip && !isNewDay)
+        // isClaimedToday is true when today's date is already in ClaimDays. The daily popup opens
+        // only for VIP players whose list lacks today.
+        bool isClaimedToday = MonoService<GameData>.Instance.VipController.ClaimDays.Exists(day => string.Equals(day, today));
+        if (MonoService<GameData>.Instance.PlayerInfo.PlayerProfile.IsVip && !isClaimedToday)
         {
             this.gameObject.SetActive(true);
             _buyPopup.SetActive(false);
