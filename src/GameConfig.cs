@@ -76,11 +76,11 @@ public class GameConfig : MonoBehaviour
                 return lsItem[i];
             }
 
-        var temp = Instantiate(item, parent);
-        temp.gameObject.SetActive(true);
+        var created = Instantiate(item, parent);
+        created.gameObject.SetActive(true);
 
-        lsItem.Add(temp);
+        lsItem.Add(created);
 
-        return temp;
+        return created;
     }
 }

@@ -47,11 +47,11 @@ public class NotificationController : Sydelio.Common.MonoService<NotificationCon
     {
         int current = Mathf.CeilToInt(float.Parse(System.DateTime.Now.TimeOfDay.TotalSeconds.ToString()));
         int send = 5;
-        int timeToSend_1 = _timeInDay - current;
-        int timeToSend_2 = _timeInNight - current;
+        int delayToMorning = _timeInDay - current;
+        int delayToEvening = _timeInNight - current;
         // Before 08:00 the first reminder fires at 08:00 today, otherwise at 20:00 today. After
         // 20:00 the delay is negative and no reminder is sent for today.
-        send = current < _timeInDay ? timeToSend_1 : timeToSend_2;
+        send = current < _timeInDay ? delayToMorning : delayToEvening;
         if (send > 0)
         {
             Notification.SendNotification(_notiChannels[0], (long)(send * 1000), Title[Random.Range(0, Title.Length)], Message[Random.Range(0, Message.Length)], Color.black);
@@ -60,9 +60,9 @@ public class NotificationController : Sydelio.Common.MonoService<NotificationCon
         {
             // Channels 2 to 8 each get two reminders, at 08:00 and 20:00 on day i after today, and
             // both share that channel id. Delays are passed in milliseconds.
-            int _lastSecond = (i) * _totalSecondInDay;
-            Notification.SendNotification(_notiChannels[i], (long)((_lastSecond + timeToSend_1) * 1000), Title[Random.Range(0, Title.Length)], Message[Random.Range(0, Message.Length)], Color.black);
-            Notification.SendNotification(_notiChannels[i], (long)((_lastSecond + timeToSend_2) * 1000), Title[Random.Range(0, Title.Length)], Message[Random.Range(0, Message.Length)], Color.black);
+            int dayOffset = (i) * _totalSecondInDay;
+            Notification.SendNotification(_notiChannels[i], (long)((dayOffset + delayToMorning) * 1000), Title[Random.Range(0, Title.Length)], Message[Random.Range(0, Message.Length)], Color.black);
+            Notification.SendNotification(_notiChannels[i], (long)((dayOffset + delayToEvening) * 1000), Title[Random.Range(0, Title.Length)], Message[Random.Range(0, Message.Length)], Color.black);
         }
     }
 }

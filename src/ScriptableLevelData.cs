@@ -131,18 +131,18 @@ public class PathInfor
     /// </summary>
     public void RemoveCell(Cell cell)
     {
-        var temp = Cells.Find(c => c.Row == cell.Row && c.Coll == cell.Coll);
-        if (temp != null)
+        var found = Cells.Find(c => c.Row == cell.Row && c.Coll == cell.Coll);
+        if (found != null)
         {
-            Cells.Remove(temp);
+            Cells.Remove(found);
         }
     }
     public void RemoveCell(int row, int coll)
     {
-        var temp = Cells.Find(c => c.Row == row && c.Coll == coll);
-        if (temp != null)
+        var found = Cells.Find(c => c.Row == row && c.Coll == coll);
+        if (found != null)
         {
-            Cells.Remove(temp);
+            Cells.Remove(found);
         }
     }
 
@@ -151,8 +151,8 @@ public class PathInfor
     /// </summary>
     public bool HasCell(int row,int coll)
     {
-        var temp = Cells.Find(c => c.Row == row && c.Coll == coll);
-        if(temp != null)
+        var found = Cells.Find(c => c.Row == row && c.Coll == coll);
+        if(found != null)
         {
             return true;
         }
@@ -164,10 +164,10 @@ public class PathInfor
     /// </summary>
     public int GetIndex(int row, int coll)
     {
-        var temp = Cells.Find(c => c.Row == row && c.Coll == coll);
-        if (temp != null)
+        var found = Cells.Find(c => c.Row == row && c.Coll == coll);
+        if (found != null)
         {
-            return Cells.IndexOf(temp);
+            return Cells.IndexOf(found);
         }
         return -1;
     }

@@ -32,12 +32,12 @@ public class ServerController : MonoBehaviour
         // reads.
         await _server.LoginWithDeviceUID();
 
-        PlayerServerInfo pre_info = new PlayerServerInfo();
-        GameData.Instance.PlayerInfo.BackupOnline(ref pre_info);
-        GameData.Instance.CurrentAircraftData.BackupDataOnline(ref pre_info);
+        PlayerServerInfo info = new PlayerServerInfo();
+        GameData.Instance.PlayerInfo.BackupOnline(ref info);
+        GameData.Instance.CurrentAircraftData.BackupDataOnline(ref info);
 
         // Anyone can read the stored object, but only its owner can write it.
-        await _server.SetPrefObject<PlayerServerInfo>("SpaceShooterPlayerData", pre_info, ReadPermission.PublicRead, WritePermession.OwnerWrite);
+        await _server.SetPrefObject<PlayerServerInfo>("SpaceShooterPlayerData", info, ReadPermission.PublicRead, WritePermession.OwnerWrite);
 
         LoadingPage.Instance.OnHideLoadingCompleted();
     }
@@ -49,12 +49,12 @@ public class ServerController : MonoBehaviour
         _server.Connect();
         await _server.LoginWithDeviceUID();
 
-        PlayerServerInfo pre_info = await _server.GetPrefObject<PlayerServerInfo>("SpaceShooterPlayerData");
-        Debug.Log(pre_info.ToString());
+        PlayerServerInfo info = await _server.GetPrefObject<PlayerServerInfo>("SpaceShooterPlayerData");
+        Debug.Log(info.ToString());
         // Restored data replaces local player and aircraft state, and the shop page is then
         // repaired to match it.
-        GameData.Instance.PlayerInfo.RestoreOnline(pre_info);
-        GameData.Instance.CurrentAircraftData.RestoreOnline(pre_info.Ships, pre_info.Drones);
+        GameData.Instance.PlayerInfo.RestoreOnline(info);
+        GameData.Instance.CurrentAircraftData.RestoreOnline(info.Ships, info.Drones);
         UIManager.Instance.ShopPage.RepairAfterLoad();
         LoadingPage.Instance.OnHideLoadingCompleted();
     }
