@@ -92,7 +92,7 @@ public class Drone5Attack : DroneAttack
             if (closest != null)
             {
                 _target = closest.transform;
-                if (!_target.CompareTag("B"))
+                if (!_target.CompareTag(GameTag.BossTag))
                 {
                     _position = _target.GetChild(0);
                 }

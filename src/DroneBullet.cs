@@ -16,13 +16,13 @@ public class DroneBullet : MonoBehaviour
     {
         if (!gameObject.activeInHierarchy)
             return;
-        if (coll.tag.Equals("Shield"))
+        if (coll.tag.Equals(GameTag.Shield))
             coll.GetComponent<BossShield>().TakeDamage(Dam);
-        if (coll.tag.Equals("E"))
+        if (coll.tag.Equals(GameTag.EnemyTag))
             coll.GetComponent<EnemyTriggerDam>().EnemyBase.TakeDamage(Dam);
-        if (coll.tag.Equals("R"))
+        if (coll.tag.Equals(GameTag.Rock))
             coll.GetComponent<EnemyBase>().TakeDamage(Dam);
-        if (coll.tag.Equals("G"))
+        if (coll.tag.Equals(GameTag.GiftBoxTag))
             coll.GetComponent<GiftBox>().OnHitBullet(Dam);
         // The effect spawns and the bullet ends on every trigger contact, even one whose tag
         // matched none of the above.

@@ -80,7 +80,7 @@ public class DroneRocketBullet : MonoBehaviour
         if (closest != null)
         {
             
-            if (!closest.CompareTag("B"))
+            if (!closest.CompareTag(GameTag.BossTag))
             {
                 Target = closest.transform.GetChild(0);
             }

@@ -14,7 +14,7 @@ public class EnemyBullet : MonoBehaviour
             return;
         }
 
-        if (coll.tag.Equals("P"))
+        if (coll.tag.Equals(GameTag.PlayerTag))
         {
             //  check attack player
             PlayerController.Instance.HitPlayer();

@@ -54,7 +54,7 @@ public class ItemCheckRegion : MonoBehaviour
 
     private void HitItem(Transform item)
     {
-        if (item.CompareTag("I"))
+        if (item.CompareTag(GameTag.ItemTag))
         {
             SoundController.PlaySoundEffect(SoundController.Instance.EatItem);
             var itemData = item.GetComponent<ItemBase>();

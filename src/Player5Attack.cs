@@ -74,7 +74,7 @@ public class Player5Attack : PlayerAttack
                         enemyBase.TakeDamage(dam,false);
                     }
                 }
-                else if(_hit.transform.CompareTag("G"))
+                else if(_hit.transform.CompareTag(GameTag.GiftBoxTag))
                 {
                     var giftBox = _hit.transform.GetComponent<GiftBox>();
                     if (giftBox)

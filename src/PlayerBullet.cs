@@ -57,23 +57,23 @@ public class PlayerBullet : MonoBehaviour
         if (!gameObject.activeInHierarchy)
             return;
 
-        if (coll.tag.Equals("Shield"))
+        if (coll.tag.Equals(GameTag.Shield))
         {
             coll.GetComponent<BossShield>().TakeDamage(Dam, false);
         }
-        if (coll.tag.Equals("E"))
+        if (coll.tag.Equals(GameTag.EnemyTag))
         {
             coll.GetComponent<EnemyTriggerDam>().TakeDamage(Dam);
         }
-        if (coll.tag.Equals("R"))
+        if (coll.tag.Equals(GameTag.Rock))
         {
             coll.GetComponent<EnemyBase>().TakeDamage(Dam,false);
         }
-        else if (coll.tag.Equals("B"))
+        else if (coll.tag.Equals(GameTag.BossTag))
         {
             
         }
-        else if(coll.tag.Equals("G"))
+        else if(coll.tag.Equals(GameTag.GiftBoxTag))
         {
             coll.GetComponent<GiftBox>().OnHitBullet(Dam);
         }

@@ -248,7 +248,7 @@ public class PlayerController : MonoBehaviour
 
     void OnTriggerStay2D(Collider2D coll)
     {
-        if (coll.tag.Equals("E") || coll.tag.Equals("R") || coll.tag.Equals("B"))
+        if (coll.tag.Equals(GameTag.EnemyTag) || coll.tag.Equals(GameTag.Rock) || coll.tag.Equals(GameTag.BossTag))
         {
             if (!_isUnDead)
             {
@@ -443,7 +443,7 @@ public class PlayerController : MonoBehaviour
                 {
                     // Every spawned object in the enemy pool takes 100 damage. Objects tagged "G"
                     // are hit as gift boxes.
-                    if (!poolBehaviour.CompareTag("G"))
+                    if (!poolBehaviour.CompareTag(GameTag.GiftBoxTag))
                         poolBehaviour.GetComponent<EnemyBase>().TakeDamage(100, true);
                     else
                         poolBehaviour.GetComponent<GiftBox>().OnHitBullet(100);

@@ -52,7 +52,7 @@ public class PlayerRocket : MonoBehaviour
 				_isFollowTarget = true;
 				// Objects tagged "B" carry BossBase and supply their own nearest transform; other
 				// enemies are aimed at their first child.
-				if (!pool.CompareTag("B"))
+				if (!pool.CompareTag(GameTag.BossTag))
 					_target = pool.transform.GetChild(0);
 				else
 				{

@@ -77,7 +77,7 @@ public class PowCard : MonoBehaviour
                 {
                     continue;
                 }
-                if (enemy.CompareTag("G"))
+                if (enemy.CompareTag(GameTag.GiftBoxTag))
                 {
                     enemy.GetComponent<GiftBox>().OnHitBullet(_damage);
                 }
