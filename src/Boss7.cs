@@ -261,9 +261,9 @@ public class Boss7 : Boss
             Transform bullet;
             bullet = EnemyBulletPool.Instance.Pool.Spawn(_bulletAttack3).transform;
             bullet.position = _leftAttack.position;
-            // 57.29578 converts radians to degrees, and the sprite is turned 90 degrees past the
+            // Rad2Deg converts radians to degrees, and the sprite is turned 90 degrees past the
             // aim. A player straight below (atan2 = -90) gives rotation 0.
-            bullet.rotation = Quaternion.Euler(0f, 0f, 90f + 57.29578f * Mathf.Atan2(dirToP.y, dirToP.x));
+            bullet.rotation = Quaternion.Euler(0f, 0f, 90f + Mathf.Rad2Deg * Mathf.Atan2(dirToP.y, dirToP.x));
             var enemyBulletMoveDirect = bullet.GetComponent<EnemyBulletMoveDirect>();
             enemyBulletMoveDirect.ResetMoveSpeed();
             enemyBulletMoveDirect.MoveSpeed = _type3SpeedOfBullet;
@@ -274,7 +274,7 @@ public class Boss7 : Boss
 
             bullet = EnemyBulletPool.Instance.Pool.Spawn(_bulletAttack3).transform;
             bullet.position = _rightAttack.position;
-            bullet.rotation = Quaternion.Euler(0f, 0f, 90f + 57.29578f * Mathf.Atan2(dirToP.y, dirToP.x));
+            bullet.rotation = Quaternion.Euler(0f, 0f, 90f + Mathf.Rad2Deg * Mathf.Atan2(dirToP.y, dirToP.x));
             var bulletMoveDirect = bullet.GetComponent<EnemyBulletMoveDirect>();
             bulletMoveDirect.ResetMoveSpeed();
             bulletMoveDirect.MoveSpeed = _type3SpeedOfBullet;

@@ -348,15 +348,15 @@ public class BossBattleController : Singleton<BossBattleController>
         MonoService<GameData>.Instance.Inventory.SaveData();
         if (gifts.Item1 > 0)
         {
-            gifInfo = new Tuple<int, int>(1, gifts.Item1);
+            gifInfo = new Tuple<int, int>((int)GiftBossBattleType.Bad, gifts.Item1);
         }
         else if (gifts.Item2 > 0)
         {
-            gifInfo = new Tuple<int, int>(2, gifts.Item2);
+            gifInfo = new Tuple<int, int>((int)GiftBossBattleType.Normal, gifts.Item2);
         }
         else if (gifts.Item3 > 0)
         {
-            gifInfo = new Tuple<int, int>(3, gifts.Item3);
+            gifInfo = new Tuple<int, int>((int)GiftBossBattleType.Good, gifts.Item3);
         }
         else
         {
@@ -375,14 +375,14 @@ public class BossBattleController : Singleton<BossBattleController>
         {
             return;
         }
-        if (kindOfGift ==  1)
+        if (kindOfGift == (int)GiftBossBattleType.Bad)
         {
             MonoService<GameData>.Instance.Inventory.AddTreasure(TreasureType.Bad, count);
-        }else if(kindOfGift == 2)
+        }else if(kindOfGift == (int)GiftBossBattleType.Normal)
         {
             MonoService<GameData>.Instance.Inventory.AddTreasure(TreasureType.Normal, count);
 
-        }else if(kindOfGift == 3)
+        }else if(kindOfGift == (int)GiftBossBattleType.Good)
         {
             MonoService<GameData>.Instance.Inventory.AddTreasure(TreasureType.Good, count);
 

@@ -59,18 +59,18 @@ public class ItemCheckRegion : MonoBehaviour
             SoundController.PlaySoundEffect(SoundController.Instance.EatItem);
             var itemData = item.GetComponent<ItemBase>();
             var type = itemData.GetId();
-            if (type == 1)
+            if (type == (int)ItemType.LevelUp)
             {
                 if (PlayerController.Instance.PlayerBulletLevel < 10)
                     PlayerController.Instance.PlayerBulletLevel += 1;
                 PlayerController.Instance.ShowLevelUpEffect();
             }
-            else if (type == 0)
+            else if (type == (int)ItemType.Power)
             {
                 PlayerController.Instance.SetSuper();
                 PlayerController.Instance.ShowPowerEffect();
             }
-            else if (type == 3)
+            else if (type == (int)ItemType.Halloween)
             {
                 var halloweenItem = item.GetComponent<HalloweenItem>();
                 HalloweenModeController.Instance.halloweenItems[halloweenItem.type]++;

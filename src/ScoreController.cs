@@ -33,7 +33,7 @@ public class ScoreController : MonoBehaviour
         _trans.position = startpos;
         // The tweens are speed-based, so the numbers are rates: 0 to 0.17 at 2 per second takes
         // about 0.085 s, then 0.17 to 0.1 at 0.5 per second takes 0.14 s.
-        _trans.localScale = Vector3.one * 0f;
+        _trans.localScale = Vector3.zero;
         _trans.DOScale(0.17f, 2f).SetSpeedBased().OnComplete(() =>
         {
             _trans.DOScale(0.1f, 0.5f).SetSpeedBased().OnComplete(() =>

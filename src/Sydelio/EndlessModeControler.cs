@@ -218,7 +218,7 @@ namespace Sydelio
                 ItemBase item = Singleton<ItemPool>.Instance.SpawnItem();
                 item.transform.position = new Vector3(UnityEngine.Random.Range(-2f, 2f),
                     GameConfig.Instance.BulletMoveRangY - 1);
-                item.SetItem(1);
+                item.SetItem((int)ItemType.LevelUp);
             }
 
             ForTestRound();

@@ -36,7 +36,7 @@ namespace Sydelio
         /// </summary>
         protected override void OnDropItem(int dropItemId, EnemyBase enemyBase)
         {
-            var itemBase = dropItemId == 3
+            var itemBase = dropItemId == (int)ItemType.Halloween
                 ? (ItemBase) Singleton<ItemPool>.Instance.SpawnHalloweenItem()
                 : Singleton<ItemPool>.Instance.SpawnItem();
 
@@ -54,7 +54,7 @@ namespace Sydelio
             {
                 ItemBase item = Singleton<ItemPool>.Instance.SpawnHalloweenItem();
                 item.transform.position = enemyBase.ViewObj.transform.position;
-                item.SetItem(3);
+                item.SetItem((int)ItemType.Halloween);
                 item.GetComponent<HalloweenItem>().DropDirect();   
             }
         }
