@@ -37,7 +37,7 @@ namespace Sydelio
         protected override void OnDropItem(int dropItemId, EnemyBase enemyBase)
         {
             var itemBase = dropItemId == (int)ItemType.Halloween
-                ? (ItemBase) Singleton<ItemPool>.Instance.SpawnHalloweenItem()
+                ? Singleton<ItemPool>.Instance.SpawnHalloweenItem()
                 : Singleton<ItemPool>.Instance.SpawnItem();
 
             itemBase.transform.position = enemyBase.ViewObj.transform.position;
