@@ -159,26 +159,26 @@ public class Boss10 : Boss
 
         WaitForSeconds wfsFireRate = Yielders.Get(_type1FireOfRate);
         Transform[] positionAttack = new Transform[] { _leftPos, _rightPos };
-        var previousAttack = 0;
+        var firstSide = 0;
         for (var number = 0; number < _type1NumOfBullet; number++)
         {
-            // previousAttack picks the side for the first bullet. Below, Length - 1 -
-            // previousAttack maps 0 to 1 and 1 to 0, so the second bullet always comes from the
+            // firstSide picks the side for the first bullet. Below, Length - 1 -
+            // firstSide maps 0 to 1 and 1 to 0, so the second bullet always comes from the
             // other side.
-            previousAttack = Random.Range(0, positionAttack.Length);
+            firstSide = Random.Range(0, positionAttack.Length);
             Transform bullet = poolContainerHomeMissing.Spawn().transform;
             EnemyBulletMoveDirect enemyBulletMoveDirect = bullet.GetComponent<EnemyBulletMoveDirect>();
             // Only speed is set on these bullets; unlike Attack2 and Attack3, no direction is
             // given here.
             enemyBulletMoveDirect.ResetMoveSpeed();
             enemyBulletMoveDirect.MoveSpeed = _type1SpeedOfBullet;
-            bullet.position = positionAttack[previousAttack].position;
+            bullet.position = positionAttack[firstSide].position;
             yield return wfsFireRate;
             bullet = poolContainerHomeMissing.Spawn().transform;
             EnemyBulletMoveDirect bulletMoveDirect = bullet.GetComponent<EnemyBulletMoveDirect>();
             bulletMoveDirect.ResetMoveSpeed();
             bulletMoveDirect.MoveSpeed = _type1SpeedOfBullet;
-            bullet.position = positionAttack[positionAttack.Length - 1 - previousAttack].position;
+            bullet.position = positionAttack[positionAttack.Length - 1 - firstSide].position;
             yield return wfsFireRate;
         }
         Anim.state.SetEmptyAnimation(1, 1f);

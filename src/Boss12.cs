@@ -153,7 +153,7 @@ public class Boss12 : Boss
         // Switching to the loop animation keeps the Complete handler from starting a new cycle, so
         // this method starts the cycle itself after the last bullet.
         Anim.AnimationState.SetAnimation(0, _normalLoop, true);
-        WaitForSeconds w = Yielders.Get(_normalAtk.timePerShoot);
+        WaitForSeconds wfsTimePerShoot = Yielders.Get(_normalAtk.timePerShoot);
         for (int i = 0; i< _normalAtk.bulletNum; i++)
         {
             Transform bulletTrans = Singleton<EnemyBulletPool>.Instance.Pool.Spawn(_normal).transform;
@@ -162,7 +162,7 @@ public class Boss12 : Boss
             bulletMove.MoveSpeed = _normalAtk.bulletMoveSpeed;
             // Random whole-degree angle from -150 to -31.
             bulletMove.SetDirect(Random.Range(-150, -30));
-            yield return w;
+            yield return wfsTimePerShoot;
         }
         Debug.Log(Anim.name);
         StartCoroutine(SetAttack());

@@ -198,7 +198,7 @@ public class Boss4 : Boss
         // A working copy, so the speed ramp restarts from the configured speed on each call.
         _type2SpeedOfBullet1 = _type2SpeedOfBullet;
         Anim.state.SetAnimation(1, StartAnim, false);
-        WaitForSeconds w = Yielders.Get(_type2FireOfRate);
+        WaitForSeconds wfsFireRate = Yielders.Get(_type2FireOfRate);
         float angleFire = 110;
         // Float division, e.g. 110 / 10 = 11° between lines.
         float anglePerBullet = angleFire / _type2NumOfLine;
@@ -228,7 +228,7 @@ public class Boss4 : Boss
                 enemyBulletMoveDirect.SetSpeed(_type2SpeedOfBullet1);
                 enemyBulletMoveDirect.SetDirect(direct);
             }
-            yield return w;
+            yield return wfsFireRate;
             anglePerBullet /= coefficientOfMultiplyAngle;
             _type2SpeedOfBullet1 *= coefficientOfMultiplyAngle * coefficientOfMultiplyAngle;
         }

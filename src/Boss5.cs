@@ -134,19 +134,19 @@ public class Boss5 : Boss
     {
         int random = 0;
         // Starts at -1, so the first pick may be any pattern.
-        int _curAttackIndex = -1;
+        int curAttackIndex = -1;
         while (true)
         {
             #region Attack1
             // Range(0, 3) on ints yields 0, 1 or 2. The loop rerolls until the result differs from
             // the last pattern.
             random = Random.Range(0, 3);
-            while (random == _curAttackIndex)
+            while (random == curAttackIndex)
             {
                 random = Random.Range(0, 3);
             }
 
-            _curAttackIndex = random;
+            curAttackIndex = random;
 
 
             if (random == 0)

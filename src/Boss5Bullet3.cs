@@ -18,13 +18,13 @@ public class Boss5Bullet3 : MonoBehaviour
     private int _currentFire;
     public int NumberBullet;
     public float NumberDirection;
-    private float _startTime;
+    private float _delayTimer;
     private bool _isActive;
     private bool _isFinish;
     private float _anglePerDirection;
     private float _previousDirection;
     private Transform _transform;
-    private float _countTime2;
+    private float _aliveTime;
     private float _moveTime;
 
     /// <summary>
@@ -33,8 +33,8 @@ public class Boss5Bullet3 : MonoBehaviour
     /// </summary>
     private void OnEnable()
     {
-        _startTime = 0f;
-        _countTime2 = 0f;
+        _delayTimer = 0f;
+        _aliveTime = 0f;
         _currentFire = 0;
         _previousDirection = 0;
         _isActive = false;
@@ -53,17 +53,17 @@ public class Boss5Bullet3 : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        _countTime2 += Time.deltaTime;
+        _aliveTime += Time.deltaTime;
         // After the drift phase, the bullet waits _delayActive, fires, and repeats. Because the
         // counter is tested with <=, it fires _numberFire + 1 volleys: 4 with the default of 3. It
         // despawns one delay after the last volley.
-        if (_countTime2 <= _moveTime)
+        if (_aliveTime <= _moveTime)
         {
             _transform.Translate(Vector3.down * Speed * Time.deltaTime);
         }
         else
         {
-            _startTime += Time.deltaTime;
+            _delayTimer += Time.deltaTime;
             if (_isActive)
             {
                 if (_currentFire <= _numberFire)
@@ -77,9 +77,9 @@ public class Boss5Bullet3 : MonoBehaviour
                     EnemyBulletPool.Instance.Pool.Despawn(transform);
                 }
             }
-            else if (_startTime >= _delayActive)
+            else if (_delayTimer >= _delayActive)
             {
-                _startTime = 0f;
+                _delayTimer = 0f;
                 _isActive = true;
             }
         }
@@ -104,21 +104,21 @@ public class Boss5Bullet3 : MonoBehaviour
     /// </summary>
     private void StartFire(float startAngle)
     {
-        var AngleDiff = _angleDiff * 2 / NumberBullet;
+        var angleStep = _angleDiff * 2 / NumberBullet;
         var dirAngle = Vector2.zero;
         startAngle -= _angleDiff;
-        Transform temp;
+        Transform bullet;
         var trans = transform;
         for (var i = 0; i < NumberBullet; i++)
         {
             dirAngle.y = Mathf.Sin(startAngle * Mathf.Deg2Rad);
             dirAngle.x = Mathf.Cos(startAngle * Mathf.Deg2Rad);
 
-            temp = EnemyBulletPool.Instance.Pool.Spawn(BulletPre).transform;
-            temp.position = trans.position;
-            temp.GetComponent<EnemyBulletMoveDirect>().SetDirect(dirAngle.normalized);
+            bullet = EnemyBulletPool.Instance.Pool.Spawn(BulletPre).transform;
+            bullet.position = trans.position;
+            bullet.GetComponent<EnemyBulletMoveDirect>().SetDirect(dirAngle.normalized);
 
-            startAngle += AngleDiff;
+            startAngle += angleStep;
         }
     }
 }

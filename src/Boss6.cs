@@ -111,19 +111,19 @@ public class Boss6 : Boss
     public override IEnumerator AttackLoop()
     {
         int random = 0;
-        int _curAttackIndex = -1;
+        int curAttackIndex = -1;
         while (true)
         {
             #region Attack1
             // Reset to 1 on every pass, so the reroll only runs when the last pattern was 1. The
             // order becomes Attack2, Attack1 or Attack3, Attack2, and so on.
             random = 1;
-            while (random == _curAttackIndex)
+            while (random == curAttackIndex)
             {
                 random = Random.Range(0, 3);
             }
 
-            _curAttackIndex = random;
+            curAttackIndex = random;
 
 
             if (random == 0)

@@ -162,7 +162,7 @@ public class Boss7 : Boss
     {
         var wfsFireRate = Yielders.Get(_type1FireOfRate);
         Vector3 directLeft;
-        Vector3 temp;
+        Vector3 spread;
         for (int i = 0; i < _type1NumOfBullet; i++)
         {
             // The aim is re-read every volley, so each volley tracks the player's current
@@ -170,24 +170,24 @@ public class Boss7 : Boss
             directLeft = (PlayerController.Instance.transform.position - _leftAttack.position);
             // This is perpendicular to the aim and the same length, so the five-bullet line widens
             // with distance. With the player 4 units away, bullets are 0.2 apart and 0.8 across.
-            temp = new Vector2(-directLeft.y, directLeft.x);
+            spread = new Vector2(-directLeft.y, directLeft.x);
                 
             for (int j = -2; j <= 2; j++)
             {
                 Transform bullet = EnemyBulletPool.Instance.Pool.Spawn(_bulletPrefab12).transform;
-                bullet.position = _leftAttack.position + temp * j * 0.05f;
+                bullet.position = _leftAttack.position + spread * j * 0.05f;
                 var enemyBulletMoveDirect = bullet.GetComponent<EnemyBulletMoveDirect>();
                 enemyBulletMoveDirect.SetDirect(directLeft, true);
                 enemyBulletMoveDirect.SetSpeed(_type1SpeedOfBullet);
             }
 
             Vector3 directRight = PlayerController.Instance.transform.position - _rightAttack.position;
-            temp = new Vector2(-directRight.y, directRight.x);
+            spread = new Vector2(-directRight.y, directRight.x);
                 
             for (int j = -2; j <= 2; j++)
             {
                 Transform bullet = EnemyBulletPool.Instance.Pool.Spawn(_bulletPrefab12).transform;
-                bullet.position = _rightAttack.position + temp * j * 0.05f; 
+                bullet.position = _rightAttack.position + spread * j * 0.05f; 
                 var enemyBulletMoveDirect = bullet.GetComponent<EnemyBulletMoveDirect>();
                 enemyBulletMoveDirect.SetDirect(directRight, true);
                 enemyBulletMoveDirect.SetSpeed(_type1SpeedOfBullet);
@@ -224,10 +224,10 @@ public class Boss7 : Boss
                     // is reached.
                     if(indexBullet >= numberBulletPerTime) break;
                     
-                    Vector2 temp = new Vector2(Random.Range(-bound.x, bound.x), bound.y);
+                    Vector2 spawnPos = new Vector2(Random.Range(-bound.x, bound.x), bound.y);
                     
                     Transform bullet = EnemyBulletPool.Instance.Pool.Spawn(_bulletPrefab12).transform;
-                    bullet.position = temp;
+                    bullet.position = spawnPos;
 
                     var enemyBulletMoveDirect = bullet.GetComponent<EnemyBulletMoveDirect>();
                     // A random factor between 0.5 and 1.5 varies the direction length per bullet.
@@ -286,8 +286,8 @@ public class Boss7 : Boss
     }
     IEnumerator Attack4()
     {
-        var w = Yielders.Get(_type4FireOfRate);
-        var wf = Yielders.Get(0.05f);
+        var wfsFireRate = Yielders.Get(_type4FireOfRate);
+        var wfsBetweenFans = Yielders.Get(0.05f);
 
         var angleDiff = 15f;
 
@@ -333,10 +333,10 @@ public class Boss7 : Boss
                     enemyBulletMoveDirect.SetSpeed(_type4SpeedOfBullet);
                 }
 
-                yield return wf;
+                yield return wfsBetweenFans;
             }
 
-            yield return w;
+            yield return wfsFireRate;
         }
     }
 }

@@ -159,7 +159,7 @@ public class Boss8 : Boss
     }
     IEnumerator Attack2()
     {
-        var w = Yielders.Get(0.15f);
+        var wfsBetweenLines = Yielders.Get(0.15f);
         // This pause after the attack is shortened by _decsRateShoot.
         var waitNextFire = Yielders.Get(_boss8DataFireRate - _decsRateShoot);
 
@@ -200,7 +200,7 @@ public class Boss8 : Boss
                 enemyBulletMoveDirect.SetDirect(direction.normalized, true);
             }
 
-            yield return w;
+            yield return wfsBetweenLines;
         }
         Anim.state.SetEmptyAnimation(1, 0.5f);
         

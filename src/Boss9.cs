@@ -48,19 +48,19 @@ public class Boss9 : Boss
     /// </summary>
     public override void AssignBossData(BossDataBase bossDatabase)
     {
-        Boss9Data _boss9Data = (Boss9Data)bossDatabase;
-        _type1TimeOfFire = _boss9Data.Type1.TimeOfFire;
-        _type1FireOfRate = _boss9Data.Type1.FireOfRate;
-        _type1SpeedOfBullet = _boss9Data.Type1.SpeedOfBullet;
-        _type2NumOfBulletInALine = _boss9Data.Type2.NumOfBulletInALine;
-        _type2FireOfRate = _boss9Data.Type2.FireOfRate;
-        _type2NumOfLine = _boss9Data.Type2.NumOfLine;
-        _type2SpeedOfBullet = _boss9Data.Type2.SpeedOfBullet;
-        _type3NumOfBulletInALine = _boss9Data.Type3.NumOfBulletInALine;
-        _type3FireOfRate = _boss9Data.Type3.FireOfRate;
-        _type3NumOfLine = _boss9Data.Type3.NumOfLine;
-        _type3SpeedOfBullet = _boss9Data.Type3.SpeedOfBullet;
-        _boss9DataFireRate = _boss9Data.FireRate;
+        Boss9Data boss9Data = (Boss9Data)bossDatabase;
+        _type1TimeOfFire = boss9Data.Type1.TimeOfFire;
+        _type1FireOfRate = boss9Data.Type1.FireOfRate;
+        _type1SpeedOfBullet = boss9Data.Type1.SpeedOfBullet;
+        _type2NumOfBulletInALine = boss9Data.Type2.NumOfBulletInALine;
+        _type2FireOfRate = boss9Data.Type2.FireOfRate;
+        _type2NumOfLine = boss9Data.Type2.NumOfLine;
+        _type2SpeedOfBullet = boss9Data.Type2.SpeedOfBullet;
+        _type3NumOfBulletInALine = boss9Data.Type3.NumOfBulletInALine;
+        _type3FireOfRate = boss9Data.Type3.FireOfRate;
+        _type3NumOfLine = boss9Data.Type3.NumOfLine;
+        _type3SpeedOfBullet = boss9Data.Type3.SpeedOfBullet;
+        _boss9DataFireRate = boss9Data.FireRate;
         _decsRateShoot = 0;
     }
 
@@ -71,20 +71,20 @@ public class Boss9 : Boss
     public override void AssignVariableInBossBattle(BossBattleEditDataBase bossEditData)
     {
         base.AssignVariableInBossBattle(bossEditData);
-        var _boss9Data = (Boss9EditData)bossEditData;
-        _type1TimeOfFire = _boss9Data.Type1.TimeOfFire;
-        _type1FireOfRate = _boss9Data.Type1.FireOfRate;
-        _type1SpeedOfBullet = _boss9Data.Type1.SpeedOfBullet;
-        _type2NumOfBulletInALine = _boss9Data.Type2.NumOfBulletInALine;
-        _type2FireOfRate = _boss9Data.Type2.FireOfRate;
-        _type2NumOfLine = _boss9Data.Type2.NumOfLine;
-        _type2SpeedOfBullet = _boss9Data.Type2.SpeedOfBullet;
-        _type3NumOfBulletInALine = _boss9Data.Type3.NumOfBulletInALine;
-        _type3FireOfRate = _boss9Data.Type3.FireOfRate;
-        _type3NumOfLine = _boss9Data.Type3.NumOfLine;
-        _type3SpeedOfBullet = _boss9Data.Type3.SpeedOfBullet;
-        _boss9DataFireRate = _boss9Data.FireRate;
-        _decsRateShoot = _boss9Data.DecsRateShoot;
+        var boss9Data = (Boss9EditData)bossEditData;
+        _type1TimeOfFire = boss9Data.Type1.TimeOfFire;
+        _type1FireOfRate = boss9Data.Type1.FireOfRate;
+        _type1SpeedOfBullet = boss9Data.Type1.SpeedOfBullet;
+        _type2NumOfBulletInALine = boss9Data.Type2.NumOfBulletInALine;
+        _type2FireOfRate = boss9Data.Type2.FireOfRate;
+        _type2NumOfLine = boss9Data.Type2.NumOfLine;
+        _type2SpeedOfBullet = boss9Data.Type2.SpeedOfBullet;
+        _type3NumOfBulletInALine = boss9Data.Type3.NumOfBulletInALine;
+        _type3FireOfRate = boss9Data.Type3.FireOfRate;
+        _type3NumOfLine = boss9Data.Type3.NumOfLine;
+        _type3SpeedOfBullet = boss9Data.Type3.SpeedOfBullet;
+        _boss9DataFireRate = boss9Data.FireRate;
+        _decsRateShoot = boss9Data.DecsRateShoot;
     }
 
     public override IEnumerator AttackLoop()
@@ -143,12 +143,12 @@ public class Boss9 : Boss
             direct.y = Random.Range(-1f, -0.1f);
             var bulletTrans = Singleton<EnemyBulletPool>.Instance.Pool.Spawn(_bulletBase).transform;
             bulletTrans.position = pos.position;
-            var _enemyBulletMoveDirect = bulletTrans.GetComponent<EnemyBulletMoveDirect>();
+            var enemyBulletMoveDirect = bulletTrans.GetComponent<EnemyBulletMoveDirect>();
             // Pooled bullets are reused, so the speed is reset before this attack's speed is
             // applied.
-            _enemyBulletMoveDirect.ResetMoveSpeed();
-            _enemyBulletMoveDirect.MoveSpeed = _type1SpeedOfBullet;
-            _enemyBulletMoveDirect.SetDirect(direct.normalized);
+            enemyBulletMoveDirect.ResetMoveSpeed();
+            enemyBulletMoveDirect.MoveSpeed = _type1SpeedOfBullet;
+            enemyBulletMoveDirect.SetDirect(direct.normalized);
             timeOfFire -= _type1FireOfRate;
             yield return Yielders.Get(_type1FireOfRate);
         }
@@ -177,18 +177,18 @@ public class Boss9 : Boss
             {
                 var bulletTrans = Singleton<EnemyBulletPool>.Instance.Pool.Spawn(_bulletBase).transform;
                 bulletTrans.position = _leftAttack.transform.position;
-                var _movebulletRight = bulletTrans.GetComponent<EnemyBulletMoveDirect>();
-                _movebulletRight.SetDirect(direction.normalized);
-                _movebulletRight.SetSpeed(_type2SpeedOfBullet);
+                var leftBulletMove = bulletTrans.GetComponent<EnemyBulletMoveDirect>();
+                leftBulletMove.SetDirect(direction.normalized);
+                leftBulletMove.SetSpeed(_type2SpeedOfBullet);
                 direction.y = Mathf.Sin(posfire * Mathf.Deg2Rad);
                 // Negating x mirrors the angle about the vertical for the right attack point.
                 direction.x = -Mathf.Cos(posfire * Mathf.Deg2Rad);
 
                 bulletTrans = Singleton<EnemyBulletPool>.Instance.Pool.Spawn(_bulletBase).transform;
                 bulletTrans.position = _rightAttack.transform.position;
-                var _movebulletLeft = bulletTrans.GetComponent<EnemyBulletMoveDirect>();
-                _movebulletLeft.SetDirect(direction.normalized);
-                _movebulletLeft.SetSpeed(_type2SpeedOfBullet);
+                var rightBulletMove = bulletTrans.GetComponent<EnemyBulletMoveDirect>();
+                rightBulletMove.SetDirect(direction.normalized);
+                rightBulletMove.SetSpeed(_type2SpeedOfBullet);
                 posfire += diffPerBullet;
                 direction.y = Mathf.Sin(posfire * Mathf.Deg2Rad);
                 direction.x = Mathf.Cos(posfire * Mathf.Deg2Rad);

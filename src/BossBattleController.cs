@@ -315,9 +315,9 @@ public class BossBattleController : Singleton<BossBattleController>
         int totalStage = BossBattleLoader.TotalStages;
         if (isOverBoss)
         {
-            Tuple<int, int> cur = BossBattleLoader.GetCurrencyInABoss();
+            Tuple<int, int> currency = BossBattleLoader.GetCurrencyInABoss();
             List<int> listGift = BossBattleLoader.GetGiftsInABoss();
-            popupPage.ShowGameWinBossBattle(mode, listGift, cur.Item1, cur.Item2, totalStage, currentStage);
+            popupPage.ShowGameWinBossBattle(mode, listGift, currency.Item1, currency.Item2, totalStage, currentStage);
         }
         else
         {
@@ -336,11 +336,11 @@ public class BossBattleController : Singleton<BossBattleController>
     /// 0, 2 and 1 report (2, 2) while still adding the Good one, and no treasure reports (0, 0),
     /// which DropGiftEffect treats as no gift.
     /// </summary>
-    private void ReceiveGift(out Tuple<int, int> gifInfo, out Tuple<int, int> currencyInfo)
+    private void ReceiveGift(out Tuple<int, int> giftInfo, out Tuple<int, int> currencyInfo)
     {
-        Tuple<int, int> cur = BossBattleLoader.GetCurrencyInABoss();
-        MonoService<GameData>.Instance.PlayerInfo.AddGem(cur.Item1);
-        MonoService<GameData>.Instance.PlayerInfo.AddGold(cur.Item2);
+        Tuple<int, int> currency = BossBattleLoader.GetCurrencyInABoss();
+        MonoService<GameData>.Instance.PlayerInfo.AddGem(currency.Item1);
+        MonoService<GameData>.Instance.PlayerInfo.AddGold(currency.Item2);
         Tuple<int, int, int> gifts = BossBattleLoader.GetGiftsCount();
         MonoService<GameData>.Instance.Inventory.AddTreasure(TreasureType.Bad, gifts.Item1);
         MonoService<GameData>.Instance.Inventory.AddTreasure(TreasureType.Normal, gifts.Item2);
@@ -348,21 +348,21 @@ public class BossBattleController : Singleton<BossBattleController>
         MonoService<GameData>.Instance.Inventory.SaveData();
         if (gifts.Item1 > 0)
         {
-            gifInfo = new Tuple<int, int>((int)GiftBossBattleType.Bad, gifts.Item1);
+            giftInfo = new Tuple<int, int>((int)GiftBossBattleType.Bad, gifts.Item1);
         }
         else if (gifts.Item2 > 0)
         {
-            gifInfo = new Tuple<int, int>((int)GiftBossBattleType.Normal, gifts.Item2);
+            giftInfo = new Tuple<int, int>((int)GiftBossBattleType.Normal, gifts.Item2);
         }
         else if (gifts.Item3 > 0)
         {
-            gifInfo = new Tuple<int, int>((int)GiftBossBattleType.Good, gifts.Item3);
+            giftInfo = new Tuple<int, int>((int)GiftBossBattleType.Good, gifts.Item3);
         }
         else
         {
-            gifInfo = new Tuple<int, int>(0, 0);
+            giftInfo = new Tuple<int, int>(0, 0);
         }
-        currencyInfo = cur;
+        currencyInfo = currency;
     }
 
     /// <summary>

@@ -19,8 +19,8 @@ public class BossZone12Bullet : EnemyBulletMoveDirect
             if (AliveTime < 0)
             {
                 gameObject.SetActive(false);
-                var ef = EnemyBulletPool.Instance.Pool.Spawn(BlowEffect).transform;
-                ef.position = transform.position;
+                var effect = EnemyBulletPool.Instance.Pool.Spawn(BlowEffect).transform;
+                effect.position = transform.position;
             }
         }
     }
