@@ -62,10 +62,10 @@ public class Drone2Attack : DroneAttack
                     // An EnemyTriggerDam passes damage to its EnemyBase, and failing that a
                     // GiftBox takes it; any other collider on the mask still stops the beam but
                     // takes no damage.
-                    var enemyBase = _hit.transform.GetComponent<EnemyTriggerDam>();
-                    if (enemyBase)
+                    var triggerDam = _hit.transform.GetComponent<EnemyTriggerDam>();
+                    if (triggerDam)
                     {
-                        enemyBase.EnemyBase.TakeDamage(Damage);
+                        triggerDam.EnemyBase.TakeDamage(Damage);
                     }
                     else
                     {

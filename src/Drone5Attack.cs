@@ -121,17 +121,17 @@ public class Drone5Attack : DroneAttack
             // GiftBox.
             if (_target && _target.gameObject.activeInHierarchy)
             {
-                var enemyBase = _target.transform.GetComponent<EnemyTriggerDam>();
-                if (enemyBase)
+                var triggerDam = _target.transform.GetComponent<EnemyTriggerDam>();
+                if (triggerDam)
                 {
-                    enemyBase.EnemyBase.TakeDamage(Damage);
+                    triggerDam.EnemyBase.TakeDamage(Damage);
                 }
                 else
                 {
-                    var otherBoss = _target.transform.GetComponent<EnemyBase>();
-                    if (otherBoss)
+                    var enemyBase = _target.transform.GetComponent<EnemyBase>();
+                    if (enemyBase)
                     {
-                        otherBoss.TakeDamage(Damage);
+                        enemyBase.TakeDamage(Damage);
                     }
                     else
                     {

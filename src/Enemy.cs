@@ -63,8 +63,8 @@ public class Enemy : EnemyBase
         base.SpawnDieEffect();
         // DieEffectIndex indexes both the effect array and the sound array, so it must be valid in
         // both.
-        var die = Singleton<EffectPool>.Instance.Pool.Spawn(GameConfig.Instance.EnemyDieEffects[DieEffectIndex]).transform;
-        die.position = ViewObj.position;
+        var dieEffect = Singleton<EffectPool>.Instance.Pool.Spawn(GameConfig.Instance.EnemyDieEffects[DieEffectIndex]).transform;
+        dieEffect.position = ViewObj.position;
         SoundController.PlayEnemyExpSound(SoundController.Instance.EnemyExp[DieEffectIndex]);
     }
 

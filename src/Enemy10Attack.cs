@@ -41,7 +41,7 @@ public class Enemy10Attack : EnemyAttack
     #region PRIVATE_METHOD
     private IEnumerator SpawnNormalBullets()
     {
-        yield return spawnNormalBullets;
+        yield return _windUpWait;
         var offset = new Vector3();
         // Three pairs, _fireRate apart. With 0.2 s the attack lasts 0.8 + 0.6 = 1.4 s.
         for (var i = 0; i < 3; i++)
@@ -68,5 +68,5 @@ public class Enemy10Attack : EnemyAttack
     /// <summary>
     /// Static, so one cached 0.8 s wind-up wait is shared by every instance.
     /// </summary>
-    private static readonly WaitForSeconds spawnNormalBullets = Yielders.Get(0.8f);
+    private static readonly WaitForSeconds _windUpWait = Yielders.Get(0.8f);
 }

@@ -25,9 +25,9 @@ public class EnemyBulletMoveDirect : EnemyBulletMove
     /// </summary>
     public override void SetDirect(float angle)
     {
-        var pi = angle * Mathf.Deg2Rad;
-        MoveDirect.x = Mathf.Cos(pi);
-        MoveDirect.y = Mathf.Sin(pi);
+        var radians = angle * Mathf.Deg2Rad;
+        MoveDirect.x = Mathf.Cos(radians);
+        MoveDirect.y = Mathf.Sin(radians);
     }
 
     public void SetSpeed(float newSpeed)

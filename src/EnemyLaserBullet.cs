@@ -20,12 +20,12 @@ public class EnemyLaserBullet : EnemyBulletMoveDirect
         base.Update();
         // The beam end grows along y by |MoveDirect|² * 10 per second until its length reaches
         // _distance. With a unit direction that is 10 units per second.
-        var posY = _line.GetPosition(1);
-        if (posY.magnitude < _distance)
+        var endPos = _line.GetPosition(1);
+        if (endPos.magnitude < _distance)
         {
-            var distance = MoveDirect.magnitude * Time.deltaTime;
-            posY.y += distance * MoveDirect.magnitude * 10;
-            _line.SetPosition(1, posY);
+            var step = MoveDirect.magnitude * Time.deltaTime;
+            endPos.y += step * MoveDirect.magnitude * 10;
+            _line.SetPosition(1, endPos);
         }
     }
 }

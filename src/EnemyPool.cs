@@ -24,10 +24,10 @@ public class EnemyPool : SpaceShooter.BasePool<EnemyPool>
     /// </summary>
     public PoolBehaviour FindClosest(Vector3 position, Predicate<PoolBehaviour> predicate = null)
     {
-        var c = Pool.GetContainer();
+        var containers = Pool.GetContainer();
         PoolBehaviour target = null;
 
-        foreach (var item in c)
+        foreach (var item in containers)
         {
             var spawnedEnumerable = item.Value.GetSpawnedEnumerable();
 

@@ -18,16 +18,16 @@ public class Player5Attack : PlayerAttack
     private RaycastHit2D _hit;
     private float _timerEfx;
 
-    public override void AttackByLaser(ref float _time)
+    public override void AttackByLaser(ref float attackTime)
     {
         var level = BulletLevelsPositionData.LevelPositionInfors[BulletLevel].Infors;
 
         // Upgrade bonus as a percentage. With DamageIncrease 20 at the current level, levelScale
         // is (100 + 20) / 100 = 1.2. A level of 0 or less gives no bonus.
         float levelScale = 100f;
-        int index = MonoService<GameData>.Instance.CurrentAircraftData.Ships[Service<GamePlayState>.Instance.CurPlayerIndex].Level;
+        int shipLevel = MonoService<GameData>.Instance.CurrentAircraftData.Ships[Service<GamePlayState>.Instance.CurPlayerIndex].Level;
         var data = MonoService<GameData>.Instance.ShipsUpgradeData.Ships[Service<GamePlayState>.Instance.CurPlayerIndex];
-        levelScale += index <= 0 ? 0 : data.Levels[index - 1].DamageIncrease;
+        levelScale += shipLevel <= 0 ? 0 : data.Levels[shipLevel - 1].DamageIncrease;
         levelScale /= 100;
 
         var dam = MonoService<GameData>.Instance.ShipsUpgradeData.Ships[PlayerIndex].BulletDame * levelScale;
@@ -44,11 +44,11 @@ public class Player5Attack : PlayerAttack
         // collider even between damage ticks.
         _hit = Physics2D.BoxCast(pos, size, 0, Vector2.up, 15, _layerEnemy);
 
-        // _time is the base class's attack timestamp, passed by ref so the reset below persists
+        // attackTime is the base class's attack timestamp, passed by ref so the reset below persists
         // between frames.
-        if (Time.time - _time > FireRate)
+        if (Time.time - attackTime > FireRate)
         {
-            _time = Time.time;
+            attackTime = Time.time;
             // FireRate is read after the tick, so a level change sets the gap before the next
             // tick.
             FireRate = BulletLevelsPositionData.LevelPositionInfors[BulletLevel].FireRate;

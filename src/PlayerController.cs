@@ -301,7 +301,7 @@ public class PlayerController : MonoBehaviour
         float timer = 0;
         // Starting at 0.7 makes the first alpha about 0.91, close to opaque.
         float counter = 1 - minFade;
-        var w = Yielders.Get(timePerStep);
+        var wfsStep = Yielders.Get(timePerStep);
         while (timer < timeFade)
         {
             counter += speedFade;
@@ -314,7 +314,7 @@ public class PlayerController : MonoBehaviour
 
             timer += 0.01f;
 
-            yield return w;
+            yield return wfsStep;
         }
 
         for (int i = 0; i < _playerMat.Length; i++)

@@ -45,18 +45,18 @@ public class PlayerRocket : MonoBehaviour
 	{
 		if (_target == null)
 		{
-			var pool = Singleton<EnemyPool>.Instance.FindClosest(_transform.position);
+			var closest = Singleton<EnemyPool>.Instance.FindClosest(_transform.position);
 
-			if (pool != null)
+			if (closest != null)
 			{
 				_isFollowTarget = true;
 				// Objects tagged "B" carry BossBase and supply their own nearest transform; other
 				// enemies are aimed at their first child.
-				if (!pool.CompareTag(GameTag.BossTag))
-					_target = pool.transform.GetChild(0);
+				if (!closest.CompareTag(GameTag.BossTag))
+					_target = closest.transform.GetChild(0);
 				else
 				{
-					var boss = pool.GetComponent<BossBase>();
+					var boss = closest.GetComponent<BossBase>();
 					_target = boss.GetClosestTran(_transform.position);
 				}
 			}

@@ -54,7 +54,7 @@ public class StatusController : Singleton<StatusController>
         _aniNames = _ani.Skeleton.data.animations.Select(s => s.Name).ToList();
     }
 
-    public void ViewStatus(string statusIndex)
+    public void ViewStatus(string animationName)
     {
         // The show is delayed by 0.8 s. A second call within that delay queues another show, and
         // the later SetAnimation replaces the earlier one on track 0.
@@ -62,7 +62,7 @@ public class StatusController : Singleton<StatusController>
         {
             _ani.gameObject.SetActive(true);
             // This plays on track 0 once, without looping.
-            _ani.state.SetAnimation(0, statusIndex, false);
+            _ani.state.SetAnimation(0, animationName, false);
         });
     }
 
