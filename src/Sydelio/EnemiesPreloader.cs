@@ -32,17 +32,17 @@ namespace Sydelio
                     {
                         // cell.Row and cell.Coll index the wave's enemy grid, and an EnemyId of -1
                         // marks an empty cell that loads nothing.
-                        EnemyWaveData eData = _currentLevel.Waves[i].Enemies[cell.Row].Rows[cell.Coll];
-                        if (eData.EnemyId == -1)
+                        EnemyWaveData enemyData = _currentLevel.Waves[i].Enemies[cell.Row].Rows[cell.Coll];
+                        if (enemyData.EnemyId == -1)
                         {
                             continue;
                         }
 
                         // Each id loads once, even when it recurs across paths or waves. Id N maps
                         // to prefab "Enemy" + (N + 1), so id 0 loads Enemy1.
-                        if (!Enemies.Exists(x => x.GetComponent<Enemy>().Index == eData.EnemyId))
+                        if (!Enemies.Exists(x => x.GetComponent<Enemy>().Index == enemyData.EnemyId))
                         {
-                            string path = "Prefabs/Enemies/Enemy" + (eData.EnemyId + 1);
+                            string path = "Prefabs/Enemies/Enemy" + (enemyData.EnemyId + 1);
                             Enemies.Add(ResourceLogger.Load<GameObject>(path));
                         }
                     }

@@ -111,17 +111,17 @@ namespace Sydelio
                 case IdleType.Random:
                     for (var i = 0; i < length; i++)
                     {
-                        var p = InGameEnemies[i].transform.position;
+                        var targetPos = InGameEnemies[i].transform.position;
                         // The target is picked once per enemy, up to 1 unit away on each axis.
                         // Each enemy then yoyos between its start and that point over a random
                         // duration between timeMove and 2 × timeMove, so the enemies drift out of
                         // step.
-                        p.x += UnityEngine.Random.Range(-1, 1f);
-                        p.y += UnityEngine.Random.Range(-1, 1f);
-                        p.x = Mathf.Clamp(p.x, -smallSceneSize.x, smallSceneSize.x);
-                        p.y = Mathf.Clamp(p.y, -smallSceneSize.y, smallSceneSize.y);
+                        targetPos.x += UnityEngine.Random.Range(-1, 1f);
+                        targetPos.y += UnityEngine.Random.Range(-1, 1f);
+                        targetPos.x = Mathf.Clamp(targetPos.x, -smallSceneSize.x, smallSceneSize.x);
+                        targetPos.y = Mathf.Clamp(targetPos.y, -smallSceneSize.y, smallSceneSize.y);
                         InGameEnemies[i].transform
-                            .DOMove(p, UnityEngine.Random.Range(timeMove, timeMove * 2)).SetLoops(-1, LoopType.Yoyo)
+                            .DOMove(targetPos, UnityEngine.Random.Range(timeMove, timeMove * 2)).SetLoops(-1, LoopType.Yoyo)
                             .SetEase(easeEnd);
                     }
 

@@ -170,7 +170,7 @@ namespace Sydelio
         protected override void SetBoss(Transform boss, WaveData wave)
         {
             base.SetBoss(boss, wave);
-            var _hpScale = 1f;
+            var hpScale = 1f;
             
             if (bossCount < 11)
             {
@@ -181,7 +181,7 @@ namespace Sydelio
             // = 15.
             if (bossCount > 1)
             {
-                _hpScale = (bossCount - 1) * 1.5f;
+                hpScale = (bossCount - 1) * 1.5f;
             }
 
             var pow = MonoService<GameData>.Instance.HalloweenData.enemyPow[reloadTime];
@@ -189,7 +189,7 @@ namespace Sydelio
             // Boss12.
             boss.GetComponent<Boss>().EnemyBase.InitHp(MonoService<GameData>.Instance.EnemiesData.Datas
                     [boss.GetComponent<Boss>().EnemyBase.Index]
-                , _hpScale);
+                , hpScale);
             boss.GetComponent<Boss12>().timePerAttack -= pow.fireRate.boss;
         }
     }

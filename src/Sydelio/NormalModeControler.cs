@@ -20,10 +20,10 @@ namespace Sydelio
 
         public void StartGame()
         {
-            var Player = FindObjectOfType<PlayerController>();
-            if (Player != null)
+            var player = FindObjectOfType<PlayerController>();
+            if (player != null)
             {
-                Player.onPlayerHitBullet.AddListener(UIManager.Instance.PopupPage.CheckShowOver);
+                player.onPlayerHitBullet.AddListener(UIManager.Instance.PopupPage.CheckShowOver);
             }
             SetCurrentLevel(Service<GamePlayState>.Instance.CurrentLevelSelect);
             StartCoroutine(LoadNormal());
