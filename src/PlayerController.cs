@@ -248,7 +248,7 @@ public class PlayerController : MonoBehaviour
 
     void OnTriggerStay2D(Collider2D coll)
     {
-        if (coll.tag.Equals("E") || coll.tag.Equals("R") || coll.tag.Equals("B"))
+        if (coll.tag.Equals(GameTag.EnemyTag) || coll.tag.Equals(GameTag.Rock) || coll.tag.Equals(GameTag.BossTag))
         {
             if (!_isUnDead)
             {
@@ -301,7 +301,7 @@ public class PlayerController : MonoBehaviour
         float timer = 0;
         // Starting at 0.7 makes the first alpha about 0.91, close to opaque.
         float counter = 1 - minFade;
-        var w = Yielders.Get(timePerStep);
+        var wfsStep = Yielders.Get(timePerStep);
         while (timer < timeFade)
         {
             counter += speedFade;
@@ -314,7 +314,7 @@ public class PlayerController : MonoBehaviour
 
             timer += 0.01f;
 
-            yield return w;
+            yield return wfsStep;
         }
 
         for (int i = 0; i < _playerMat.Length; i++)
@@ -443,7 +443,7 @@ public class PlayerController : MonoBehaviour
                 {
                     // Every spawned object in the enemy pool takes 100 damage. Objects tagged "G"
                     // are hit as gift boxes.
-                    if (!poolBehaviour.CompareTag("G"))
+                    if (!poolBehaviour.CompareTag(GameTag.GiftBoxTag))
                         poolBehaviour.GetComponent<EnemyBase>().TakeDamage(100, true);
                     else
                         poolBehaviour.GetComponent<GiftBox>().OnHitBullet(100);

@@ -36,8 +36,8 @@ namespace Sydelio
         /// </summary>
         protected override void OnDropItem(int dropItemId, EnemyBase enemyBase)
         {
-            var itemBase = dropItemId == 3
-                ? (ItemBase) Singleton<ItemPool>.Instance.SpawnHalloweenItem()
+            var itemBase = dropItemId == (int)ItemType.Halloween
+                ? Singleton<ItemPool>.Instance.SpawnHalloweenItem()
                 : Singleton<ItemPool>.Instance.SpawnItem();
 
             itemBase.transform.position = enemyBase.ViewObj.transform.position;
@@ -54,7 +54,7 @@ namespace Sydelio
             {
                 ItemBase item = Singleton<ItemPool>.Instance.SpawnHalloweenItem();
                 item.transform.position = enemyBase.ViewObj.transform.position;
-                item.SetItem(3);
+                item.SetItem((int)ItemType.Halloween);
                 item.GetComponent<HalloweenItem>().DropDirect();   
             }
         }
@@ -170,7 +170,7 @@ namespace Sydelio
         protected override void SetBoss(Transform boss, WaveData wave)
         {
             base.SetBoss(boss, wave);
-            var _hpScale = 1f;
+            var hpScale = 1f;
             
             if (bossCount < 11)
             {
@@ -181,7 +181,7 @@ namespace Sydelio
             // = 15.
             if (bossCount > 1)
             {
-                _hpScale = (bossCount - 1) * 1.5f;
+                hpScale = (bossCount - 1) * 1.5f;
             }
 
             var pow = MonoService<GameData>.Instance.HalloweenData.enemyPow[reloadTime];
@@ -189,7 +189,7 @@ namespace Sydelio
             // Boss12.
             boss.GetComponent<Boss>().EnemyBase.InitHp(MonoService<GameData>.Instance.EnemiesData.Datas
                     [boss.GetComponent<Boss>().EnemyBase.Index]
-                , _hpScale);
+                , hpScale);
             boss.GetComponent<Boss12>().timePerAttack -= pow.fireRate.boss;
         }
     }
