@@ -277,7 +277,7 @@ public class ShowTreasureReward : MonoBehaviour, IPointerDownHandler, IPointerUp
         }
 
         // A zero offset counts as Right.
-        _direct = (Direct) (delta < 0 ? -1 : 1);
+        _direct = delta < 0 ? Direct.Left : Direct.Right;
     }
 
     /// <summary>

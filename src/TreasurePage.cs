@@ -207,7 +207,7 @@ public class TreasurePage : PageBase
                 CountDownBox.StartCountDown();
                 CountDownBox.OnTick += () =>
                 {
-                    arrCell[0].txtTime.text = CountDownBox.GetTime();
+                    arrCell[(int)TreasureType.Bad].txtTime.text = CountDownBox.GetTime();
                 };
             }
         }
@@ -351,7 +351,7 @@ public class TreasurePage : PageBase
             }
             
             //rewardIndex <= 4 means card type count from 0 to 4
-            if (rewardIndex <= 4)
+            if (rewardIndex <= (int) TreasureReward.Legendary)
             {
                 // A natural target roll also resets the pity count.
                 if (rewardIndex == (int) info.target)
@@ -371,17 +371,17 @@ public class TreasurePage : PageBase
                 int numberEarned = 0;
                 switch (rewardIndex)
                 {
-                    case 5:
+                    case (int) TreasureReward.Coin:
                         numberEarned = info.CoinEarned;
                         ShowItem(i, TreasureReward.Coin, numberEarned, coinEarn);
                         MonoService<GameData>.Instance.BackupData.GetCurrency(0, numberEarned);
                         break;
-                    case 6:
+                    case (int) TreasureReward.Gem:
                         numberEarned = info.GemEarned;
                         ShowItem(i, TreasureReward.Gem, numberEarned, gemEarn);
                         MonoService<GameData>.Instance.BackupData.GetCurrency(1, numberEarned);
                         break;
-                    case 7:
+                    case (int) TreasureReward.Fuel:
                         numberEarned = info.FuelEarned;
                         ShowItem(i, TreasureReward.Fuel, numberEarned, fuelEarn);
                         MonoService<GameData>.Instance.BackupData.GetCurrency(2, numberEarned);
