@@ -394,9 +394,9 @@ public static class BossBattleLoader
 
     public static Tuple<int, int, int> GetGiftsCount()
     {
-        int gift1Count = GetGiftsInABoss().Where(x => x == 1).ToArray().Length;
-        int gift2Count = GetGiftsInABoss().Where(x => x == 2).ToArray().Length;
-        int gift3Count = GetGiftsInABoss().Where(x => x == 3).ToArray().Length;
+        int gift1Count = GetGiftsInABoss().Where(x => x == (int) GiftBossBattleType.Bad).ToArray().Length;
+        int gift2Count = GetGiftsInABoss().Where(x => x == (int) GiftBossBattleType.Normal).ToArray().Length;
+        int gift3Count = GetGiftsInABoss().Where(x => x == (int) GiftBossBattleType.Good).ToArray().Length;
         return new Tuple<int, int, int>(gift1Count, gift2Count, gift3Count);
     }
 

@@ -177,9 +177,9 @@ public class BossBattlePopUpController : MonoBehaviour
 
         // Codes 1, 2 and 3 select the bad, normal and good sprites. An entry is spawned even when
         // its count is 0.
-        SpawnGiftByList(1, badBoxCount);
-        SpawnGiftByList(2, normalBoxCount);
-        SpawnGiftByList(3, goodBoxCount);
+        SpawnGiftByList((int) GiftBossBattleType.Bad, badBoxCount);
+        SpawnGiftByList((int) GiftBossBattleType.Normal, normalBoxCount);
+        SpawnGiftByList((int) GiftBossBattleType.Good, goodBoxCount);
     }
 
    
@@ -296,13 +296,13 @@ public class BossBattlePopUpController : MonoBehaviour
         Sprite gift = null;
         switch (code)
         {
-            case 1:
+            case (int) GiftBossBattleType.Bad:
                 gift = _badGiftSprite;
                 break;
-            case 2:
+            case (int) GiftBossBattleType.Normal:
                 gift = _normalGiftSprite;
                 break;
-            case 3:
+            case (int) GiftBossBattleType.Good:
                 gift = _goodGiftSprite;
                 break;
         }

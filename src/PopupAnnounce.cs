@@ -148,8 +148,8 @@ public class PopupAnnounce : PageBase
 		{
 			return null;
 		}
-		return kindOfGift == 1 ? dataConfig.BadBoxSprite
-			: kindOfGift == 2 ? dataConfig.NormalBoxSprite
-			: kindOfGift == 3 ? dataConfig.GoodBoxSprite : null;
+		return kindOfGift == (int) GiftBossBattleType.Bad ? dataConfig.BadBoxSprite
+			: kindOfGift == (int) GiftBossBattleType.Normal ? dataConfig.NormalBoxSprite
+			: kindOfGift == (int) GiftBossBattleType.Good ? dataConfig.GoodBoxSprite : null;
 	}
 }
