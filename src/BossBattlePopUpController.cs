@@ -228,7 +228,7 @@ public class BossBattlePopUpController : MonoBehaviour
     {
         Button[] levels = _left.GetComponentsInChildren<Button>(true);
         
-        _bLevels = ((IEnumerable<Button>) levels).ToList();
+        _bLevels = levels.ToList();
       
         if(totalStages > levels.Length)
         {

@@ -76,7 +76,7 @@ public class CardUpgradePanel : MonoBehaviour
         _costToUpgrade = 0;
         // The list is empty here, so every slot gets the cardDefault placeholder.
         for (int i = 0; i < IngredienItemShows.Length; i++)
-            IngredienItemShows[i].Data = i < _ingredientItems.Count ? _ingredientItems[i] : (IItemShowable)cardDefault;
+            IngredienItemShows[i].Data = i < _ingredientItems.Count ? _ingredientItems[i] : cardDefault;
     }
     public void SetMainData(IItemShowable item)
     {
@@ -99,7 +99,7 @@ public class CardUpgradePanel : MonoBehaviour
             _ingredientItems = new List<IItemShowable>();
         _ingredientItems.Clear();
         for (int i = 0; i < IngredienItemShows.Length; i++)
-            IngredienItemShows[i].Data = i < _ingredientItems.Count ? _ingredientItems[i] : (IItemShowable)cardDefault;
+            IngredienItemShows[i].Data = i < _ingredientItems.Count ? _ingredientItems[i] : cardDefault;
         UpdateUIUpgrade();
 
     }
@@ -127,7 +127,7 @@ public class CardUpgradePanel : MonoBehaviour
     {
         CalculateNextLevel();
         for (int i = 0; i < IngredienItemShows.Length; i++)
-            IngredienItemShows[i].Data = i < _ingredientItems.Count ? _ingredientItems[i] : (IItemShowable)cardDefault;
+            IngredienItemShows[i].Data = i < _ingredientItems.Count ? _ingredientItems[i] : cardDefault;
         CardInfo card = MainItem.Data as CardInfo;
         if (card == null)
             return;
@@ -135,7 +135,7 @@ public class CardUpgradePanel : MonoBehaviour
         // For example, CurrentExp 30 with 120 needed gives 25%.
         var cardCurrentExpNeed = _dataCardUpgrade.GetExpNeeded(card.Level + 1);
         
-        float percentCard = (float)card.CurrentExp / (float)cardCurrentExpNeed * 100f;
+        float percentCard = (float)card.CurrentExp / cardCurrentExpNeed * 100f;
         float percentAfterModified = 0;
         int levelModified = card.Level;
         int expModified = card.CurrentExp + _expMore;
@@ -144,7 +144,7 @@ public class CardUpgradePanel : MonoBehaviour
         for (int i = levelModified; i < 10; i++)
         {
             percentAfterModified +=
-            Mathf.Clamp((float)expModified / (float)_dataCardUpgrade.GetExpNeeded(levelModified + 1) * 100f, 0f, 100f);
+            Mathf.Clamp((float)expModified / _dataCardUpgrade.GetExpNeeded(levelModified + 1) * 100f, 0f, 100f);
             if (expModified >= _dataCardUpgrade.GetExpNeeded(levelModified + 1))
             {
                 expModified -= _dataCardUpgrade.GetExpNeeded(levelModified + 1);

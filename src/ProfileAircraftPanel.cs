@@ -59,7 +59,7 @@ public class ProfileAircraftPanel : MonoBehaviour
 
         // A ship with no fights shows 100 %. Otherwise 3 wins in 4 fights gives 0.75, which format
         // "P" prints as about 75.00 % depending on culture.
-        var rate = data.Fight == 0 ? "100 %" : ((float)data.Win / (float)data.Fight).ToString("P");
+        var rate = data.Fight == 0 ? "100 %" : ((float)data.Win / data.Fight).ToString("P");
         _txtWinrate.text = string.Format("Winrate: {0}", rate);
     }
 
