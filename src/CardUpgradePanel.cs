@@ -166,9 +166,9 @@ public class CardUpgradePanel : MonoBehaviour
         // level-up.
         NextLevel.text = card.Level < levelModified ? (levelModified + 1).ToString() : string.Empty;
         var id = card.Order == -1 ? MonoService<GameData>.Instance.PlayerInfo.Card.Index : MonoService<GameData>.Instance.Inventory.Cards[card.Order].Index;
-        var what = MonoService<GameData>.Instance.CardData.GetInfo(id, levelModified);
+        var infoModified = MonoService<GameData>.Instance.CardData.GetInfo(id, levelModified);
         Description.text = card.GetShortInfo;
-        DescriptionNext.text = levelModified != card.Level ? what.GetBonusLevel : string.Empty;
+        DescriptionNext.text = levelModified != card.Level ? infoModified.GetBonusLevel : string.Empty;
     }
     void CalculateNextLevel()
     {
@@ -226,8 +226,8 @@ public class CardUpgradePanel : MonoBehaviour
         if (isLevelUpped)
         {
             var id = card.Order == -1 ? MonoService<GameData>.Instance.PlayerInfo.Card.Index : MonoService<GameData>.Instance.Inventory.Cards[card.Order].Index;
-            var what =  MonoService<GameData>.Instance.CardData.Cards[id];
-            card.Numeral = what.GetEffect(card.Level);
+            var baseCard =  MonoService<GameData>.Instance.CardData.Cards[id];
+            card.Numeral = baseCard.GetEffect(card.Level);
         }
         // Writes the result back to the stored card that the Order points to.
         if (card.Order == -1)
@@ -241,11 +241,11 @@ public class CardUpgradePanel : MonoBehaviour
         int movingPos = 0;
         for (int i = 0; i < _ingredientItems.Count; i++)
         {
-            var what = ((CardInfo)_ingredientItems[i]).Order;
-            removeOrder.Add(what);
+            var order = ((CardInfo)_ingredientItems[i]).Order;
+            removeOrder.Add(order);
             // Every removed ingredient that sits before the main card shifts its index down. For
             // example, main 5 with ingredients 2 and 7 moves to 4.
-            if(what <= card.Order)
+            if(order <= card.Order)
             {
                 movingPos++;
             }

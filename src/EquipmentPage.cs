@@ -238,9 +238,9 @@ public class EquipmentPage : PageBase
     {
         // This is the upgrade panel's main card. Its Order goes in as either the upgrade or the
         // select order, depending on the mode; otherwise -1.
-        var amount = UpgradePanel.MainItem.Data as CardInfo;
-        var orderUpgrade = TypeShop == TypeCardPage.Upgrade && amount != null ? amount.Order : -1;
-        var orderSelect = TypeShop == TypeCardPage.None && amount != null ? amount.Order : -1;
+        var mainCard = UpgradePanel.MainItem.Data as CardInfo;
+        var orderUpgrade = TypeShop == TypeCardPage.Upgrade && mainCard != null ? mainCard.Order : -1;
+        var orderSelect = TypeShop == TypeCardPage.None && mainCard != null ? mainCard.Order : -1;
         if (TypeItemSelected == EquipmentType.Card)
         {
             _dataCache = GameData.Instance.Inventory.GetAllCard(orderUpgrade, orderSelect);
@@ -355,19 +355,19 @@ public class EquipmentPage : PageBase
             {
                 return;
             }
-            var cardIndex = GameData.Instance.PlayerInfo.Card;
-            if (cardIndex.Index != -1)
+            var equippedCard = GameData.Instance.PlayerInfo.Card;
+            if (equippedCard.Index != -1)
             {
                 // Appending leaves earlier indices unchanged, so item.Order still points at the
                 // chosen card below.
-                GameData.Instance.Inventory.Cards.Add(new PlayerCard(cardIndex));
+                GameData.Instance.Inventory.Cards.Add(new PlayerCard(equippedCard));
             }
 
-            cardIndex.Index = GameData.Instance.Inventory.Cards[item.Order].Index;
-            cardIndex.CurrentExp = item.CurrentExp;
-            cardIndex.Level = item.Level;
-            cardIndex.Numeral = item.Numeral;
-            cardIndex.IsFavorite = new List<bool>(GameData.Instance.Inventory.Cards[item.Order].IsFavorite);
+            equippedCard.Index = GameData.Instance.Inventory.Cards[item.Order].Index;
+            equippedCard.CurrentExp = item.CurrentExp;
+            equippedCard.Level = item.Level;
+            equippedCard.Numeral = item.Numeral;
+            equippedCard.IsFavorite = new List<bool>(GameData.Instance.Inventory.Cards[item.Order].IsFavorite);
 
             // Removed only after its fields and IsFavorite have been copied out.
             GameData.Instance.Inventory.RemoveCard(item.Order);

@@ -32,22 +32,22 @@ public class LeftPanelShow : MonoBehaviour
 
         _btaEquip.gameObject.SetActive(item != null);
 
-        // Status means locked. A null item counts as locked, an aircraft below level 0 is locked,
+        // A null item counts as locked, an aircraft below level 0 is locked,
         // and a card never is.
-        var Status = item == null;
+        var isLocked = item == null;
 
 
         if (item is AircraftDataShow)
         {
             var data = item as AircraftDataShow;
-            Status = data.CurrentLevel <= -1;
+            isLocked = data.CurrentLevel <= -1;
         }
 
          
-            // For null, Status is true, so IsEquip is never read.
-            _btaEquip.interactable = !(Status || item.IsEquip);
+            // For null, isLocked is true, so IsEquip is never read.
+            _btaEquip.interactable = !(isLocked || item.IsEquip);
 
-        if (Status)
+        if (isLocked)
         {
             _btaEquip.GetComponent<Image>().color = Color.gray;
             _btaEquip.GetComponentInChildren<Text>(true).text = "LOCKED";

@@ -94,10 +94,10 @@ public class SelectItemStartGameUI : MonoBehaviour
         SetupShipAndDroid();
 
         //image bomb
-        Card crad = GameData.Instance.GetInformationCard();
+        Card card = GameData.Instance.GetInformationCard();
         // A Missiles card replaces the bomb icon with the card's in-game icon; otherwise the
         // default bomb sprite shows.
-        _imgItemBomb.sprite = crad != null && crad.Name == CardType.Missiles ? crad.IconInGame : DataConfig.Instance.BombSprite;
+        _imgItemBomb.sprite = card != null && card.Name == CardType.Missiles ? card.IconInGame : DataConfig.Instance.BombSprite;
         _imgItemBomb.SetNativeSize();
         _itemSelect = -1;
 
