@@ -172,23 +172,23 @@ public class TreasurePage : PageBase
     private void Open()
     {
         TreasureInfor info = MonoService<GameData>.Instance.TreasureData.lsTreasureInfor[(int) selectedType];
-        PlayerTreasure player = MonoService<GameData>.Instance.Inventory.Treasures[(int) selectedType];
+        PlayerTreasure treasure = MonoService<GameData>.Instance.Inventory.Treasures[(int) selectedType];
 
-        if (player.num > 0)
+        if (treasure.num > 0)
         {
             _isGetTarget = false;
-            // player.time indexes lsRate, so lsRate needs an entry for every count reached before
+            // treasure.time indexes lsRate, so lsRate needs an entry for every count reached before
             // the guaranteed card resets time to 0.
-            GetReward(selectedType, info.lsRate[player.time].ToArray(), info.earnedTargetRate.ToArray());
-            player.num -= 1;
+            GetReward(selectedType, info.lsRate[treasure.time].ToArray(), info.earnedTargetRate.ToArray());
+            treasure.num -= 1;
             // The pity count advances only when this opening produced no target card.
             if (!_isGetTarget)
             {
-                player.time += 1;
+                treasure.time += 1;
             }
 
             CheckOpen(selectedType);
-            arrCell[(int) selectedType].ShowNumber(player.num);
+            arrCell[(int) selectedType].ShowNumber(treasure.num);
             MonoService<GameData>.Instance.Inventory.SaveData();
 
             openedPanel.SetActive(true);
@@ -219,11 +219,11 @@ public class TreasurePage : PageBase
     /// <param name="type"> type: (TreasureType) => Bad = 0; Good = 1; Great = 2; </param>
     public void AddBox(TreasureType type, int num = 1)
     {
-        PlayerTreasure player = MonoService<GameData>.Instance.Inventory.Treasures[(int)type];
+        PlayerTreasure treasure = MonoService<GameData>.Instance.Inventory.Treasures[(int)type];
         MonoService<GameData>.Instance.Inventory.AddTreasure(type, num);
         CheckOpen(type);
-        // Shows player.num as read after AddTreasure, using the entry fetched before the add.
-        arrCell[(int)type].ShowNumber(player.num);
+        // Shows treasure.num as read after AddTreasure, using the entry fetched before the add.
+        arrCell[(int)type].ShowNumber(treasure.num);
         MonoService<GameData>.Instance.Inventory.SaveData();
     }
 
@@ -311,13 +311,13 @@ public class TreasurePage : PageBase
         int cardIndex =
             GetItemIndex(MonoService<GameData>.Instance.TreasureData.lsCardRate[rewardIndex].ToArray());
         int num = MonoService<GameData>.Instance.CardData.CardIndex((CardType) cardIndex, (StarType) (rewardIndex + 1));
-        PlayerCard player = new PlayerCard(num);
+        PlayerCard card = new PlayerCard(num);
         CardInfo info = MonoService<GameData>.Instance.CardData.GetInfo(num);
-        player.Numeral = info.Numeral;
+        card.Numeral = info.Numeral;
 
         ShowCardInfor(index, info.NameShow, info.Info, info.Icon, DataConfig.Instance.BoundCards[rewardIndex]);
 
-        MonoService<GameData>.Instance.Inventory.AddCard(player);
+        MonoService<GameData>.Instance.Inventory.AddCard(card);
     }
 
     /// <summary>
@@ -327,21 +327,21 @@ public class TreasurePage : PageBase
     private void GetReward(TreasureType selected, float[] normalRate,float[] earnedTargetRate)
     {
         TreasureInfor info = MonoService<GameData>.Instance.TreasureData.lsTreasureInfor[(int) selected];
-        PlayerTreasure player = MonoService<GameData>.Instance.Inventory.Treasures[(int) selected];
+        PlayerTreasure treasure = MonoService<GameData>.Instance.Inventory.Treasures[(int) selected];
 
         for (int i = 0; i < _rewardNum; i++)
         {
             int rewardIndex = GetItemIndex(normalRate);
             //Check if _isGetTarget = true or target'rate = 0(Treasure can only be opened once)
-            if (_isGetTarget || player.time >= info.timeToGetTarget - 1)
+            if (_isGetTarget || treasure.time >= info.timeToGetTarget - 1)
             {
                 //if treasure already opened one time , add only target
-                if (player.time != 0)
+                if (treasure.time != 0)
                 {
                     // Pity payout: with time at timeToGetTarget-1 and not 0, this slot is forced
                     // to the target card.
                     GetCard((int) info.target, i);
-                    player.time = 0;
+                    treasure.time = 0;
                     _isGetTarget = true;
                     continue;
                 }
@@ -358,7 +358,7 @@ public class TreasurePage : PageBase
                 {
                     _isGetTarget = true;
                     GetCard((int) info.target, i);
-                    player.time = 0;
+                    treasure.time = 0;
                 }
                 else
                 {
