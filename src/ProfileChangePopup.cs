@@ -57,9 +57,9 @@ public class ProfileChangePopup : MonoBehaviour
     /// Hides every entry in the list before the caller refills it, then shows only the container in
     /// use.
     /// </summary>
-    private void SettingPopup<T>(List<T> lsObj,bool isActiveCard,bool isActiveItem,RectTransform content) where T : MonoBehaviour
+    private void SettingPopup<T>(List<T> entries,bool isActiveCard,bool isActiveItem,RectTransform content) where T : MonoBehaviour
     {
-        lsObj.ForEach(so);
+        entries.ForEach(HideEntry);
         gameObject.SetActive(true);
         _shipAndAvatar.gameObject.SetActive(isActiveItem);
         _cards.gameObject.SetActive(isActiveCard);
@@ -78,12 +78,12 @@ public class ProfileChangePopup : MonoBehaviour
             // CurrentAircraftData.Ships and ShipsUpgradeData.Ships must share the same order.
             if (lsShipData[i].Level >= 0)
             {
-                ProfileChangeItem obj = GameConfig.Instance.ItemPool(_sampleItem, _lsItem, _shipAndAvatar);
-                obj.SetItem(i, MonoService<GameData>.Instance.ShipsUpgradeData.Ships[i].Icon, true);
-                obj.SetColor(Color.white);
-                obj.SetFrame(UIManager.Instance.ProfilePage.ChangePopup.NormalFrame);
+                ProfileChangeItem item = GameConfig.Instance.ItemPool(_sampleItem, _lsItem, _shipAndAvatar);
+                item.SetItem(i, MonoService<GameData>.Instance.ShipsUpgradeData.Ships[i].Icon, true);
+                item.SetColor(Color.white);
+                item.SetFrame(UIManager.Instance.ProfilePage.ChangePopup.NormalFrame);
                 // A pooled cell may have been a locked avatar before, so the lock is cleared here.
-                obj.IsLock = false;
+                item.IsLock = false;
             }
             
         }
@@ -98,27 +98,27 @@ public class ProfileChangePopup : MonoBehaviour
         List<AvatarInfor> lsAvatarInfo = MonoService<GameData>.Instance.AvatarData.AvatarInfor;
         for (int i = 0; i < lsAvatarInfo.Count; i++)
         {
-            ProfileChangeItem obj = GameConfig.Instance.ItemPool(_sampleItem, _lsItem, _shipAndAvatar);
-            obj.SetItem(i, lsAvatarInfo[i].AvatarIcon,false);
+            ProfileChangeItem item = GameConfig.Instance.ItemPool(_sampleItem, _lsItem, _shipAndAvatar);
+            item.SetItem(i, lsAvatarInfo[i].AvatarIcon,false);
             //Change Color And Lock
             if (QuestController.Instance.AllAvatarProgress[i].Number < lsAvatarInfo[i].NumberNeeded)
             {
-                obj.SetColor(Color.grey);
-                obj.IsLock = true;
+                item.SetColor(Color.grey);
+                item.IsLock = true;
             }
             else
             {
-                obj.SetColor(Color.white);
-                obj.IsLock = false;
+                item.SetColor(Color.white);
+                item.IsLock = false;
             }
             //Change Frame
             if (i == MonoService<GameData>.Instance.PlayerInfo.PlayerProfile.AvatarID)
             {
-                obj.SetFrame(popup.SelectedFrame);
+                item.SetFrame(popup.SelectedFrame);
             }
             else
             {
-                obj.SetFrame(popup.NormalFrame);
+                item.SetFrame(popup.NormalFrame);
             }
         }
         _txtTitle.text = "CHOOSE YOUR AVATAR";
@@ -178,10 +178,10 @@ public class ProfileChangePopup : MonoBehaviour
             _dontHaveCard.SetActive(false);
             for (int i = 0; i < cards.Count; i++)
             {
-                ProfileCardForChoose obj = GameConfig.Instance.ItemPool(_sampleCard, _lsCard, _cards);
+                ProfileCardForChoose cardItem = GameConfig.Instance.ItemPool(_sampleCard, _lsCard, _cards);
                 // i is the position in this combined list, so 0 is the equipped card when one
                 // exists.
-                obj.SetCard(cards[i],i);
+                cardItem.SetCard(cards[i],i);
             }
         }
     }
@@ -201,8 +201,8 @@ public class ProfileChangePopup : MonoBehaviour
     /// <summary>
     /// Hides one pooled entry; used with List.ForEach.
     /// </summary>
-    private static void so<T>(T obj) where T : MonoBehaviour
+    private static void HideEntry<T>(T entry) where T : MonoBehaviour
     {
-        obj.gameObject.SetActive(false);
+        entry.gameObject.SetActive(false);
     }
 }

@@ -99,7 +99,7 @@ public class ProfilePlayerInforPanel : MonoBehaviour
     /// </summary>
     private void Rename(string newName)
     {
-        string _oldname = MonoService<GameData>.Instance.PlayerInfo.PlayerProfile.Name;
+        string oldName = MonoService<GameData>.Instance.PlayerInfo.PlayerProfile.Name;
         if (!string.IsNullOrWhiteSpace(newName))
         {
             char c = newName.First();
@@ -111,7 +111,7 @@ public class ProfilePlayerInforPanel : MonoBehaviour
         }
         else
         {
-            newName = _oldname;
+            newName = oldName;
         }
 
         MonoService<GameData>.Instance.PlayerInfo.ChangeName(newName);
