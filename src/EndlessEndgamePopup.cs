@@ -103,7 +103,7 @@ public class EndlessEndgamePopup : MonoBehaviour
         BackupData backupData = MonoService<GameData>.Instance.BackupData;
 
         bool hasClone = false;
-        bool isNoReward = false;
+        bool hasReward = false;
         // Index 0 is the coin count shown separately. Each index from 1 onward picks its icon from
         // RewardIcons.
         for (int i = 1; i < backupData.EndlessReward.Count; i++)
@@ -125,12 +125,12 @@ public class EndlessEndgamePopup : MonoBehaviour
                 }
 
                 newReward.GetGameOverReward(i, backupData.EndlessReward[i]);
-                isNoReward = true;
+                hasReward = true;
             }
         }
 
         // The template is hidden when no entry was positive.
-        if (!isNoReward)
+        if (!hasReward)
             _reward.gameObject.SetActive(false);
     }
 

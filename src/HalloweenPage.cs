@@ -201,12 +201,12 @@ public class HalloweenPage : PageBase
 
     void SetBtnBuyCandy()
     {
-        HalloweenData _halloweenData = MonoService<GameData>.Instance.HalloweenData;
+        HalloweenData halloweenData = MonoService<GameData>.Instance.HalloweenData;
         for (int i = 0; i < buyPackNum; i++)
         {
             // For example, a pack with number 5 shows as "Buy x5".
-            _lsBtnBuyCandies[i].txtName.text = string.Format("Buy x{0}", _halloweenData.buyPack[i].number);
-            _lsBtnBuyCandies[i].txtPrice.text = PriceShower.ShowPrice(_halloweenData.buyPack[i].price, true);
+            _lsBtnBuyCandies[i].txtName.text = string.Format("Buy x{0}", halloweenData.buyPack[i].number);
+            _lsBtnBuyCandies[i].txtPrice.text = PriceShower.ShowPrice(halloweenData.buyPack[i].price, true);
         }
     }
 
@@ -316,11 +316,11 @@ public class HalloweenPage : PageBase
 
     public void BuyCandy(int id)
     {
-        HalloweenBuyPack _buyCandyPack = MonoService<GameData>.Instance.HalloweenData.buyPack[id];
+        HalloweenBuyPack buyCandyPack = MonoService<GameData>.Instance.HalloweenData.buyPack[id];
         // When UseGem returns false, nothing changes and the player is offered more gems.
-        if (MonoService<GameData>.Instance.PlayerInfo.UseGem(_buyCandyPack.price, true))
+        if (MonoService<GameData>.Instance.PlayerInfo.UseGem(buyCandyPack.price, true))
         {
-            MonoService<GameData>.Instance.Inventory.AddCandy(_buyCandyPack.number);
+            MonoService<GameData>.Instance.Inventory.AddCandy(buyCandyPack.number);
             _txtCandyNum.DOText(MonoService<GameData>.Instance.Inventory.Candies.ToString(), .5f, scrambleMode: ScrambleMode.Numerals);
 
             // Gems and candy both changed, so both stores are saved.
@@ -328,7 +328,7 @@ public class HalloweenPage : PageBase
             MonoService<GameData>.Instance.Inventory.SaveData();
 
             Sydelio.Common.Events.ItemAction("halloween_buy", "candy", Sydelio.Common.Events.Category.Item,
-                        _buyCandyPack.number);
+                        buyCandyPack.number);
         }
         else
         {
@@ -357,8 +357,8 @@ public class HalloweenPage : PageBase
         // its previous state.
         for (int i = 0; i < _exchangePage.rewardNum; i++)
         {
-            HalloweenRewardInfor _reward = MonoService<GameData>.Instance.HalloweenData.rewardInfor[i];
-            if (MonoService<GameData>.Instance.Inventory.HalloweenItems[(int)_reward.needed.type] >= _reward.needed.number || _showNotifi == 0)
+            HalloweenRewardInfor reward = MonoService<GameData>.Instance.HalloweenData.rewardInfor[i];
+            if (MonoService<GameData>.Instance.Inventory.HalloweenItems[(int)reward.needed.type] >= reward.needed.number || _showNotifi == 0)
             {
                 _notifiExchange.SetActive(true);
                 break;
@@ -415,13 +415,13 @@ public class HalloweenPage : PageBase
     /// </summary>
     void SetBtnPlay(bool canPlay, bool isGrayScale, bool isShiny, bool canUseAni)
     {
-        _2dxFX_GrayScale _grayScale_2dxFX = _btnPlay.GetComponent<_2dxFX_GrayScale>();
-        _2dxFX_Shiny_Reflect _shiny_2dxFX = _btnPlay.GetComponent<_2dxFX_Shiny_Reflect>();
-        _grayScale_2dxFX.enabled = _shiny_2dxFX.enabled = false;
+        _2dxFX_GrayScale grayScale = _btnPlay.GetComponent<_2dxFX_GrayScale>();
+        _2dxFX_Shiny_Reflect shiny = _btnPlay.GetComponent<_2dxFX_Shiny_Reflect>();
+        grayScale.enabled = shiny.enabled = false;
         _btnPlay.canUseAni = canUseAni;
         _canPlay = canPlay;
-        _grayScale_2dxFX.enabled = isGrayScale;
-        _shiny_2dxFX.enabled = isShiny;
+        grayScale.enabled = isGrayScale;
+        shiny.enabled = isShiny;
     }
 
     void CheckOpenHalloween()

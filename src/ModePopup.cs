@@ -119,13 +119,13 @@ public class ModePopup : PageBase
     /// that is 0.3 seconds. The selected tab goes to width 150 and white, the others to 120 and
     /// ColorDeselect.
     /// </summary>
-    void ChangeAnimButton(Image panelUse, System.Collections.Generic.List<Image> panelClose)
+    void ChangeAnimButton(Image tabUse, System.Collections.Generic.List<Image> tabClose)
     {
-        panelUse.DOSetSizeFollowWidth(150, TimeCloseAndOpen * 2f).SetEase(Ease.OutCubic);
-        panelUse.DOColor(Color.white, TimeCloseAndOpen * 2);
+        tabUse.DOSetSizeFollowWidth(150, TimeCloseAndOpen * 2f).SetEase(Ease.OutCubic);
+        tabUse.DOColor(Color.white, TimeCloseAndOpen * 2);
 
-        panelClose.ForEach(image => image.DOSetSizeFollowWidth(120, TimeCloseAndOpen * 2).SetEase(Ease.OutCubic));
-        panelClose.ForEach(image => image.DOColor(ColorDeselect, TimeCloseAndOpen * 2));
+        tabClose.ForEach(image => image.DOSetSizeFollowWidth(120, TimeCloseAndOpen * 2).SetEase(Ease.OutCubic));
+        tabClose.ForEach(image => image.DOColor(ColorDeselect, TimeCloseAndOpen * 2));
     }
 
     void OpenPanelAnim(float baseSize)
@@ -156,11 +156,11 @@ public class ModePopup : PageBase
     /// </summary>
     void DeselectAnimAll()
     {
-        var panels = ItemTabs.ToList();
+        var tabs = ItemTabs.ToList();
 
-        panels.ForEach(image => image.DOSetSizeFollowWidth(120, TimeCloseAndOpen));
-        panels.ForEach(image => image.DOColor(ColorDeselect, TimeCloseAndOpen));
-        panels.ForEach(image => image.DOFade(0f, TimeCloseAndOpen));
+        tabs.ForEach(image => image.DOSetSizeFollowWidth(120, TimeCloseAndOpen));
+        tabs.ForEach(image => image.DOColor(ColorDeselect, TimeCloseAndOpen));
+        tabs.ForEach(image => image.DOFade(0f, TimeCloseAndOpen));
     }
 
     public override void HideToBackToPrePage()
