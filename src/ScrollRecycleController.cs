@@ -234,17 +234,17 @@ public class ScrollRecycleController : MonoBehaviour, IDragHandler
 	{
 		IncreasementIndex();
 		int max = GroupOfItem.Count;
-		GroupRecycle targetPos = null;
+		GroupRecycle neighbourGroup = null;
 		Vector3 vecTarget = Vector3.zero;
 		switch (_dir)
 		{
 			case Direction.Left:
 			case Direction.Up:
-				GroupRecycle g = GroupOfItem[0];
+				GroupRecycle firstGroup = GroupOfItem[0];
 				GroupOfItem.RemoveAt(0);
-				GroupOfItem.Add(g);
-				targetPos = GroupOfItem[max - 2];
-				vecTarget = targetPos.transform.localPosition;
+				GroupOfItem.Add(firstGroup);
+				neighbourGroup = GroupOfItem[max - 2];
+				vecTarget = neighbourGroup.transform.localPosition;
 				switch (_type)
 				{
 					case TypeMovement.Horizontal:
@@ -254,27 +254,27 @@ public class ScrollRecycleController : MonoBehaviour, IDragHandler
 						vecTarget.y -= _distanceBetweenGroup.y;
 						break;
 				}
-				g.transform.localPosition = vecTarget;
+				firstGroup.transform.localPosition = vecTarget;
 				{
 					int indexTemp = CurrentIndex + 2;
 					if (0 <= indexTemp && indexTemp < _groupData.Count)
 					{
-						g.ChangeItem(_groupData[indexTemp], indexTemp);
+						firstGroup.ChangeItem(_groupData[indexTemp], indexTemp);
 					}
 					else
 					{
-						g.ChangeItem(null, -1);
+						firstGroup.ChangeItem(null, -1);
 					}
 				}
 				break;
 
 			case Direction.Right:
 			case Direction.Down:
-				GroupRecycle h = GroupOfItem[max - 1];
+				GroupRecycle lastGroup = GroupOfItem[max - 1];
 				GroupOfItem.RemoveAt(max - 1);
-				GroupOfItem.Insert(0, h);
-				targetPos = GroupOfItem[1];
-				vecTarget = targetPos.transform.localPosition;
+				GroupOfItem.Insert(0, lastGroup);
+				neighbourGroup = GroupOfItem[1];
+				vecTarget = neighbourGroup.transform.localPosition;
 				switch (_type)
 				{
 					case TypeMovement.Horizontal:
@@ -284,16 +284,16 @@ public class ScrollRecycleController : MonoBehaviour, IDragHandler
 						vecTarget.y += _distanceBetweenGroup.y;
 						break;
 				}
-				h.transform.localPosition = vecTarget;
+				lastGroup.transform.localPosition = vecTarget;
 				{
 					int indexTemp = CurrentIndex - 2;
 					if (0 <= indexTemp && indexTemp < _groupData.Count)
 					{
-						h.ChangeItem(_groupData[indexTemp], indexTemp);
+						lastGroup.ChangeItem(_groupData[indexTemp], indexTemp);
 					}
 					else
 					{
-						h.ChangeItem(null, -1);
+						lastGroup.ChangeItem(null, -1);
 					}
 				}
 				break;
