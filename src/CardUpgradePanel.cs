@@ -76,7 +76,7 @@ public class CardUpgradePanel : MonoBehaviour
         _costToUpgrade = 0;
         // The list is empty here, so every slot gets the cardDefault placeholder.
         for (int i = 0; i < IngredienItemShows.Length; i++)
-            IngredienItemShows[i].Data = i < _ingredientItems.Count ? _ingredientItems[i] : (IItemShowable)cardDefault;
+            IngredienItemShows[i].Data = i < _ingredientItems.Count ? _ingredientItems[i] : cardDefault;
     }
     public void SetMainData(IItemShowable item)
     {
@@ -99,7 +99,7 @@ public class CardUpgradePanel : MonoBehaviour
             _ingredientItems = new List<IItemShowable>();
         _ingredientItems.Clear();
         for (int i = 0; i < IngredienItemShows.Length; i++)
-            IngredienItemShows[i].Data = i < _ingredientItems.Count ? _ingredientItems[i] : (IItemShowable)cardDefault;
+            IngredienItemShows[i].Data = i < _ingredientItems.Count ? _ingredientItems[i] : cardDefault;
         UpdateUIUpgrade();
 
     }
@@ -127,7 +127,7 @@ public class CardUpgradePanel : MonoBehaviour
     {
         CalculateNextLevel();
         for (int i = 0; i < IngredienItemShows.Length; i++)
-            IngredienItemShows[i].Data = i < _ingredientItems.Count ? _ingredientItems[i] : (IItemShowable)cardDefault;
+            IngredienItemShows[i].Data = i < _ingredientItems.Count ? _ingredientItems[i] : cardDefault;
         CardInfo card = MainItem.Data as CardInfo;
         if (card == null)
             return;
@@ -135,7 +135,7 @@ public class CardUpgradePanel : MonoBehaviour
         // For example, CurrentExp 30 with 120 needed gives 25%.
         var cardCurrentExpNeed = _dataCardUpgrade.GetExpNeeded(card.Level + 1);
         
-        float percentCard = (float)card.CurrentExp / (float)cardCurrentExpNeed * 100f;
+        float percentCard = (float)card.CurrentExp / cardCurrentExpNeed * 100f;
         float percentAfterModified = 0;
         int levelModified = card.Level;
         int expModified = card.CurrentExp + _expMore;
@@ -144,7 +144,7 @@ public class CardUpgradePanel : MonoBehaviour
         for (int i = levelModified; i < 10; i++)
         {
             percentAfterModified +=
-            Mathf.Clamp((float)expModified / (float)_dataCardUpgrade.GetExpNeeded(levelModified + 1) * 100f, 0f, 100f);
+            Mathf.Clamp((float)expModified / _dataCardUpgrade.GetExpNeeded(levelModified + 1) * 100f, 0f, 100f);
             if (expModified >= _dataCardUpgrade.GetExpNeeded(levelModified + 1))
             {
                 expModified -= _dataCardUpgrade.GetExpNeeded(levelModified + 1);
@@ -166,9 +166,9 @@ public class CardUpgradePanel : MonoBehaviour
         // level-up.
         NextLevel.text = card.Level < levelModified ? (levelModified + 1).ToString() : string.Empty;
         var id = card.Order == -1 ? MonoService<GameData>.Instance.PlayerInfo.Card.Index : MonoService<GameData>.Instance.Inventory.Cards[card.Order].Index;
-        var what = MonoService<GameData>.Instance.CardData.GetInfo(id, levelModified);
+        var infoModified = MonoService<GameData>.Instance.CardData.GetInfo(id, levelModified);
         Description.text = card.GetShortInfo;
-        DescriptionNext.text = levelModified != card.Level ? what.GetBonusLevel : string.Empty;
+        DescriptionNext.text = levelModified != card.Level ? infoModified.GetBonusLevel : string.Empty;
     }
     void CalculateNextLevel()
     {
@@ -226,8 +226,8 @@ public class CardUpgradePanel : MonoBehaviour
         if (isLevelUpped)
         {
             var id = card.Order == -1 ? MonoService<GameData>.Instance.PlayerInfo.Card.Index : MonoService<GameData>.Instance.Inventory.Cards[card.Order].Index;
-            var what =  MonoService<GameData>.Instance.CardData.Cards[id];
-            card.Numeral = what.GetEffect(card.Level);
+            var baseCard =  MonoService<GameData>.Instance.CardData.Cards[id];
+            card.Numeral = baseCard.GetEffect(card.Level);
         }
         // Writes the result back to the stored card that the Order points to.
         if (card.Order == -1)
@@ -241,11 +241,11 @@ public class CardUpgradePanel : MonoBehaviour
         int movingPos = 0;
         for (int i = 0; i < _ingredientItems.Count; i++)
         {
-            var what = ((CardInfo)_ingredientItems[i]).Order;
-            removeOrder.Add(what);
+            var order = ((CardInfo)_ingredientItems[i]).Order;
+            removeOrder.Add(order);
             // Every removed ingredient that sits before the main card shifts its index down. For
             // example, main 5 with ingredients 2 and 7 moves to 4.
-            if(what <= card.Order)
+            if(order <= card.Order)
             {
                 movingPos++;
             }
